@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour; both methods are empty.
+/// </summary>
+public class AdWordsController : MonoBehaviour {
+	void Start () {
+	}
+
+	private void StartUpApk_Event() {
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Trap that uses Landmine's behaviour unchanged.
+/// </summary>
+public class AnimalTrap : Landmine
+{
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This component is empty and has no effect on its GameObject.
+/// </summary>
+public class FPSDisplay : MonoBehaviour
+{
+}

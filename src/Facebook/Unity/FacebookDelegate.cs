@@ -1,0 +1,7 @@
+namespace Facebook.Unity
+{
+  /// <summary>
+  /// Facebook delegate.
+  /// </summary>
+  public delegate void FacebookDelegate<T>(T result) where T : IResult;
+}

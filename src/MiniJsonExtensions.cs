@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Collections;
+
+public static class MiniJsonExtensions
+{
+	public static string toJson( this Hashtable obj )
+	{
+		return MiniJSON.jsonEncode( obj );
+	}
+
+	public static string toJson( this Dictionary<string, string> obj )
+	{
+		return MiniJSON.jsonEncode( obj );
+	}
+	
+	/// <summary>
+	/// Returns null when the JSON is not an array.
+	/// </summary>
+	public static ArrayList arrayListFromJson( this string json )
+	{
+		#pragma warning disable 0183
+        return MiniJSON.jsonDecode(json) as ArrayList;
+    }
+
+	/// <summary>
+	/// Returns null when the JSON is not an object.
+	/// </summary>
+	public static Hashtable hashtableFromJson( this string json )
+	{
+        #pragma warning disable 0183
+        return MiniJSON.jsonDecode(json) as Hashtable;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Starts a skill when player touches character icon
+/// </summary>
+public class TriggerOnCharacterIconTouched : SkillTriggerBase
+{
+}

@@ -1,0 +1,86 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A temporary dice icon that follows the pointer until release, and then either applies the dice
+/// or hands control back to its source button.
+/// </summary>
+public class UITeamBuildDiceDragButton : MonoBehaviour
+{
+    /* ** 以下為編輯器設定參考 ************/
+    [Header("Editor Ref.")]
+    public Image m_OrbImageComponent;
+    public RectTransform m_RectTransform;
+
+    /* ** 以下為執行時參考 ****************/
+    [Header("Runtime Ref.")]
+    public UITeamBuildDiceButton m_BelongingButton;
+    public ScrollRect m_BelongingScrollRect;
+    public Camera m_UICamera;
+    public UITeamPanel m_UITeamPanel;
+
+
+    // -------------------------------------
+    void Awake()
+    {
+        m_UITeamPanel = UIManager.Instance.m_UILobby.m_UITeamPanel;
+        m_UICamera = UIManager.Instance.m_UILobby.m_UICamera;
+    }
+
+    // --------------------------------
+    void Start()
+    {
+        // Set in Start, not Awake, because m_BelongingButton is assigned only after Instantiate
+        // returns.
+        m_OrbImageComponent.sprite = m_BelongingButton.m_DiceImageComponent.sprite;
+    }
+
+    // --------------------------------
+    void Update()
+    {
+        // 追隨滑鼠
+        if (Input.GetMouseButton(0))
+        {
+            Vector3 _WorldPoint = m_UICamera.ScreenToWorldPoint(Input.mousePosition);
+            // Z is kept from the current position so the copy stays on the UI plane.
+            this.transform.position = new Vector3(_WorldPoint.x, _WorldPoint.y, m_RectTransform.position.z);
+        }
+        else
+        {
+            // 釋放父物件的連動
+            m_BelongingScrollRect.enabled = true;
+            // 如果放開瞬間滑鼠在預設範圍內
+            if (CheckRange())
+            {
+                // 通知並實際換隊伍
+                m_UITeamPanel.ChangeDice(IDConverter.GetStringID(m_BelongingButton.m_DiceData.item_code));
+
+                // 刪除
+                Destroy(this.gameObject);
+            }
+            else
+            {
+                // 啟用Button
+                m_BelongingButton.m_ButtonComponent.interactable = true;
+
+                // 刪除
+                Destroy(this.gameObject);
+            }
+        }
+    }
+
+    // --------------------------------
+    // 檢查放開瞬間滑鼠是否合乎範圍
+    private bool CheckRange()
+    {
+        // The drop area is the whole 1280x720 region above the anchor line, from x -640 to 640 and
+        // y 0 to 720; anchoredPosition is tested against it.
+        Rect _TargetRange = new Rect(-640f, 0, 1280, 720);
+        if (_TargetRange.Contains(m_RectTransform.anchoredPosition))
+        {
+            return true;
+        }
+
+        return false;
+    }
+}

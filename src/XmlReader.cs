@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// This class has no members.
+/// </summary>
+public class XmlReader {}
