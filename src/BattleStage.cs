@@ -582,7 +582,7 @@ public class BattleStage : MonoBehaviour
                 ChangePhase(StagePhaseList.Sync);
 
             }
-        }, null);
+        });
     }
 
     private void SyncPhaseUpdate()
@@ -1508,7 +1508,7 @@ public class BattleStage : MonoBehaviour
                     if (curPlayer.m_CurrentHealthPoint <= 0)
                     {
                         curPlayer.m_CurrentHealthPoint = 0;
-                        curPlayer.CheckSkill(SkillActiveTiming.HealthSubZero, new SkillBase.CheckSkillData() { targetPlayer = curPlayer });
+                        curPlayer.CheckSkill(SkillActiveTiming.Death, new SkillBase.CheckSkillData() { targetPlayer = curPlayer });
                     }
                     m_BattleEventProc.RequestAttackEnemy(m_SubHealth);
                     m_isTurnOrb = true;
@@ -1692,7 +1692,7 @@ public class BattleStage : MonoBehaviour
                 if (m_EnemyCharacter.m_CurrentHealthPoint <= 0)
                 {
                     m_EnemyCharacter.m_CurrentHealthPoint = 0;
-                    m_EnemyCharacter.CheckSkill(SkillActiveTiming.HealthSubZero, new SkillBase.CheckSkillData() { targetPlayer = m_EnemyCharacter });
+                    m_EnemyCharacter.CheckSkill(SkillActiveTiming.Death, new SkillBase.CheckSkillData() { targetPlayer = m_EnemyCharacter });
                 }
 
                 m_SubHealth = -1;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Character;
+using static Character;
 
 /// <summary>
 /// One component per skill ID per timing group; it holds every setting for that ID, keyed by the
@@ -341,7 +341,7 @@ public class BuffBase : MonoBehaviour
         StageManager.Instance.m_EffectProcess.PlayItemMsgWithTag(tag, target);
     }
 
-    virtual public bool IsCharacterSealed(global::Character.Character actor)
+    virtual public bool IsCharacterSealed(global::Character actor)
     {
         return false;
     }
@@ -399,11 +399,11 @@ public class BuffBase : MonoBehaviour
     }
 
     // 觸發相關技能的角色集合
-    public List<global::Character.Character> triggerCharacters
+    public List<global::Character> triggerCharacters
     {
         get
         {
-            var charaList = new List<global::Character.Character>();
+            var charaList = new List<global::Character>();
 
             foreach(var se in _dataDict)
             {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using UnityEngine;
-using Character;
+using static Character;
 
 public class BuffManager : MonoBehaviour
 {
@@ -297,7 +297,7 @@ public class BuffManager : MonoBehaviour
     {
         get
         {
-            var triggerChara = new List<Character.Character>();
+            var triggerChara = new List<Character>();
 
             foreach(var se in _buffGroups.Values)
             {

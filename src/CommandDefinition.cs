@@ -123,6 +123,8 @@ public enum PacketType{
 	UpdateSingleStageRes = 1016,
 	UserAskFarmingReq = 1017,
 	ReplyUserFarmingRes = 1018,
+	AdvanceTutorialProgressReq = 1019,
+	AdvanceTutorialProgressRes = 1020,
 	/// <summary>
 	/// UpdateAttributeUnit has no reply code of its own.
 	/// </summary>

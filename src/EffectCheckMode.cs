@@ -166,10 +166,10 @@ public class EffectCheckMode : MonoBehaviour {
     }
     public void PlayEffectInOut(EffKind kind, Vector3 pos)
     {
-        // The enum value is used as the list index, so effects Normal through Special must be
-        // loaded in enum order, starting at index 0.
+        // The enum value is used as the list index, so effects HeroIn_Player through MonsterOut
+        // must be loaded in enum order, starting at index 0.
         int idx = (int)kind;
-        if (kind >= EffKind.Normal && kind <= EffKind.Special)
+        if (kind >= EffKind.HeroIn_Player && kind <= EffKind.MonsterOut)
         {
 			// The added 0.01 s keeps a zero delay or play time above 0, so the countdown branches
 			// still fire. Delay 0 becomes 0.01 and shows on the first frame.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameDataEntry;
 
 /// <summary>
 /// Drives battle visuals from Update: per-side item message and icon timers, the site burn and
@@ -389,7 +388,7 @@ public class EffectProcess : MonoBehaviour
 				m_EffectCheckList [effectIdx].kind = EffKind.Hit;
 			}
 
-			if(eff.target == EffTarget.Self)
+			if(eff.target == EffTarget.Hero)
 			{
 				eff.effectObj.transform.position = MonoSingleton<StageManager>.Instance.m_ActionProcess.GetPlayerPosition (att);
 			}
@@ -489,7 +488,7 @@ public class EffectProcess : MonoBehaviour
 	{
 	}
 	
-	public void PlayItemMsgWithTag(string tag, PlayerCharacter player, float time)
+	public void PlayItemMsgWithTag(string tag, PlayerCharacter player, float time = 1f)
 	{
 		string str = LanguageParser.GetText(tag);
 		if (str == "NULL")
@@ -502,7 +501,7 @@ public class EffectProcess : MonoBehaviour
 		PlayItemMessage(str, player, time);
 	}
 
-	public void PlayItemMessage(string strMsg, PlayerCharacter player, float time)
+	public void PlayItemMessage(string strMsg, PlayerCharacter player, float time = 1f)
 	{
 		// Clears the old text before the timer restarts, so a new message replaces the current
 		// one.

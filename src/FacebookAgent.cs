@@ -6,7 +6,6 @@ using System;
 using Facebook;
 using Facebook;
 using Facebook.Unity;
-using HutongGames.PlayMaker;
 
 /// <summary>
 /// Wraps Facebook login, Graph requests, app requests, profile pictures and app events; each async

@@ -123,9 +123,14 @@ public enum BonusType
 	Item,
 	Dead,
 	/// <summary>
-	/// TypeLength is 4, the count of the bonus kinds above it, and must stay last.
+	/// TypeLength is 4, the count of the bonus kinds above it; the TYPE_ values below are the
+	/// server's reward_type codes.
 	/// </summary>
 	TypeLength,
+	TYPE_ITEM = 1,
+	TYPE_MONEY = 2,
+	TYPE_CHARA = 3,
+	TYPE_PROPERTY = 16,
 };
 
 public enum NodeType : byte

@@ -179,7 +179,7 @@ public class GameInitializer : MonoBehaviour
             // Started by name, so renaming LateStart breaks this without a compile error.
             StartCoroutine("LateStart");
 
-        }, null);
+        });
     }
 
     IEnumerator LateStart()
@@ -191,7 +191,7 @@ public class GameInitializer : MonoBehaviour
             Debug.Log("等待 m_UIManager.isUILoadingRdy");
             yield return new WaitForSeconds(0.1f);
         }
-        SceneManager.LoadScene("SplashScene");
+        UnityEngine.SceneManagement.SceneManager.LoadScene("SplashScene");
     }
 
     private void OnDisable()

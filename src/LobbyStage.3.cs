@@ -2,17 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Collections.Generic;
-using SRNetwork;
 using Packet;
-using PartyTrackDefine;
-using PartyTrackHelper;
-using GameScene;
-using SRBS;
-using SRSelectUI;
-using NCmdMessage;
-using Message;
-using Cmd;
-using SRDebugger.Services;
 
 
 public partial class LobbyStage : MonoBehaviour
@@ -122,7 +112,7 @@ public partial class LobbyStage : MonoBehaviour
         m_UILobby.m_UITeachPanel.m_KeyManInOutAnimator.SetBool("InOut", true);
 
         StartCoroutine(WaitShowKeyManAction("Instruct", 0.1f));
-        m_AudioManager.PlayFlowSE((int)GameDefine.E_FLOW_SE_CLIP.TUTORIAL_133);
+        m_AudioManager.PlayFlowSE((int)FlowSEList.SE_F_046);
 
         yield return new WaitForSeconds(1.0f);
 
@@ -413,7 +403,7 @@ public partial class LobbyStage : MonoBehaviour
         m_UILobby.m_UITeachPanel.m_KeyManInOutAnimator.SetBool("InOut", true);
 
         StartCoroutine(WaitShowKeyManAction("Instruct", 0.1f));
-        m_AudioManager.PlayFlowSE((int)GameDefine.E_FLOW_SE_CLIP.TUTORIAL_130);
+        m_AudioManager.PlayFlowSE((int)FlowSEList.SE_F_043);
 
         yield return new WaitForSeconds(1.0f);
 
@@ -577,7 +567,7 @@ public partial class LobbyStage : MonoBehaviour
 
         m_UILobby.m_UITeachPanel.m_KeyManMsgText.text = m_UILoading.GetTeachText("LobbyTeachMessage08");
         m_UILobby.m_UITeachPanel.m_KeyManInOutAnimator.SetBool("InOut", true);
-        m_AudioManager.PlayFlowSE((int)GameDefine.E_FLOW_SE_CLIP.TUTORIAL_125);
+        m_AudioManager.PlayFlowSE((int)FlowSEList.SE_F_045);
         StartCoroutine(WaitShowKeyManAction("Happy", 0.1f));
 
         yield return new WaitForSeconds(1.0f);
@@ -826,7 +816,7 @@ public partial class LobbyStage : MonoBehaviour
 
         m_UILobby.m_UITeachPanel.m_KeyManMsgText.text = m_UILoading.GetTeachText("LobbyTeachMessage11");
         StartCoroutine(WaitShowKeyManAction("Instruct2", 0.1f));
-        m_AudioManager.PlayFlowSE((int)GameDefine.E_FLOW_SE_CLIP.TUTORIAL_133);
+        m_AudioManager.PlayFlowSE((int)FlowSEList.SE_F_046);
 
         yield return new WaitForSeconds(1.0f);
 

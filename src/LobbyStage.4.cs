@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
-using DG.Tweening;
 using UnityEngine.UI;
-using SLGNetwork;
-using SLGNetwork.Api;
-using SLGNetwork.Packet;
 
 public partial class LobbyStage : MonoBehaviour
 {
@@ -209,7 +205,7 @@ public partial class LobbyStage : MonoBehaviour
         m_UILobby.m_UITeachPanel.m_KeyManMsgText.text = m_UILoading.GetTeachText("LobbyTeachMessage01");
         m_UILobby.m_UITeachPanel.m_KeyManMsgText.font = MonoSingleton<UIManager>.Instance.m_CurrentLangFont;
         m_UILobby.m_UITeachPanel.m_KeyManInOutAnimator.SetBool("InOut", true);
-        m_AudioManager.PlayFlowSE(FlowAudioList.SE_F_48);
+        m_AudioManager.PlayFlowSE(FlowSEList.SE_F_048);
         StartCoroutine(WaitShowKeyManAction("Despair", 0.1f));
         yield return new WaitForSeconds(1f);
         m_UILobby.m_UITeachPanel.m_KeyManSkipAnimator.SetBool("InOut", true);
@@ -350,7 +346,7 @@ public partial class LobbyStage : MonoBehaviour
         m_UILobby.m_UITeachPanel.m_KeyManMsgText.text = m_UILoading.GetTeachText("LobbyTeachMessage24");
         m_UILobby.m_UITeachPanel.m_KeyManMsgText.font = MonoSingleton<UIManager>.Instance.m_CurrentLangFont;
         m_UILobby.m_UITeachPanel.m_KeyManInOutAnimator.SetBool("InOut", true);
-        m_AudioManager.PlayFlowSE(FlowAudioList.SE_F_45);
+        m_AudioManager.PlayFlowSE(FlowSEList.SE_F_045);
         StartCoroutine(WaitShowKeyManAction("Happy", 0.1f));
         yield return new WaitForSeconds(1f);
         m_UILobby.m_UITeachPanel.m_KeyManSkipAnimator.SetBool("InOut", true);
@@ -428,7 +424,7 @@ public partial class LobbyStage : MonoBehaviour
                 m_SceneChangePageAnimator.SetTrigger("Out");
                 StartCoroutine(LoadLobbyResource(m_NextPhase));
             }
-            m_AudioManager.PlayFlowSE(FlowAudioList.SE_F_24);
+            m_AudioManager.PlayFlowSE(FlowSEList.SE_F_025);
         }
 
         //背景往下摺疊(優先執行)
@@ -682,7 +678,7 @@ public partial class LobbyStage : MonoBehaviour
             // The shop panel is released as soon as its exit animation begins, whether or not the
             // scene changes.
             m_UILobby.m_UIShopPanel.Release();
-            m_AudioManager.PlayFlowSE(FlowAudioList.SE_F_24);
+            m_AudioManager.PlayFlowSE(FlowSEList.SE_F_025);
         }
     }
     #endregion

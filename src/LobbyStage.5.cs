@@ -6,72 +6,6 @@ using Packet;
 public partial class LobbyStage : MonoBehaviour
 {
     //=====================================================
-    // Phase State
-    //=====================================================
-
-    //-----------------------------------------------------
-    public enum PhaseList
-    {
-        None,
-
-        Title,
-        TitleEnd,
-
-        MainMenuLoad,
-        MainMenu,
-        MainMenuEnd,
-
-        BrowseMapLoad,
-        BrowseMap,
-        BrowseMapEnd,
-
-        BrowseStageDetailLoad,
-        BrowseStageDetail,
-        BrowseStageDetailEnd,
-
-        SelectTeamStoryLoad,
-        SelectTeamStory,
-        SelectTeamStoryEnd,
-
-        TeamEditLoad,
-        TeamEdit,
-        TeamEditEnd,
-
-        SelectTeamLoad,
-        SelectTeam,
-        SelectTeamEnd,
-
-        SelectMatchModeLoad,
-        SelectMatchMode,
-        SelectMatchModeEnd,
-
-        ShopLoad,
-        Shop,
-        ShopEnd,
-
-        GachaLoad,
-        Gacha,
-        GachaEnd,
-
-        GachaShowLoad,
-        GachaShow,
-        GachaShowEndB,
-        GachaShowEndA,
-
-        RankLoad,
-        Rank,
-        RankEnd,
-
-        OptionLoad,
-        Option,
-        OptionEnd,
-
-        WaitFadeIn,
-        WaitFadeOut,
-        Release,
-    }
-
-    //=====================================================
     private void RankLoadPhaseUpdate()
     {
         if (IsFirstTime)
@@ -293,7 +227,7 @@ public partial class LobbyStage : MonoBehaviour
         }
 
         // 教學尚未開始遊玩時(滑動進入MainMenu)
-        if (m_Player.m_TutorialProgress == TutorialProgress.TutorialProgressNone)
+        if (m_Player.m_TutorialProgress == TutorialProgress.TutorialProgressBattle)
         {
             ChangeStageToTeachStage();
         }

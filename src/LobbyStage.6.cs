@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using LobbyData;
-using SocketNetParser;
 
 
 public partial class LobbyStage : MonoBehaviour
@@ -451,7 +449,7 @@ public partial class LobbyStage : MonoBehaviour
 				if (m_DataCenter.m_LocalShopVersion == _RespPak.version_id) {
 					m_UILoading.HideSmallLoading();
 					
-					MonoSingleton<StageManager>.Instance.m_ShopIndex = (int)ShopType.SHOP_MIST;
+					MonoSingleton<StageManager>.Instance.m_ShopIndex = (int)UIShopPanel.FirstPageEnumLList.Gold;
 					m_NextPhase = PhaseList.ShopLoad;
 					ChangePhase(PhaseList.SelectMatchModeEnd, true, true);
 					
@@ -503,7 +501,7 @@ public partial class LobbyStage : MonoBehaviour
 				// retried on the next visit.
 				m_DataCenter.m_LocalShopVersion = m_DataCenter.m_ServerShopVersion;
 				
-				MonoSingleton<StageManager>.Instance.m_ShopIndex = (int)ShopType.SHOP_MIST;
+				MonoSingleton<StageManager>.Instance.m_ShopIndex = (int)UIShopPanel.FirstPageEnumLList.Gold;
 				m_NextPhase = PhaseList.ShopLoad;
 				ChangePhase(PhaseList.SelectMatchModeEnd, true, true);
 				
@@ -530,7 +528,7 @@ public partial class LobbyStage : MonoBehaviour
 		
 		// A room is created only while location service is running, and the coordinates are sent
 		// with the request. Any other status shows the location failure message.
-		if (_Status == (int)LocationService.LocationServiceStatus.Running) {
+		if (_Status == (int)LocationServiceStatus.Running) {
 			
 			m_UILoading.ShowSmallLoading(LanguageParser.GetText("Connect01"), null, null);
 			m_SocketNetManager.RequestCreateGame(_Latitude, _Longitude, RequestCreateGameReaction);
@@ -581,7 +579,7 @@ public partial class LobbyStage : MonoBehaviour
 		m_UILoading.HideSmallLoading();
 		
 		// The room list is likewise requested only with a running location fix.
-		if (_Status == (int)LocationService.LocationServiceStatus.Running) {
+		if (_Status == (int)LocationServiceStatus.Running) {
 			
 			m_UILoading.ShowSmallLoading(LanguageParser.GetText("Connect01"), null, null);
 			m_SocketNetManager.RequestGameList(_Latitude, _Longitude, RequestGameListReaction);
@@ -824,7 +822,7 @@ public partial class LobbyStage : MonoBehaviour
 				m_UILoading.ShowMsg(LanguageParser.GetText("ConnectFail01"), false);
 			}
 
-			m_AudioManager.PlayFlowSE((int)MenuClip.open_window);
+			m_AudioManager.PlayFlowSE((int)FlowSEList.SE_F_016);
 		}
 	}
 	#endregion

@@ -165,7 +165,7 @@ public partial class LobbyStage : MonoBehaviour
     /// Only records the request and sets IsFirstTime; the actual transition happens elsewhere,
     /// based on these fields.
     /// </summary>
-    public void ChangePhase(PhaseList _TgtPhase, bool _ChangeUI, bool _ChangeScene)
+    public void ChangePhase(PhaseList _TgtPhase, bool _ChangeUI = false, bool _ChangeScene = false)
     {
         m_PrePhase = m_CurrentPhase;
         m_ChangeUI = _ChangeUI;

@@ -378,7 +378,7 @@ public class OrbManager : MonoBehaviour
         for (int i = 0; i < StageManager.Instance.m_StageData.m_GetBonusInfo.Length; i++)
         {
             CBonusStageInfo bonus = StageManager.Instance.m_StageData.m_GetBonusInfo[i];
-            if (bonus.type == BonusType.Gold)
+            if (bonus.type == BonusType.MoneyBig)
             {
                 m_OrbObj[num] = Instantiate(ResourceManager.Instance.LoadAsset("Prefab/Orb/Egg/Ball_Egg_GoldBig.prefab"), new Vector3(0.0f, 20.0f, 0.0f), Quaternion.identity) as GameObject;
                 num++;

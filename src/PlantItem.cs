@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using DataCenter;
+using static DataCenter;
 /// <summary>
 /// For planting
 /// especially for 3d space points to ui 2d space to show the numbers of planting
@@ -27,7 +27,7 @@ public class PlantItem : MonoBehaviour {
     private FarmTreeData _farmSaveData {
         get {
             if (_farmSaveDataCache == null) {
-                _farmSaveDataCache = MonoSingleton<DataCenter.DataCenter>.Instance.m_Data.m_FarmData;
+                _farmSaveDataCache = MonoSingleton<DataCenter>.Instance.m_Data.m_FarmData;
             }
             return _farmSaveDataCache;
         }

@@ -210,6 +210,20 @@ public partial class Player : MonoSingleton<Player>
         CheckUserProps();
         CheckCurrentTeam();
     }
+    public void CheckUserRoles()
+    {
+        foreach (var team in m_LocalData.m_OwnedTeam)
+        {
+            if (!Player.Instance.m_RemoteData.user_role.Exists(x => x.role_code == team.captain))
+            {
+                var remoteRole = Player.Instance.m_RemoteData.user_role.Find(x => x.role_code / 100 == team.captain / 100);
+                if (remoteRole != null)
+                {
+                    team.captain = remoteRole.role_code;
+                }
+            }
+        }
+    }
     public void CheckUserPets()
     {
         var remotePets = Player.Instance.m_RemoteData.user_pet.ToDictionary(x => x.pet_code);

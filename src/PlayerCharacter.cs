@@ -2,20 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Packet;
 
-// 道具種類
-public enum ItemKind
-{
-    None,           // 無
-    Smoke,          // 煙幕彈
-    Perspective,    // 透視鏡
-    LastAttack,     // 電磁槍
-    Dice,           // 強化骰子
-    AddHP,          // 生命調整
-    SubAP,          // 混亂的石盤
-	Vintage,		// 復舊裝置
-	Reset,			// 骰子重置
-}
-
 /// <summary>
 /// 玩家本機資料
 /// </summary>
@@ -212,7 +198,7 @@ public class PlayerCharacter : MonoBehaviour
                     character.advancedLvl = advancedLvl;
                     if (character.currentAbilitySetting != null)
                         m_AbilitySetting += character.currentAbilitySetting;
-                }, null);
+                });
 
             }
         }
@@ -307,9 +293,9 @@ public class PlayerCharacter : MonoBehaviour
             m_PlayerCurrentSelectOrb.Add(orb);
             List<OrbSE> orblist = new List<OrbSE>();
             orblist.Add(orb);
-            // The OnSelectOrb skills run before the orb is uncovered, so they see it while it is
+            // The SelectOrb skills run before the orb is uncovered, so they see it while it is
             // still covered.
-            m_StageManager.m_BattleStage.CheckSkill(SkillActiveTiming.OnSelectOrb, new SkillBase.CheckSkillData { orbList = orblist }, true);
+            m_StageManager.m_BattleStage.CheckSkill(SkillActiveTiming.SelectOrb, new SkillBase.CheckSkillData { orbList = orblist }, true);
             orb.SetDisCovered();
             if (this == MonoSingleton<StageManager>.Instance.m_StageData.GetPlayer() && !MonoSingleton<StageManager>.Instance.m_isVersus)
                 MonoSingleton<StageManager>.Instance.m_ScoreProcess.AddTurnOrbScore();

@@ -1,5 +1,5 @@
 using UnityEngine;
-using PlayerData;
+using static PlayerData;
 using System.Collections.Generic;
 
 public class PlayerInitialData : ScriptableObject

@@ -1,4 +1,3 @@
-using TordaRix.Update.Configuration;
 using System;
 using System.Collections;
 using System.Collections.Generic;

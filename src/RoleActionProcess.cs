@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using GameDataEntry;
 
 /// <summary>
 /// Plays character, finisher, boss and summon animations. It waits on camera idle states before

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine.SceneManagement;
 using System;
 
-public class SceneManager : MonoSingleton<SceneManager>
+public class SceneManager : SceneBase
 {
     public enum SceneList
     {

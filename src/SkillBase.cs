@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using AbilityData;
 
 /// <summary>
 /// Shared round bookkeeping for skills: trigger arms a duration, checks spend per-round uses, round

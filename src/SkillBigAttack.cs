@@ -1,6 +1,4 @@
 using UnityEngine;
-using CoreGame;
-using AbilityData;
 
 /// <summary>
 /// Adds a random attack bonus picked by the roll against cumulative chance thresholds, cleared

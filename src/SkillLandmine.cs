@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using CoreGame;
 
 /// <summary>
 /// Plants mines on board orbs against the opposing player and damages whoever clears a mined orb;

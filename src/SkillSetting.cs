@@ -39,9 +39,9 @@ public class SkillSetting : SkillBase
 		
 		m_isApplied = true;
 		
-		// Equal targets the caster; any other side targets whichever of the two stage players the
+		// MySide targets the caster; any other side targets whichever of the two stage players the
 		// caster is not.
-		if (m_AffectSide == SideID.Equal) {
+		if (m_AffectSide == SideID.MySide) {
 			_targetPlayer = m_ActivePlayer;
 		} else {
 			var playerA = StageManager.Instance.m_StageData.GetPlayer();

@@ -16,7 +16,7 @@ public class SleepDebuff : BuffBase, Character.ISealState {
 	}
 
 	public Character.SealState sealState() {
-		return Character.SealState.Sleep;
+		return Character.SealState.Skill | Character.SealState.Action;
 	}
 
 	public List<Character> listTarget() {

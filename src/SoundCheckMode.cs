@@ -305,9 +305,9 @@ public class SoundCheckMode : MonoBehaviour
 								if(effect.effectObj)
 								{
 									Vector3 position = new Vector3(0.0f, 0.0f, 0.0f);
-									// Self- and Monster-targeted effects spawn at the player. All
+									// Hero- and Monster-targeted effects spawn at the player. All
 									// other targets spawn at the enemy.
-									if(effect.target == EffTarget.Self || effect.target == EffTarget.Monster)
+									if(effect.target == EffTarget.Hero || effect.target == EffTarget.Monster)
 									{ 
 										position = m_PlayerModel.transform.position; 
 									}
@@ -642,7 +642,7 @@ public class SoundCheckMode : MonoBehaviour
 			if(effect.effectObj)
 			{
 				Vector3 position = new Vector3(0.0f, 0.0f, 0.0f);
-				if(effect.target == EffTarget.Self || effect.target == EffTarget.Monster)
+				if(effect.target == EffTarget.Hero || effect.target == EffTarget.Monster)
 				{ 
 					position = m_PlayerModel.transform.position; 
 				}

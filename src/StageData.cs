@@ -1307,7 +1307,7 @@ public class StageData : MonoBehaviour
             }
 
             //Accumulated check skill 
-            activePlayer.CheckSkill(SkillActiveTiming.GL13, new SkillBase.CheckSkillData() { skillID = SkillID.Poision, targetPlayer = activePlayer });
+            activePlayer.CheckSkill(SkillActiveTiming.SkillDamage, new SkillBase.CheckSkillData() { skillID = SkillID.Poision, targetPlayer = activePlayer });
             // Poison ends after dealing damage once; AddRound also clears it each turn.
             ResetPoisonSkill();
         }
@@ -1396,7 +1396,7 @@ public class StageData : MonoBehaviour
             activePlayer.m_CurrentHealthPoint = (activePlayer.m_CurrentHealthPoint >= 0) ? activePlayer.m_CurrentHealthPoint : 0;
 
             //Accumulated check skill 
-            activePlayer.CheckSkill(SkillActiveTiming.GL13, new SkillBase.CheckSkillData() { skillID = SkillID.Burn, targetPlayer = activePlayer });
+            activePlayer.CheckSkill(SkillActiveTiming.SkillDamage, new SkillBase.CheckSkillData() { skillID = SkillID.Burn, targetPlayer = activePlayer });
 
             //If game not over then change left HP to 1
             if (!m_isGameOver && activePlayer.m_CurrentHealthPoint <= 0)

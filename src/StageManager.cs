@@ -145,7 +145,7 @@ public class StageManager : MonoSingleton<StageManager> {
         // scene in between.
         if (m_CurrentStage != StageList.None)
         {
-            SceneManager.UnloadScene(m_CurrentStage.ToString());
+            UnityEngine.SceneManagement.SceneManager.UnloadScene(m_CurrentStage.ToString());
         }
 
         m_CurrentStage = stage;
@@ -244,7 +244,7 @@ public class StageManager : MonoSingleton<StageManager> {
 
         if (m_CurrentStage != StageList.None)
         {
-            SceneManager.UnloadScene(m_CurrentStage.ToString());
+            UnityEngine.SceneManagement.SceneManager.UnloadScene(m_CurrentStage.ToString());
         }
         m_CurrentStage = StageList.LobbyStage;
         GameObject LobbyStageObject = GameObject.Find("LobbyStage");
@@ -288,7 +288,7 @@ public class StageManager : MonoSingleton<StageManager> {
        
         if (m_CurrentStage != StageList.None)
         {
-            SceneManager.UnloadScene(m_CurrentStage.ToString());
+            UnityEngine.SceneManagement.SceneManager.UnloadScene(m_CurrentStage.ToString());
         }
         m_CurrentStage = StageList.LobbyStage;
         GameObject LobbyStageObject = GameObject.Find("LobbyStage");

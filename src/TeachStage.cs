@@ -548,7 +548,7 @@ public class TeachStage : MonoBehaviour
             if (m_WaitMessageStep == 1)
             {
                 m_ModelManager.m_CharacterModelList[0].GetComponentInChildren<Animator>().SetBool("Hero_In", true);
-                m_AudioManager.PlayBattleSE(BattleSEList.SE_HERO_IN);
+                m_AudioManager.PlayBattleSE(BattleSEList.SE_F_012);
                 m_WaitPhaseTime = 1f;
                 m_WaitMessageStep = 2;
             }
@@ -589,7 +589,7 @@ public class TeachStage : MonoBehaviour
                         m_TeachObj.m_KeyManMsgText.text = this.m_UIManager.m_UILoading.GetTeachText("TeachMessage02");
                         m_TeachObj.m_KeyManInOutAnimator.SetBool("InOut", true);
                         StartCoroutine(WaitShowKeyManAction("Rouse", 0.1f));
-                        m_AudioManager.PlayBattleSE(BattleSEList.SE_PATTERN_C);
+                        m_AudioManager.PlayBattleSE(BattleSEList.SE_F_045);
 
                         m_WaitPhaseTime = 1f;
                         m_WaitMessageStep = 4;
@@ -613,7 +613,7 @@ public class TeachStage : MonoBehaviour
 
                         //match2
                         m_ModelManager.m_CharacterModelList[5].GetComponentInChildren<Animator>().SetBool("Hero_In", true);
-                        m_AudioManager.PlayBattleSE(BattleSEList.SE_HERO_IN);
+                        m_AudioManager.PlayBattleSE(BattleSEList.SE_F_012);
 
                         m_WaitPhaseTime = 1f;
                         m_WaitMessageStep = 5;
@@ -729,7 +729,7 @@ public class TeachStage : MonoBehaviour
                         m_TeachObj.m_EnemyMsgAnimator.SetBool("InOut", false);
                         m_TeachObj.m_EnemySkipAnimator.SetBool("InOut", false);
 
-                        m_AudioManager.PlayBattleSE(BattleSEList.SE_LAUGH);
+                        m_AudioManager.PlayBattleSE(BattleSEList.SE_F_051);
 
                         m_WaitPhaseTime = 1f;
                         m_WaitMessageStep = 10;
@@ -829,7 +829,7 @@ public class TeachStage : MonoBehaviour
             m_TeachObj.m_KeyManMsgText.text = this.m_UIManager.m_UILoading.GetTeachText("TeachMessage10");
             m_TeachObj.m_KeyManInOutAnimator.SetBool("InOut", true);
             StartCoroutine(WaitShowKeyManAction("Instruct", 0.1f));
-            m_AudioManager.PlayBattleSE(BattleSEList.SE_PATTERN_C);
+            m_AudioManager.PlayBattleSE(BattleSEList.SE_F_045);
         }
 
         if (m_DecideTurnStep == 2)
@@ -1312,7 +1312,7 @@ public class TeachStage : MonoBehaviour
                 m_TeachObj.m_KeyManMsgText.text = this.m_UIManager.m_UILoading.GetTeachText("TeachMessage19");
                 m_TeachObj.m_KeyManInOutAnimator.SetBool("InOut", true);
                 StartCoroutine(WaitShowKeyManAction("Instruct", 0.1f));
-                m_AudioManager.PlayBattleSE(BattleSEList.SE_PATTERN_D);
+                m_AudioManager.PlayBattleSE(BattleSEList.SE_F_046);
                 m_StageData.SetTeachChangeTurn(false);
             }
             else if (m_TeachStep == TeachStep.WaitUseItem)
@@ -1429,7 +1429,7 @@ public class TeachStage : MonoBehaviour
                             m_TeachObj.m_KeyManInOutAnimator.SetBool("InOut", true);
 
                             m_TeachObj.m_KeyManSkipAnimator.SetBool("InOut", false);
-                            m_AudioManager.PlayBattleSE(BattleSEList.SE_PATTERN_B);
+                            m_AudioManager.PlayBattleSE(BattleSEList.SE_F_044);
                             StartCoroutine(WaitShowKeyManAction("Happy", 0.1f));
                         }
                     }
@@ -1708,7 +1708,7 @@ public class TeachStage : MonoBehaviour
                                                         m_TeachObj.m_KeyManInOutAnimator.SetBool("InOut", true);
                                                         StartCoroutine(WaitShowKeyManAction("Instruct", 0.1f));
 
-                                                        m_AudioManager.PlayBattleSE(BattleSEList.SE_PATTERN_A);
+                                                        m_AudioManager.PlayBattleSE(BattleSEList.SE_F_043);
 
                                                         m_ArrowAnimator.SetBool("InOut", false);
                                                     }
@@ -1805,7 +1805,7 @@ public class TeachStage : MonoBehaviour
                                                         //呂芬 播放第十六句
                                                         m_TeachObj.m_KeyManMsgText.text = this.m_UIManager.m_UILoading.GetTeachText("TeachMessage21");
                                                         m_TeachObj.m_KeyManInOutAnimator.SetBool("InOut", true);
-                                                        m_AudioManager.PlayBattleSE(BattleSEList.SE_PATTERN_E);
+                                                        m_AudioManager.PlayBattleSE(BattleSEList.SE_F_047);
                                                         StartCoroutine(WaitShowKeyManAction("Happy", 0.1f));
 
                                                         // PartyTracker GameFlow Event send
@@ -1988,7 +1988,7 @@ public class TeachStage : MonoBehaviour
                 m_GameOverPhaseUpdateDelay = 2f;
 
                 m_CamAnimator.SetTrigger("Shock_Loop");
-                m_AudioManager.PlayLoopEffect(AudioManager.SoundEffectList.EFF_SE_39, true);
+                m_AudioManager.PlayLoopEffect(BattleSEList.SE_B_040, true);
             }
         }
 
@@ -2027,7 +2027,7 @@ public class TeachStage : MonoBehaviour
                     m_TeachObj.m_KeyManMsgText.text = this.m_UIManager.m_UILoading.GetTeachText("TeachMessage23");
                     m_TeachObj.m_KeyManInOutAnimator.SetBool("InOut", true);
                     m_TeachObj.m_EnemySkipAnimator.SetBool("InOut", false);
-                    m_AudioManager.PlayBattleSE(BattleSEList.SE_PATTERN_D);
+                    m_AudioManager.PlayBattleSE(BattleSEList.SE_F_046);
                     StartCoroutine(WaitShowKeyManAction("Scare", 0.1f));
                 }
             }

@@ -4,8 +4,6 @@ using System;
 using System.Net.Sockets;
 using System.Linq;
 using System.Security.Cryptography;
-using Facebook.Unity;
-using Facebook.MiniJSON;
 using UnityEngine;
 
 public class TeldatiaAPIDecode
@@ -163,94 +161,94 @@ public class TeldatiaAPIDecode
         switch (id)
         {
             //rcv
-            case (short)PacketType.GameListResponseServerProperty: ServerListDataProto(data); break;
-            case (short)PacketType.GameCreateResponseServerProperty: GameCreateResponseProto(data); break;
-            case (short)PacketType.PlayerJoinInfoServer2DeviceProperty: PlayerJoinInfoProto(data); break;
-            case (short)PacketType.GameJoinResponseServerProperty: GameJoinResponseProto(data); break;
-            case (short)PacketType.GameLeaveRequestDevice2ServerProperty: GameLeaveRequestProto(data); break;
-            case (short)PacketType.GameLeaveResponseServerProperty: GameLeaveResponseProto(data); break;
-            case (short)PacketType.GetGameValueRespProperty: GetGameValueRespProto(data); break;
-            case (short)PacketType.GetDiscoverOrbRequestProperty: GetDiscoverOrbRequestProto(data); break;
-            case (short)PacketType.GetDiscoverOrbResponseProperty: GetDiscoverOrbResponseProto(data); break;
-            case (short)PacketType.VersusStartResponseProperty: VersusStartResponseProto(data); break;
-            case (short)PacketType.EnemyAttackProperty: EnemyAttackProto(data); break;
-            case (short)PacketType.GetAttackResponseProperty: GetAttackResponseProto(data); break;
-            case (short)PacketType.EnemyPhaseResponseProperty: EnemyPhaseResponseProto(data); break;
-            case (short)PacketType.GetEnemyPhaseIndexProperty: GetEnemyPhaseIndexProto(data); break;
-            case (short)PacketType.GetSendPhaseRespProperty: GetSendPhaseRespProto(data); break;
-            case (short)PacketType.EnemyEndRoundProperty: EnemyEndRoundProto(data); break;
-            case (short)PacketType.GetEndRoundResponseProperty: GetEndRoundResponseProto(data); break;
-            case (short)PacketType.GetUseItemRequestProperty: GetUseItemRequestProto(data); break;
-            case (short)PacketType.GetUseItemResponseProperty: GetUseItemResponseProto(data); break;
-            case (short)PacketType.GetUseDiceProperty: GetDiceProto(data); break;
-            case (short)PacketType.GetActiveSkillRequestProperty: GetActiveSkillRequestProto(data); break;
-            case (short)PacketType.GetActiveSkillResponseProperty: GetActiveSkillResponseProto(data); break;
-            case (short)PacketType.GetRequestRatioResponseProperty: GetRequestRatioResponseProto(data); break;
+            case (short)PacketType.RoomListRes: ServerListDataProto(data); break;
+            case (short)PacketType.RoomOpenRes: GameCreateResponseProto(data); break;
+            case (short)PacketType.RoomJoin: PlayerJoinInfoProto(data); break;
+            case (short)PacketType.RoomJoinRes: GameJoinResponseProto(data); break;
+            case (short)PacketType.RoomLeave: GameLeaveRequestProto(data); break;
+            case (short)PacketType.RoomLeaveRes: GameLeaveResponseProto(data); break;
+            case (short)PacketType.FightingValueRes: GetGameValueRespProto(data); break;
+            case (short)PacketType.BeadTurn: GetDiscoverOrbRequestProto(data); break;
+            case (short)PacketType.BeadTurnRes: GetDiscoverOrbResponseProto(data); break;
+            case (short)PacketType.GameStartRes: VersusStartResponseProto(data); break;
+            case (short)PacketType.Attack: EnemyAttackProto(data); break;
+            case (short)PacketType.AttackRes: GetAttackResponseProto(data); break;
+            case (short)PacketType.StepNumberRes: EnemyPhaseResponseProto(data); break;
+            case (short)PacketType.SendStepNumber: GetEnemyPhaseIndexProto(data); break;
+            case (short)PacketType.SendStepNumberRes: GetSendPhaseRespProto(data); break;
+            case (short)PacketType.RoundEnd: EnemyEndRoundProto(data); break;
+            case (short)PacketType.RoundEndRes: GetEndRoundResponseProto(data); break;
+            case (short)PacketType.UseItem: GetUseItemRequestProto(data); break;
+            case (short)PacketType.UseItemRes: GetUseItemResponseProto(data); break;
+            case (short)PacketType.UseDiceRes: GetDiceProto(data); break;
+            case (short)PacketType.LaunchSkill: GetActiveSkillRequestProto(data); break;
+            case (short)PacketType.LaunchSkillRes: GetActiveSkillResponseProto(data); break;
+            case (short)PacketType.UseRatioRes: GetRequestRatioResponseProto(data); break;
             //xml
-            case (short)PacketType.RcvUserLoginProperty: PlayerIDLoginResponseProto(data); break;
-            case (short)PacketType.RcvBindSNSProperty: BindSNSResp(data); break;
-            case (short)PacketType.RcvAppendFriendProperty: AppendFriendResp(data); break;
-            case (short)PacketType.FriendListProperty: FriendListResp(data); break;
+            case (short)PacketType.UserLoginRes: PlayerIDLoginResponseProto(data); break;
+            case (short)PacketType.UserAccessBindRes: BindSNSResp(data); break;
+            case (short)PacketType.AppendFriendsRes: AppendFriendResp(data); break;
+            case (short)PacketType.FriendListRes: FriendListResp(data); break;
             // These ids are consumed without parsing. Their only effect is clearing the timeout
             // above.
-            case (short)PacketType.RcvAskServerPathProperty: break;
-            case (short)PacketType.RcvRequestChangeHeroNameProperty: break;
-            case (short)PacketType.RcvUpdateQuickGameScoreProperty: RcvUpdateQuickGameScoreResp(data); break;
-            case (short)PacketType.RcvRequestSingleStageProperty: RcvRequestSingleStageResp(data); break;
-            case (short)PacketType.RcvCheckSingleStageProperty: RcvCheckSingleStageResp(data); break;
-            case (short)PacketType.RcvSingleStageListProperty: RcvSingleStageListResp(data); break;
-            case (short)PacketType.RcvQuickGameBetData: RcvQuickGameBetData(data); break;
-            case (short)PacketType.RcvRequestSingleStageRewardListProperty: RcvRequestSingleStageRewardListResp(data); break;
-            case (short)PacketType.RcvRequestSingleStageRewardProperty: RcvRequestSingleStageRewardResp(data); break;
-            case (short)PacketType.RcvRequestShopVersionProperty: RcvRequestShopVersionResp(data); break;
-            case (short)PacketType.RcvRequestShopDataProperty: RcvRequestShopDataResp(data); break;
-            case (short)PacketType.RcvRequestPurchaseProductProperty: RcvRequestPurchaseProductResp(data); break;
-            case (short)PacketType.RcvMissionListProperty:
+            case (short)PacketType.AskServerPathRequest: break;
+            case (short)PacketType.None: break;
+            case (short)PacketType.UpdateUserWorldScoreRes: RcvUpdateQuickGameScoreResp(data); break;
+            case (short)PacketType.SinglePlayerStageRes: RcvRequestSingleStageResp(data); break;
+            case (short)PacketType.CheckSingleStageRes: RcvCheckSingleStageResp(data); break;
+            case (short)PacketType.ReplySingleStageList: RcvSingleStageListResp(data); break;
+            case (short)PacketType.ReplyQuickRankTariffList: RcvQuickGameBetData(data); break;
+            case (short)PacketType.ReplySingleStageRewardList: RcvRequestSingleStageRewardListResp(data); break;
+            case (short)PacketType.ReplySingleStageRewardClearance: RcvRequestSingleStageRewardResp(data); break;
+            case (short)PacketType.ShoppingMallVersionRes: RcvRequestShopVersionResp(data); break;
+            case (short)PacketType.ProductListRes: RcvRequestShopDataResp(data); break;
+            case (short)PacketType.ProductPurchaseRes: RcvRequestPurchaseProductResp(data); break;
+            case (short)PacketType.MissionListRes:
                 {
                     Packet.MissionListRes pak = ProtoLoader.deserializeProtoObject<Packet.MissionListRes>(data);
                     pak.Exec();
                     break;
                 }
-            case (short)PacketType.RcvUpdateProgressByActionProperty:
+            case (short)PacketType.MissionExecutionRes:
                 {
                     Packet.MissionExecutionRes pak = ProtoLoader.deserializeProtoObject<Packet.MissionExecutionRes>(data);
                     pak.Exec();
                     break;
                 }
             //unknown
-            case (short)PacketType.RcvUserCharacterData: RcvPlayerHeroData(data); break;
-            case (short)PacketType.RcvUserMonsterData: RcvPlayerMonsterData(data); break;
-            case (short)PacketType.RcvUserItemData: RcvPlayerPropData(data); break;
-            case (short)PacketType.RcvUserMapData: RcvPlayerMapData(data); break;
-            case (short)PacketType.RcvUserFriendData: RcvPlayerFriendData(data); break;
-            case (short)PacketType.RcvUserAttributeData: RcvPlayerAttributeData(data); break;
-            case (short)PacketType.RcvRequestRankProperty: RcvRequestRankResp(data); break;
-            case (short)PacketType.RcvRequestGameServerAddressProperty: RcvRequestGameServerAddressResp(data); break;
-            case (short)PacketType.RcvAskServerMaintenance:
+            case (short)PacketType.ReplyUserRoleData: RcvPlayerHeroData(data); break;
+            case (short)PacketType.ReplyUserPetData: RcvPlayerMonsterData(data); break;
+            case (short)PacketType.ReplyUserItemData: RcvPlayerPropData(data); break;
+            case (short)PacketType.ReplyUserMapStageData: RcvPlayerMapData(data); break;
+            case (short)PacketType.ReplyUserFriendData: RcvPlayerFriendData(data); break;
+            case (short)PacketType.ReplyUserAttributeUnit: RcvPlayerAttributeData(data); break;
+            case (short)PacketType.ReplyUserRankingData: RcvRequestRankResp(data); break;
+            case (short)PacketType.AskServerPathRespons: RcvRequestGameServerAddressResp(data); break;
+            case (short)PacketType.AskServerMaintenanceRespons:
                 {
                     Packet.AskServerMaintenanceRespons pak = ProtoLoader.deserializeProtoObject<Packet.AskServerMaintenanceRespons>(data);
                     pak.Exec();
                     break;
                 }
             //信件
-            case (short)PacketType.RcvRequestMailListProperty: RcvRequestMailListResp(data); break;
-            case (short)PacketType.RcvRequestSendMailProperty: RcvRequestSendMailResp(data); break;
-            case (short)PacketType.RcvRequestHandleMailProperty: RcvRequestHandleMailResp(data); break;
+            case (short)PacketType.MessageListRes: RcvRequestMailListResp(data); break;
+            case (short)PacketType.MessageSendRes: RcvRequestSendMailResp(data); break;
+            case (short)PacketType.MessageActionRes: RcvRequestHandleMailResp(data); break;
 
             // Bonus Stage
-            case (short)PacketType.RcvRequestBonusStage: RcvRequestBonusStageResp(data); break;
-            case (short)PacketType.RcvClearBonusStage: RcvClearBonusStageResp(data); break;
+            case (short)PacketType.StartBonusStageRes: RcvRequestBonusStageResp(data); break;
+            case (short)PacketType.ClearBonusStageRes: RcvClearBonusStageResp(data); break;
 
             //抽卡
-            case (short)PacketType.GetRequestGachaProperty: RcvRequestGachaResp(data); break;
-            case (short)PacketType.GetRequestGachaListProperty: RcvRequestGachaListResp(data); break;
+            case (short)PacketType.GashaponResponses: RcvRequestGachaResp(data); break;
+            case (short)PacketType.GashaponMachineListRes: RcvRequestGachaListResp(data); break;
 
             //務農
-            case (short)PacketType.RcvRequestHarvestFarmProperty: RcvRequestHarvestFarmResp(data); break;
-            case (short)PacketType.RcvRequestUnlockFarmProperty: RcvRequestUnlockFarmResp(data); break;
+            case (short)PacketType.FarmingHarvestResponses: RcvRequestHarvestFarmResp(data); break;
+            case (short)PacketType.FarmingFieldUnlockResponses: RcvRequestUnlockFarmResp(data); break;
 
             //外掛檢查
-            case (short)PacketType.RcvHashCode:
+            case (short)PacketType.CheckHashCodeRes:
                 {
                     Packet.CheckHashCodeRes pak = ProtoLoader.deserializeProtoObject<Packet.CheckHashCodeRes>(data);
                     pak.Exec();
@@ -258,19 +256,19 @@ public class TeldatiaAPIDecode
                 }
                 
 
-            case (short)PacketType.RcvUpdateAttributeUnit: RcvUpdateAttUnit(data); break;
+            case (short)PacketType.UpdateAttributeUnit: RcvUpdateAttUnit(data); break;
 
             //教學
-            case (short)PacketType.RcvAdvanceTutorialProgressProperty: RcvTutorialProgressResp(data); break;
+            case (short)PacketType.AdvanceTutorialProgressRes: RcvTutorialProgressResp(data); break;
 
             //排行榜
-            case (short)PacketType.RcvAskLeaderboardProperty: RcvAskLeaderboardResp(data); break;
+            case (short)PacketType.AskLeaderboardRankingRes: RcvAskLeaderboardResp(data); break;
 
             //Quick Battle
-            case (short)PacketType.RcvRequestQuickBattle: RcvRequestQuickBattleResp(data); break;
-            case (short)PacketType.RcvQuickBattleStart: RcvQuickBattleStartPacket(data); break;
+            case (short)PacketType.QuickBattleRes: RcvRequestQuickBattleResp(data); break;
+            case (short)PacketType.QuickBattleStart: RcvQuickBattleStartPacket(data); break;
             //共通
-            case (short)PacketType.RcvCommonErrorMsg: RcvCommonErrorMsg(data); break;
+            case (short)PacketType.ClientErrorMessage: RcvCommonErrorMsg(data); break;
             default:
                 // Unlisted ids fall back to reflection, building a type name from the enum name,
                 // e.g. "Packet." plus the PacketType member name. Type.GetType with no assembly

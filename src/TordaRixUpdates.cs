@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ProgressData = TordaRixUpdatesData.ProgressData;
 
 /// <summary>
 /// Runs update task chains over shared node data; only one chain or server load may run at a time.

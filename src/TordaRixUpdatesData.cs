@@ -369,7 +369,7 @@ public class TordaRixUpdatesData
     /// </summary>
     public void Init()
     {
-        this.Init(string.Empty, NodeType.Common, 3, 30f);
+        this.Init(string.Empty, NodeType.Regist, 3, 30f);
     }
 
 

@@ -281,7 +281,7 @@ public class UIBattle : MonoBehaviour
 		// BONUS_STAGE_COUNT.
 		UIBonusGet bonusUI = m_BonusGetObjList[id];
 
-		if( getType == BonusType.Gold)
+		if( getType == BonusType.MoneyBig)
 		{
 			bonusUI.m_BonusGetImage.sprite = m_GiftMoneyBigSprite;
 		}

@@ -109,7 +109,7 @@ public class UICommunityPanel : MonoBehaviour
         }
 
         // 通知視窗
-        MonoSingleton<AudioManager>.Instance.PlayFlowSE(Constants.AudioDefaultSE.Announcement);
+        MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_F_016);
         // The raycaster is turned back off by the popup when it finishes closing, whether
         // confirmed or dismissed.
         MonoSingleton<UIManager>.Instance.m_UILoading.m_GraphicRaycaster.enabled = true;
@@ -304,7 +304,7 @@ public class UICommunityPanel : MonoBehaviour
     /// </summary>
     public void SendGoldToFriends()
     {
-        MonoSingleton<AudioManager>.Instance.PlayFlowSE(Constants.AudioDefaultSE.Announcement);
+        MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_F_016);
 
         // The sound plays even when nothing is selected.
         if (m_SendGoldFriendList.Count == 0) { return; }
@@ -521,7 +521,7 @@ public class UICommunityPanel : MonoBehaviour
 
     public void DisplayFriendListGrid()
     {
-        MonoSingleton<AudioManager>.Instance.PlayFlowSE(Constants.AudioDefaultSE.Announcement);
+        MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_F_016);
 
         // Switching tabs toggles the grid parents, not the grids, so the counts below reflect the
         // shown grid.
@@ -565,14 +565,14 @@ public class UICommunityPanel : MonoBehaviour
 
     public void OpenInviteWindow()
     {
-        MonoSingleton<AudioManager>.Instance.PlayFlowSE(Constants.AudioDefaultSE.Announcement);
+        MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_F_016);
 
         m_SocketNetManager.m_FacebookAgent.OpenInviteWindow();
     }
 
     public void GoToMainMenu()
     {
-        MonoSingleton<AudioManager>.Instance.PlayFlowSE(Constants.AudioDefaultSE.Return);
+        MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_F_025);
 
         m_isBackToLobby = true;
         MonoSingleton<StageManager>.Instance.m_LobbyStage.ChangePhaseToMainMenuFromCommunity();

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityConstant;
 
 /// <summary>
 /// Shop preview for a dice: name, info, skill icon, model slot and gold or emerald purchase

@@ -985,11 +985,11 @@ public class UILoading : MonoBehaviour
     #region UICheckWindow
     public void ShowCheckWindow(string msg, int price, UICheckWindow.CheckType checkType, Action confirm)
     {
-        if (checkType == UICheckWindow.CheckType.Gold)
+        if (checkType == UICheckWindow.CheckType.Purchase_Coin)
         {
             ShowPurchaseMsg(msg, false, null, price, -1, confirm, null, null);
         }
-        else if (checkType == UICheckWindow.CheckType.Gold)
+        else if (checkType == UICheckWindow.CheckType.Purchase_Diamond)
         {
             ShowPurchaseMsg(msg, false, null, -1, price, null, confirm, null);
         }

@@ -317,7 +317,7 @@ public class UIPlayerDataWindow : MonoBehaviour
             {
                 m_MissionGrid.transform.GetChild(i).gameObject.SetActive(false);
             }
-        }, null);
+        });
     }
 
     /// <summary>
@@ -439,7 +439,7 @@ public class UIPlayerDataWindow : MonoBehaviour
             {
                 Destroy(itemGrid.GetChild(i).gameObject);
             }
-        }, null);
+        });
     }
     #endregion
 

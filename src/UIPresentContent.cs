@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityConstant;
 
 /// <summary>
 /// One line in a bundle's contents: icon and "name x amount" of one product.

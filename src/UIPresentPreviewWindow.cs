@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DataCenter;
-using UnityConstant;
+using static DataCenter;
 
 /// <summary>
 /// Confirm dialog for a shop bundle showing its name, icon, purchase limit, price and contained

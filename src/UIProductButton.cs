@@ -566,7 +566,7 @@ public class UIProductButton : MonoBehaviour {
         // The farm-unlock handler is registered again here because another tile may have taken the
         // shared slot since Initial ran.
         MonoSingleton<SocketNetManager>.Instance.RequestUnlockFarmReaction = this.unlockTree;
-        if (m_ProductData.m_MainProduct.product_type == (int)ProductType.Emerald) {
+        if (m_ProductData.m_MainProduct.product_type == (int)Packet.productConfig.PRODUCT_TYPE_CASH) {
             // The gem purchase result is saved even when the store reports failure. The server
             // report that follows is also sent either way.
             MonoSingleton<DataCenter>.Instance.SavePurchasedEmeraldResult(m_ProductData.m_MainProduct, iAndroidSignature_OrIosBase64EncodedTransactionReceipt, iAndroidOriginalJson, m_ProductCurrency, m_ProductRealPrice);

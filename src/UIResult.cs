@@ -324,7 +324,7 @@ public class UIResult : MonoBehaviour
 					{
 						if (m_AddGold > 0)
 						{
-							AudioManager.Instance.PlayBattleSE(SEID.SE_MONEY);
+							AudioManager.Instance.PlayBattleSE(BattleSEList.SE_F_021);
 							m_VersusMoneyText.text = m_TotalGold.ToString();
 						}
 
@@ -475,7 +475,7 @@ public class UIResult : MonoBehaviour
 						{
 							if (m_AddGold > 0 || m_AddEmerald > 0)
 							{
-								AudioManager.Instance.PlayBattleSE(SEID.SE_MONEY);
+								AudioManager.Instance.PlayBattleSE(BattleSEList.SE_F_021);
 
 								// Shown totals are read again from the player data that the
 								// earlier sync request refreshes, and are not computed from the
@@ -682,7 +682,7 @@ public class UIResult : MonoBehaviour
 						m_WaitAddScoreTime -= Time.deltaTime;
 						if (m_WaitAddScoreTime <= 0.0f)
 						{
-							AudioManager.Instance.PlayBattleSE(SEID.SE_MONEY);
+							AudioManager.Instance.PlayBattleSE(BattleSEList.SE_F_021);
 							int ttemp = Player.Instance.m_RemoteAttData.account_emerald + Player.Instance.m_RemoteAttData.official_emerald;
 							m_StoryDiamondText.text = ttemp.ToString();
 							m_StoryMoneyText.text = Player.Instance.m_RemoteAttData.account_gold.ToString();
@@ -808,7 +808,7 @@ public class UIResult : MonoBehaviour
 		m_BonusGetAmountText.text = "Bonus x " + m_BonusList.Count.ToString();
 		m_BonusAnimator.SetTrigger("In_Bonus");
 
-		AudioManager.Instance.PlayBattleSE(SEID.SE_CLEAR);
+		AudioManager.Instance.PlayBattleSE(BattleSEList.SE_F_022);
 
 		m_isResultPlaying = true;
 	}
@@ -936,7 +936,7 @@ public class UIResult : MonoBehaviour
 		}
 
 		m_StoryAnimator.SetTrigger("In_Victory");
-		AudioManager.Instance.PlayBattleSE(SEID.SE_CLEAR);
+		AudioManager.Instance.PlayBattleSE(BattleSEList.SE_F_022);
 		m_isResultPlaying = true;
 	}
 
@@ -969,7 +969,7 @@ public class UIResult : MonoBehaviour
 		if (m_isPlayerWin)
 		{
 			m_VersusAnimator.SetTrigger("In_Victory");
-			AudioManager.Instance.PlayBattleSE(SEID.SE_CLEAR);
+			AudioManager.Instance.PlayBattleSE(BattleSEList.SE_F_022);
 		}
 		else
 		{
@@ -1051,7 +1051,7 @@ public class UIResult : MonoBehaviour
 		if (m_isPlayerWin)
 		{
 			m_VersusAnimator.SetTrigger("In_Victory");
-			AudioManager.Instance.PlayBattleSE(SEID.SE_CLEAR);
+			AudioManager.Instance.PlayBattleSE(BattleSEList.SE_F_022);
 		}
 		else
 		{

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using AI;
-using BestHTTP.SocketIO;
 using Packet;
 
 public class UIScroll_Boat : MonoBehaviour, IBeginDragHandler, IEndDragHandler

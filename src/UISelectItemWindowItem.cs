@@ -49,7 +49,7 @@ public class UISelectItemWindowItem : MonoBehaviour, IEventSystemHandler, IPoint
                 m_PressTime = 0;
                 m_isDown = false;
                 ShowItemInfo();
-                MonoSingleton<AudioManager>.Instance.PlayFlowSE(AudioManager.CommonFlowAudio.InteractiveButton);
+                MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_F_016);
             }
         }
     }

@@ -233,7 +233,7 @@ public class UISelectTeamPanel : MonoBehaviour
     /// Snaps the grid to the current team with no animation and disables scrolling.
     /// UpdateTeamGridPos turns scrolling back on once the position matches.
     /// </summary>
-    public void PanelDataInitial(bool isShowBackBtn)
+    public void PanelDataInitial(bool isShowBackBtn = true)
     {
         m_isLeaving = false;
         m_isBackToPrePhase = false;

@@ -55,7 +55,7 @@ public class UIStartPage : MonoBehaviour {
         DebugTool.enableTryCatch = true;
         DebugTool.TryCatch(() => {
             _startPage.interactiveStart = false;
-        }, null);
+        });
     }
 
 	private void Start () {
@@ -76,7 +76,7 @@ public class UIStartPage : MonoBehaviour {
             MonoSingleton<UIManager>.Instance.m_UILoading.BlackScreenFadeOut();
             // BGM mute follows the saved music setting each time the page is enabled.
             this._audioSourceBGM.mute = !MonoSingleton<Player>.Instance.m_LocalData.m_IsMusicOn;
-        }, null);
+        });
     }
 
     private void OnDisable() {
@@ -392,7 +392,7 @@ public class UIStartPage : MonoBehaviour {
                     MonoSingleton<ResourceManager>.Instance.LoadLevelAsync("StartPage", false, null);
                 }
             });
-        }, null);
+        });
     }
 
     /// <summary>

@@ -157,7 +157,7 @@ public class UITeamEditInfoPanel : MonoBehaviour,IPointerDownHandler,IPointerUpH
 		
 		SkillID _Type = m_UITeamEditPanel.m_CharacterParamDic[m_PresentTeam.pet_list[m_PetIndex].pet_code].m_SkillID;
 		m_BuffIconImage.transform.gameObject.SetActive(false);
-		if(_Type != SkillID.none)
+		if(_Type != SkillID.None)
 		{
 			
 			if(m_UITeamEditPanel.m_SkillIconMapping[_Type] != null)
@@ -205,7 +205,7 @@ public class UITeamEditInfoPanel : MonoBehaviour,IPointerDownHandler,IPointerUpH
 		m_RoleSpeedPoint.text 		= _Param.m_SpeedPoint;
 
 		SkillID _Type = m_UITeamEditPanel.m_CharacterParamDic[_PetCode].m_SkillID;
-		if(_Type != SkillID.none)
+		if(_Type != SkillID.None)
 		{
 			m_BuffIconImage.sprite = m_UITeamEditPanel.m_SkillIconMapping[_Type];
 			m_BuffIconImage.transform.gameObject.SetActive(true);

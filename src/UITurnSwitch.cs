@@ -268,7 +268,7 @@ public class UITurnSwitch : MonoBehaviour {
 			// Clearing m_canSwitch stops a second click from asking for the switch again in the
 			// same turn.
 			MonoSingleton<StageManager>.Instance.m_StageData.SetChangeTurnFlag(m_canSwitch);
-			MonoSingleton<AudioManager>.Instance.PlayBattleSE(SkillAudioManager.SkillAudioID.S127);
+			MonoSingleton<AudioManager>.Instance.PlayBattleSE(BattleSEList.SE_F_016);
 			m_isLocal = false;
 			m_canSwitch = false;
 		}

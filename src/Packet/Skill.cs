@@ -61,4 +61,41 @@ namespace Packet {
 		global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
 		{ return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
     }
+
+	/// <summary>
+	/// The skill a character launches: its skill ids with the rate that activated it and the
+	/// additional rates.
+	/// </summary>
+	[global::System.Serializable, global::ProtoBuf.ProtoContract(Name = @"skillData")]
+	public partial class skillData : global::ProtoBuf.IExtensible{
+		private int _character_id;
+		[global::ProtoBuf.ProtoMember(1, IsRequired = true, Name = @"character_id", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+		public int character_id
+		{
+			get { return _character_id; }
+			set { _character_id = value; }
+		}
+		private readonly global::System.Collections.Generic.List<int> _skill_id = new global::System.Collections.Generic.List<int>();
+		[global::ProtoBuf.ProtoMember(2, Name = @"skill_id", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+		public global::System.Collections.Generic.List<int> skill_id
+		{
+			get { return _skill_id; }
+		}
+		private int _active_rate;
+		[global::ProtoBuf.ProtoMember(3, IsRequired = true, Name = @"active_rate", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+		public int active_rate
+		{
+			get { return _active_rate; }
+			set { _active_rate = value; }
+		}
+		private readonly global::System.Collections.Generic.List<int> _additional_rate = new global::System.Collections.Generic.List<int>();
+		[global::ProtoBuf.ProtoMember(4, Name = @"additional_rate", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+		public global::System.Collections.Generic.List<int> additional_rate
+		{
+			get { return _additional_rate; }
+		}
+		private global::ProtoBuf.IExtension extensionObject;
+		global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+		{ return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+	}
 }

@@ -108,6 +108,51 @@ namespace Packet
       { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
   }
   
+  [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"FarmingFieldUnlockResponses")]
+  public class FarmingFieldUnlockResponses : global::ProtoBuf.IExtensible
+  {
+    public FarmingFieldUnlockResponses() {}
+    
+    public static event Action<FarmingFieldUnlockResponses> resultEvent;
+
+    private int _status_code;
+    [global::ProtoBuf.ProtoMember(1, IsRequired = true, Name=@"status_code", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int status_code
+    {
+      get { return _status_code; }
+      set { _status_code = value; }
+    }
+    private int _tree_number;
+    [global::ProtoBuf.ProtoMember(2, IsRequired = true, Name=@"tree_number", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int tree_number
+    {
+      get { return _tree_number; }
+      set { _tree_number = value; }
+    }
+    private long _target_date;
+    [global::ProtoBuf.ProtoMember(3, IsRequired = true, Name=@"target_date", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public long target_date
+    {
+      get { return _target_date; }
+      set { _target_date = value; }
+    }
+    private int _tree_type;
+    [global::ProtoBuf.ProtoMember(4, IsRequired = true, Name=@"tree_type", DataFormat = global::ProtoBuf.DataFormat.TwosComplement)]
+    public int tree_type
+    {
+      get { return _tree_type; }
+      set { _tree_type = value; }
+    }
+    private global::ProtoBuf.IExtension extensionObject;
+    global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
+      { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
+
+    public static void Reset()
+    {
+      resultEvent = null;
+    }
+  }
+  
   [global::System.Serializable, global::ProtoBuf.ProtoContract(Name=@"FarmingHarvestRequest")]
   public class FarmingHarvestRequest : global::ProtoBuf.IExtensible
   {

@@ -1,0 +1,46 @@
+public enum ItemType
+{
+	Character = 1,
+	Monster = 2,
+	Dice = 3,
+	Item = 4,
+	Orb = 5,
+	Gold = 6,
+	Emerald = 7,
+	GiftContent = 14,
+	Box = 16,
+};
+
+public enum ItemCurrency
+{
+	Gold = 1,
+	Emerald = 2,
+	CashTWD = 3,
+	CashUSD = 4,
+};
+
+public enum ItemStatusType
+{
+	NotForSale = 0,
+	OnSale = 1,
+	LimtedTimeOnSale = 2,
+	NewProduct = 3,
+	SpecialSale = 4,
+};
+
+public enum ProductType
+{
+	Dice = 3,
+	Item = 4,
+	Orb = 5,
+	Gold = 6,
+	Crystal = 7,
+	OtherProduct = 13,
+};
+
+public enum UserItemType
+{
+	Dice = 3,
+	Item = 4,
+	Orb = 5,
+};

@@ -1,0 +1,5 @@
+public enum MsgCode
+{
+	SUCCESS = 1,
+	PassiveLogout = -1,
+};

@@ -1,0 +1,228 @@
+// Part of the plain stand-in for the Unity engine: engine components with nothing to simulate here
+// (Animator, Animation, audio, camera, physics, renderers, particles). They keep the values set on
+// them and report rest; an animation ends at once.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+
+    public class AnimatorControllerParameter
+    {
+        public string name { get; internal set; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string m_Name;
+        public float normalizedTime { get { return 1f; } }
+        public bool IsName(string name) { return m_Name != null && (name == m_Name || name.EndsWith("." + m_Name)); }
+    }
+
+    // Parameters are kept by name hash; the current state is the last one passed to Play.
+    public class Animator : Behaviour
+    {
+        [NonSerialized] readonly Dictionary<int, object> m_Values = new Dictionary<int, object>();
+        [NonSerialized] readonly Dictionary<int, string> m_Names = new Dictionary<int, string>();
+        [NonSerialized] string m_State;
+        static readonly Dictionary<int, string> s_HashNames = new Dictionary<int, string>();
+
+        public static int StringToHash(string name)
+        {
+            int hash = 0;
+            foreach (char ch in name) hash = unchecked(hash * 31 + ch);
+            s_HashNames[hash] = name;
+            return hash;
+        }
+
+        void Set(int id, object value)
+        {
+            m_Values[id] = value;
+            if (s_HashNames.TryGetValue(id, out string name)) m_Names[id] = name;
+        }
+
+        public void SetBool(string name, bool value) { Set(StringToHash(name), value); }
+        public void SetBool(int id, bool value) { Set(id, value); }
+        public bool GetBool(string name) { return m_Values.TryGetValue(StringToHash(name), out object v) && v is bool b && b; }
+        public void SetFloat(string name, float value) { Set(StringToHash(name), value); }
+        public void SetInteger(string name, int value) { Set(StringToHash(name), value); }
+        public void SetTrigger(string name) { Set(StringToHash(name), true); }
+        public void SetTrigger(int id) { Set(id, true); }
+        public void ResetTrigger(string name) { Set(StringToHash(name), false); }
+        public void Play(string stateName) { m_State = stateName; }
+        public void Play(string stateName, int layer) { m_State = stateName; }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State }; }
+        public bool IsInTransition(int layerIndex) { return false; }
+        public AnimatorCullingMode cullingMode { get; set; }
+        public bool isInitialized { get { return isActiveAndEnabled; } }
+        public AnimatorControllerParameter[] parameters
+        {
+            get
+            {
+                var list = new List<AnimatorControllerParameter>();
+                foreach (string n in m_Names.Values) list.Add(new AnimatorControllerParameter { name = n });
+                return list.ToArray();
+            }
+        }
+    }
+
+    public class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    public enum QueueMode { CompleteOthers, PlayNow = 2 }
+
+    public sealed class AnimationState
+    {
+        public float speed { get; set; } = 1f;
+        public float time { get; set; }
+    }
+
+    public sealed class Animation : Behaviour
+    {
+        [NonSerialized] readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
+        public AnimationClip clip { get; set; }
+        public bool isPlaying { get { return false; } }
+        public bool Play() { return true; }
+        public bool Play(string animation) { return true; }
+        public AnimationState PlayQueued(string animation, QueueMode queue) { return this[animation]; }
+        public AnimationState this[string name]
+        {
+            get { if (!m_States.TryGetValue(name, out AnimationState s)) m_States[name] = s = new AnimationState(); return s; }
+        }
+    }
+
+    public sealed class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool mute { get; set; }
+        public bool loop { get; set; }
+        public float pitch { get; set; } = 1f;
+        public bool isPlaying { get { return false; } }
+        public void Play() { }
+        public void Stop() { }
+    }
+
+    public sealed class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+    }
+
+    public struct Ray
+    {
+        internal Ray(Vector3 origin, Vector3 direction) { }
+    }
+
+    public struct Plane
+    {
+    }
+
+    public sealed class Camera : Behaviour
+    {
+        public float fieldOfView { get; set; } = 60f;
+        public Matrix4x4 worldToCameraMatrix { get { return new Matrix4x4(); } }
+        public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
+        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
+        public Ray ScreenPointToRay(Vector3 position) { return new Ray(position, Vector3.forward); }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        public bool blocksRaycasts { get; set; } = true;
+    }
+
+    public class Collider : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isTrigger { get; set; }
+        public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+    }
+
+    public sealed class BoxCollider : Collider { }
+    public sealed class SphereCollider : Collider { public float radius { get; set; } = 0.5f; }
+    public sealed class MeshCollider : Collider { }
+
+    public class Collision
+    {
+        public GameObject gameObject { get { return null; } }
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get { return null; } }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get { return null; } }
+    }
+
+    public class Collider2D : Behaviour
+    {
+    }
+
+    public sealed class Physics
+    {
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+    }
+
+    public class Physics2D
+    {
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return new RaycastHit2D(); }
+    }
+
+    public enum RigidbodyConstraints { None = 0, FreezePosition = 14, FreezeAll = 126 }
+
+    public sealed class Rigidbody : Component
+    {
+        public Vector3 velocity { get; set; }
+        public float mass { get; set; } = 1f;
+        public bool useGravity { get; set; } = true;
+        public RigidbodyConstraints constraints { get; set; }
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) { }
+    }
+
+    public class Renderer : Component
+    {
+        public Material material { get; set; }
+        public bool receiveShadows { get; set; } = true;
+        public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
+        public bool useLightProbes { get; set; } = true;
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+    public sealed class SpriteRenderer : Renderer { public Sprite sprite { get; set; } }
+
+    public sealed class MeshFilter : Component
+    {
+        public Mesh mesh { get; set; }
+    }
+
+    public sealed class Light : Behaviour
+    {
+    }
+
+    public sealed class ParticleSystem : Component
+    {
+        public void Play() { }
+        public void Stop() { }
+    }
+
+    public sealed class RectTransformUtility
+    {
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            localPoint = screenPoint - (Vector2)rect.position;
+            return true;
+        }
+    }
+}
+
+namespace UnityEngine.Rendering
+{
+    public enum ShadowCastingMode { Off, On, TwoSided, ShadowsOnly }
+}
