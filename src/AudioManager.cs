@@ -112,13 +112,6 @@ public class AudioManager : MonoSingleton<AudioManager>
     private float m_MusicPitch = 1f;
     #endregion
 
-    /// <summary>Flow track on the music channel, BGM_F_NONE if none.</summary>
-    public FlowMusicList CurrentFlowMusic { get { return m_FlowMusic; } }
-    /// <summary>Battle track on the music channel, BGM_B_NONE if none.</summary>
-    public BattleMusicList CurrentBattleMusic { get { return m_BattleMusic; } }
-    /// <summary>Whether the music channel's track has its clip and has started.</summary>
-    public bool IsMusicStarted { get { return m_MusicStarted; } }
-
     void Awake()
     {
         m_FlowMusicSet = new AudioClipSet(this.gameObject.AddComponent<AudioDataSource>());
@@ -647,11 +640,6 @@ public class AudioManager : MonoSingleton<AudioManager>
     public void PlayLoopEffect(BattleSEList _SE, bool _Loop)
     {
         PlayLoopEffect((int)_SE, _Loop);
-    }
-
-    public void PlayLoopEffect(FlowSEList _SE, bool _Loop)
-    {
-        PlayLoop(m_FlowSESet, m_AudioSetting != null ? m_AudioSetting.SEFlow : null, (int)_SE, _Loop);
     }
 
     public void StopLoopSE()

@@ -1,23 +1,13 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
-[Collection("Host")]
-public class AudioManagerTests : IDisposable
+public class AudioManagerTests : HostTest
 {
-    readonly string m_DataPath = Path.Combine(Path.GetTempPath(), "AudioManagerTests-" + Guid.NewGuid().ToString("N"));
-
-    public AudioManagerTests()
+    /// <summary>The clip on the music channel (the manager's first AudioSource), null when none plays.</summary>
+    static string Music(AudioManager audio)
     {
-        Host.Reset();
-        Host.PersistentDataPath = m_DataPath;
-    }
-
-    public void Dispose()
-    {
-        Host.Reset();
-        try { Directory.Delete(m_DataPath, true); } catch (IOException) { }
+        AudioClip clip = audio.GetComponent<AudioSource>().clip;
+        return clip == null ? null : clip.name;
     }
 
     [Fact]
@@ -41,12 +31,11 @@ public class AudioManagerTests : IDisposable
         audio.LoadVoice();
         audio.PlayBattleMusic(BattleMusicList.BGM_B_01, BattleMusicList.BGM_B_NONE);
         Assert.False(audio.IsLoadBattleComplete());
-        Assert.False(audio.IsMusicStarted);
+        Assert.Null(Music(audio));
 
         Assert.True(Host.RunUntil(audio.IsLoadBattleComplete, 5f));
         Assert.False(audio.IsLoadFlowComplete());
-        Assert.Equal(BattleMusicList.BGM_B_01, audio.CurrentBattleMusic);
-        Assert.True(audio.IsMusicStarted);
+        Assert.Equal("BGM_B_01", Music(audio), ignoreCase: true);
 
         // AudioSetting has an entry for every battle track: the lose result (the last id) plays.
         audio.PlayLastMusic((int)BattleMusicList.BGM_F_06, -1);
@@ -82,13 +71,14 @@ public class AudioManagerTests : IDisposable
         // The next run: the saved settings are read again and login initialises the manager.
         Host.Reset();
         Host.PersistentDataPath = m_DataPath;
-        MonoSingleton<Player>.Instance.ToString();
+        player = MonoSingleton<Player>.Instance;
         Host.Step();
+        Assert.False(player.m_LocalData.m_IsMusicOn);
+        Assert.True(player.m_LocalData.m_IsSoundOn);
         audio = MonoSingleton<AudioManager>.Instance;
         audio.Initial();
         Assert.False(audio.IsMusicON());
         Assert.True(audio.IsSoundON());
-        Assert.False(MonoSingleton<Player>.Instance.m_LocalData.m_IsMusicOn);
     }
 
     [Fact]
@@ -101,23 +91,21 @@ public class AudioManagerTests : IDisposable
         stages.ChangeStage(StageManager.StageList.LobbyStage, false);
         Assert.True(Host.RunUntil(() => stages.m_IsChangeStageComplete && audio.IsLoadFlowComplete(), 10f));
         audio.PlayFlowMusic(FlowMusicList.BGM_F_02);   // the lobby's main menu (LobbyStage.cs:483)
-        Assert.Equal(FlowMusicList.BGM_F_02, audio.CurrentFlowMusic);
+        Assert.Equal("BGM_F_02", Music(audio), ignoreCase: true);
 
         stages.ChangeStage(StageManager.StageList.BattleStage);
-        Assert.Equal(FlowMusicList.BGM_F_NONE, audio.CurrentFlowMusic);
+        Assert.Null(Music(audio));
         Assert.True(Host.RunUntil(() => stages.m_IsChangeStageComplete && audio.IsLoadBattleComplete(), 10f));
         audio.PlayBattleMusic(BattleMusicList.BGM_B_01, BattleMusicList.BGM_B_NONE);   // BattleStage.Start
         audio.PlayFlowMusic(FlowMusicList.BGM_F_02);   // flow music has no place in a battle
-        Assert.Equal(BattleMusicList.BGM_B_01, audio.CurrentBattleMusic);
-        Assert.True(audio.IsMusicStarted);
+        Assert.Equal("BGM_B_01", Music(audio), ignoreCase: true);
 
         stages.ChangeStage(StageManager.StageList.LobbyStage);
-        Assert.Equal(BattleMusicList.BGM_B_NONE, audio.CurrentBattleMusic);
+        Assert.Null(Music(audio));
         Assert.True(Host.RunUntil(() => stages.m_IsChangeStageComplete && audio.IsLoadFlowComplete(), 10f));
         Assert.False(audio.IsLoadBattleComplete());
         audio.PlayFlowMusic(FlowMusicList.BGM_F_02);
-        Assert.Equal(FlowMusicList.BGM_F_02, audio.CurrentFlowMusic);
-        Assert.True(audio.IsMusicStarted);
+        Assert.Equal("BGM_F_02", Music(audio), ignoreCase: true);
     }
 
     static UILobbyOption NewOptionPanel()
