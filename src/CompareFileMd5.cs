@@ -28,7 +28,7 @@ public class CompareFileMd5 : TordaRixUpdatesTask
 
 			if (TordaRixUpdatesData.Instance.CurrentList == null)	// 沒有舊檔案，全部都要下載
 			{
-				foreach(DictionaryEntry item in TordaRixUpdatesData.Instance.DestList)
+				foreach(DictionaryEntry item in new Hashtable(TordaRixUpdatesData.Instance.DestList))
 				{
 					if (string.IsNullOrEmpty(item.Key as string))
 					{
@@ -56,7 +56,7 @@ public class CompareFileMd5 : TordaRixUpdatesTask
 			else		// 需要檢查更新檔案，並刪除不存在的檔案
 			{
 				#region 找出刪除清單
-				foreach(DictionaryEntry item in TordaRixUpdatesData.Instance.CurrentList)
+				foreach(DictionaryEntry item in new Hashtable(TordaRixUpdatesData.Instance.CurrentList))
 				{
 					if (string.IsNullOrEmpty(item.Key as string))
 					{
@@ -81,7 +81,7 @@ public class CompareFileMd5 : TordaRixUpdatesTask
 				}
 				#endregion
 				#region 找出更新清單
-				foreach(DictionaryEntry item2 in TordaRixUpdatesData.Instance.DestList)
+				foreach(DictionaryEntry item2 in new Hashtable(TordaRixUpdatesData.Instance.DestList))
 				{
 					if (string.IsNullOrEmpty(item2.Key as string))
 					{

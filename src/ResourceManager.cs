@@ -374,7 +374,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
             if (bundle == null)
             {
                 Log(string.Format("無法讀取AssetBundle:{0} , 嘗試讀取Resource下資源", bundleName), 0);
-                var go = Resources.Load(assetName.Replace("assets/", null));
+                var go = Resources.Load(assetName.Replace("assets/", null).Replace("resources/", null));
 
                 if (go == null)
                 {
@@ -450,7 +450,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
             {
                 Log("沒有此檔案,嘗試讀取Resources底下檔案 : " + bundleName, 1);
 
-                Object obj = Resources.Load(assetName.Replace("assets/", null), type);
+                Object obj = Resources.Load(assetName.Replace("assets/", null).Replace("resources/", null), type);
 
                 if (obj == null)
                 {
@@ -868,9 +868,9 @@ public class ResourceManager : MonoSingleton<ResourceManager>
             return null;
         }
 
-        if (_bundleDict.ContainsKey(Path.GetFileName(bundleName)) || _loadingAssetsList.Contains(bundleName))
+        if (_bundleDict.ContainsKey(bundleName) || _loadingAssetsList.Contains(bundleName))
         {
-            return null;
+            return _bundleDict.ContainsKey(bundleName) ? _bundleDict[bundleName] : null;
         }
 
         _loadingAssetsList.Add(bundleName);
@@ -909,7 +909,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
             return null;
         }
 
-        AddBundleDict(Path.GetFileName(bundleName), tmpAssetBundle);
+        AddBundleDict(bundleName, tmpAssetBundle);
         _loadingAssetsList.Remove(bundleName);
 
         ResetReleaseTimer();
@@ -938,11 +938,11 @@ public class ResourceManager : MonoSingleton<ResourceManager>
             yield break;
         }
 
-        if (_bundleDict.ContainsKey(Path.GetFileName(bundleName)))
+        if (_bundleDict.ContainsKey(bundleName))
         {
             if (finishEvent != null)
             {
-                finishEvent(_bundleDict[Path.GetFileName(bundleName)]);
+                finishEvent(_bundleDict[bundleName]);
             }
             yield break;
         }
@@ -1012,7 +1012,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 
         req.assetBundle.name = bundleName;
 
-        AddBundleDict(Path.GetFileName(bundleName), req.assetBundle);
+        AddBundleDict(bundleName, req.assetBundle);
 
         if (finishEvent != null)
         {

@@ -543,9 +543,9 @@ public class TordaRixUpdates
 
         // Node identification task
         
-        TordaRixUpdatesTask _checkSoftUpdatesServer = new CheckSoftUpdatesServer(null);
+        TordaRixUpdatesTask _checkSoftUpdatesServer = new CheckSoftUpdatesServer(
         new RequestNodeInfo(
-        _updateEnd);
+        _updateEnd));
 
         _checkSoftUpdatesServer.OnUpdateFinish += delegate(object[] iParmas)
         {

@@ -13,20 +13,29 @@ namespace UnityEngine
         public string name { get; internal set; }
     }
 
+    // An animation ends at once: its normalized time is already past its end (1).
     public struct AnimatorStateInfo
     {
-        internal string m_Name;
-        public float normalizedTime { get { return 1f; } }
-        public bool IsName(string name) { return m_Name != null && (name == m_Name || name.EndsWith("." + m_Name)); }
+        internal Animator m_Animator;
+        public float normalizedTime { get { return 2f; } }
+        public bool IsName(string name) { return m_Animator != null && m_Animator.Reached(name); }
     }
 
-    // Parameters are kept by name hash; the current state is the last one passed to Play.
+    // Parameters are kept by name hash. There is no state graph here, and an animation ends at once:
+    // after each change (Play, a trigger, a parameter taking a new value) the animator reaches a state
+    // in the frame it is first asked about and has left it by the next frame.
     public class Animator : Behaviour
     {
         [NonSerialized] readonly Dictionary<int, object> m_Values = new Dictionary<int, object>();
         [NonSerialized] readonly Dictionary<int, string> m_Names = new Dictionary<int, string>();
-        [NonSerialized] string m_State;
+        [NonSerialized] readonly Dictionary<string, int> m_Reached = new Dictionary<string, int>();
         static readonly Dictionary<int, string> s_HashNames = new Dictionary<int, string>();
+
+        internal bool Reached(string state)
+        {
+            if (!m_Reached.TryGetValue(state, out int frame)) m_Reached[state] = frame = Host.s_Frame;
+            return frame == Host.s_Frame;
+        }
 
         public static int StringToHash(string name)
         {
@@ -38,6 +47,7 @@ namespace UnityEngine
 
         void Set(int id, object value)
         {
+            if (!m_Values.TryGetValue(id, out object old) || !Equals(old, value)) m_Reached.Clear();
             m_Values[id] = value;
             if (s_HashNames.TryGetValue(id, out string name)) m_Names[id] = name;
         }
@@ -47,12 +57,12 @@ namespace UnityEngine
         public bool GetBool(string name) { return m_Values.TryGetValue(StringToHash(name), out object v) && v is bool b && b; }
         public void SetFloat(string name, float value) { Set(StringToHash(name), value); }
         public void SetInteger(string name, int value) { Set(StringToHash(name), value); }
-        public void SetTrigger(string name) { Set(StringToHash(name), true); }
-        public void SetTrigger(int id) { Set(id, true); }
+        public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+        public void SetTrigger(int id) { m_Reached.Clear(); Set(id, true); }
         public void ResetTrigger(string name) { Set(StringToHash(name), false); }
-        public void Play(string stateName) { m_State = stateName; }
-        public void Play(string stateName, int layer) { m_State = stateName; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State }; }
+        public void Play(string stateName) { m_Reached.Clear(); }
+        public void Play(string stateName, int layer) { m_Reached.Clear(); }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Animator = this }; }
         public bool IsInTransition(int layerIndex) { return false; }
         public AnimatorCullingMode cullingMode { get; set; }
         public bool isInitialized { get { return isActiveAndEnabled; } }

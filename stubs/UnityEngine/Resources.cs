@@ -178,7 +178,8 @@ namespace UnityEngine
         {
             return new AssetBundleCreateRequest { m_Bundle = LoadFromFile(path) }.DoneNextFrame<AssetBundleCreateRequest>();
         }
-        public Object LoadAsset(string name) { return null; }
+        // A bundle holds no art; the manifest bundle holds its manifest, named "AssetBundleManifest".
+        public Object LoadAsset(string name) { return name == "AssetBundleManifest" ? new AssetBundleManifest { m_Name = name } : null; }
         public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest().DoneNextFrame<AssetBundleRequest>(); }
         public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }

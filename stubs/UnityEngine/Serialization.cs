@@ -129,6 +129,7 @@ namespace UnityEngine
                 return System.Convert.ChangeType(number, type, CultureInfo.InvariantCulture);
             }
             if (typeof(Object).IsAssignableFrom(type)) return Reference(v.GetString(), type, root);
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(type)) return Event(v, type, root);
             if (type.IsArray)
             {
                 Type e = type.GetElementType();
@@ -168,6 +169,23 @@ namespace UnityEngine
             return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
         }
 
+        // An event's persistent calls: [ { "target": "#A/B", "method": "Name" } ], the method taken from
+        // the first component of the target object that has it.
+        static object Event(JsonElement v, Type type, GameObject root)
+        {
+            var e = (Events.UnityEventBase)New(type);
+            foreach (JsonElement call in v.EnumerateArray())
+            {
+                var go = (GameObject)Reference(call.GetProperty("target").GetString(), typeof(GameObject), root);
+                string method = call.GetProperty("method").GetString();
+                Component target = (object)go == null ? null
+                    : go.m_Components.FirstOrDefault(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public) != null);
+                if ((object)target == null) { Debug.LogWarning("Object tree: no method '" + method + "' at '" + call.GetProperty("target").GetString() + "'"); continue; }
+                e.m_PersistentCalls.Add(new Events.PersistentCall { m_Target = target, m_MethodName = method });
+            }
+            return e;
+        }
+
         // ---- placeholders ----
 
         // Still-null engine references of the game's serialized fields get blank stand-ins; null
@@ -192,6 +210,7 @@ namespace UnityEngine
 
         static object Placeholder(Type type, string name, GameObject owner, HashSet<(object, string)> explicitNull, int depth)
         {
+            if (type == typeof(string)) return "";
             if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
             if (IsList(type)) return Activator.CreateInstance(type);
             if (type.Assembly == s_Engine && typeof(Object).IsAssignableFrom(type))

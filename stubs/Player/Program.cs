@@ -1,0 +1,33 @@
+// The start: plays the Unity player's part and no more. It reads the scene descriptions (the
+// serialized values the scenes would hold, Scenes.json), loads the first scene, "GamePreprocesser",
+// and runs the frame loop in real time, 30 frames a second, printing the game's log, until the game
+// calls Application.Quit or the time limit passes (--seconds N, 30 by default). The player then
+// shuts down: OnApplicationQuit, then every object is destroyed.
+using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+    static int Main(string[] args)
+    {
+        int at = Array.IndexOf(args, "--seconds");
+        double seconds = at >= 0 && at + 1 < args.Length ? double.Parse(args[at + 1], CultureInfo.InvariantCulture) : 30;
+        const float frame = 1f / 30;
+
+        Host.LoadSceneDescriptions(Path.Combine(AppContext.BaseDirectory, "Scenes.json"));
+        Host.LoadScene("GamePreprocesser");
+        Stopwatch clock = Stopwatch.StartNew();
+        for (int n = 1; !Host.QuitRequested && clock.Elapsed.TotalSeconds < seconds; n++)
+        {
+            Host.Step(frame);
+            int wait = (int)(n * frame * 1000 - clock.ElapsedMilliseconds);
+            if (wait > 0) Thread.Sleep(wait);
+        }
+        Host.Reset();
+        return 0;
+    }
+}
