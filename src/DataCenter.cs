@@ -354,8 +354,14 @@ public class DataCenter : MonoSingleton<DataCenter>
         return from.AddDays(target - start);
     }
 
-    private string fileName = Application.persistentDataPath + "/DataCenter" + (int)SocketNetManager.Instance.m_CurrentSelectServer
-        + SocketNetManager.Instance.m_CurrentSelectID + ".data";
+    private string fileName
+    {
+        get
+        {
+            return Application.persistentDataPath + "/DataCenter" + (int)SocketNetManager.Instance.m_CurrentSelectServer
+                + SocketNetManager.Instance.m_CurrentSelectID + ".data";
+        }
+    }
     private Data m_DataCache = new Data();
 
     public Data m_Data

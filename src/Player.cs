@@ -88,10 +88,9 @@ public partial class Player : MonoSingleton<Player>
             }
             catch
             {
-                File.Delete(UnityEngine.Application.persistentDataPath + "/PlayerInfo" +
-                (int)m_SocketNetManager.m_CurrentSelectServer + m_SocketNetManager.m_CurrentSelectID + ".data");
-                this.m_IniData = (PlayerInitialData)UnityEngine.Resources.Load("PlayerData/000000003", typeof(PlayerInitialData));
-                this.m_LocalData = this.m_IniData.m_InitialLocalSaveData;
+                file.Close();
+                ResetPlayerLocalSaveData();
+                return;
             }
             file.Close();
 
