@@ -93,10 +93,11 @@ public class AudioManagerTests : HostTest
         audio.PlayFlowMusic(FlowMusicList.BGM_F_02);   // the lobby's main menu (LobbyStage.cs:483)
         Assert.Equal("BGM_F_02", Music(audio), ignoreCase: true);
 
+        MonoSingleton<Player>.Instance.m_CurrentPlayingStage = "0101";   // chosen on the story map
         stages.ChangeStage(StageManager.StageList.BattleStage);
         Assert.Null(Music(audio));
         Assert.True(Host.RunUntil(() => stages.m_IsChangeStageComplete && audio.IsLoadBattleComplete(), 10f));
-        audio.PlayBattleMusic(BattleMusicList.BGM_B_01, BattleMusicList.BGM_B_NONE);   // BattleStage.Start
+        Host.Step();                                   // BattleStage.Start asks for its music
         audio.PlayFlowMusic(FlowMusicList.BGM_F_02);   // flow music has no place in a battle
         Assert.Equal("BGM_B_01", Music(audio), ignoreCase: true);
 
