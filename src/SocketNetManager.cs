@@ -206,6 +206,19 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
     private bool m_MuthreadRun = false;
     
     /// <summary>
+    /// The setting GAME_SERVER ("host:port", an environment variable) split in two, or null when it
+    /// is not set. When set, it stands in for every entry of the server table below.
+    /// </summary>
+    private string[] m_ServerSetting
+    {
+        get
+        {
+            string _Setting = Environment.GetEnvironmentVariable("GAME_SERVER");
+            return string.IsNullOrEmpty(_Setting) ? null : _Setting.Split(':');
+        }
+    }
+
+    /// <summary>
     /// Host for the selected server. The default is an empty string and is reached only by a value
     /// outside the enum.
     /// </summary>
@@ -213,6 +226,10 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
     {
         get 
         {
+            if (m_ServerSetting != null)
+            {
+                return m_ServerSetting[0];
+            }
             switch(m_CurrentSelectServer)
             {
                 case ServerEnum.AWS:
@@ -240,13 +257,17 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
     }
     
     /// <summary>
-    /// Port for the selected server. GetHostEntryAction uses it only when m_HasProxied is false and
-    /// uses 8080 otherwise.
+    /// Port for the selected server. GetHostEntryAction uses it only when m_HasProxied is false or
+    /// the setting is set, and uses 8080 otherwise.
     /// </summary>
     public int m_ServerPort
     {
         get 
         {
+            if (m_ServerSetting != null)
+            {
+                return int.Parse(m_ServerSetting[1]);
+            }
             switch(m_CurrentSelectServer)
             {
                 case ServerEnum.AWS:
@@ -670,9 +691,9 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
 			m_Socket  = socketClient.socketClient;
 			
 			IPAddress _IPAddress = IPAddress.Parse(socketClient.resultServerIp);
-			// A proxied hop always uses 8080. Otherwise the selected server's port is used, for
-			// example 7890 for Ricky.
-			int _Port = !m_HasProxied ? m_ServerPort : 8080;
+			// A proxied hop always uses 8080, unless the setting names the port. Otherwise the
+			// selected server's port is used, for example 7890 for Ricky.
+			int _Port = !m_HasProxied || m_ServerSetting != null ? m_ServerPort : 8080;
 			IPEndPoint ipEnd = new IPEndPoint(_IPAddress, _Port);
 					
 			connectFlag = false;
@@ -909,11 +930,13 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
                 int _Length = m_Socket.Receive(_Buffer);
                 if (_Length > 0)
                 {
-                    if (_Buffer.Length > 1)
+                    byte[] _InData = new byte[_Length];
+                    Array.Copy(_Buffer, _InData, _Length);
+
+                    // A read too short to hold a length, or one that follows bytes still waiting
+                    // in the reassembly buffer, joins that buffer.
+                    if (_Length > 1 && m_ByteBufferList.Count == 0)
                     {
-                        byte[] _InData = new byte[_Length];
-                        Array.Copy(_Buffer, _InData, _Length);
-                        
                         byte[] _LenBuf = new byte[2];
                         Array.Copy(_InData, 0, _LenBuf, 0, 2);
                         Array.Reverse(_LenBuf);
@@ -930,6 +953,10 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
                         {
                             AddByteBuffer(_InData);
                         }
+                    }
+                    else
+                    {
+                        AddByteBuffer(_InData);
                     }
                 }
             }

@@ -9,7 +9,13 @@ using UnityEngine;
 public class TeldatiaAPIDecode
 {
     private short APINumber;
-    private LobbyStage m_LobbyStage = MonoSingleton<StageManager>.Instance.m_LobbyStage;
+    private LobbyStage m_LobbyStage
+    {
+        get
+        {
+            return MonoSingleton<StageManager>.Instance.m_LobbyStage;
+        }
+    }
 
     public class TimeoutData
     {

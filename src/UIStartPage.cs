@@ -343,6 +343,15 @@ public class UIStartPage : MonoBehaviour {
             }
         }
 
+        // Only an accepted check (1) names a game server to go on to. A failed one (0) returns to
+        // the title, as the timeout's message (-1) already has.
+        if (responseCode != 1) {
+            if (responseCode == 0) {
+                MonoSingleton<ResourceManager>.Instance.LoadLevelAsync("StartPage", false, null);
+            }
+            yield break;
+        }
+
         /// Delay 0.1 seconds
         yield return new WaitForSeconds(0.1f);
 
