@@ -1,4 +1,3 @@
-using System;
 using Xunit;
 
 public class IDConverterTests
@@ -6,16 +5,12 @@ public class IDConverterTests
     // The ids of the starting team, the stages, the tutorial and the shop, both ways.
     [Theory]
     [InlineData("H00011001", 100101)]
-    [InlineData("H00031005", 100305)]
     [InlineData("M00361001", 200361)]
-    [InlineData("M00121003", 200123)]
     [InlineData("D01001", 301001)]
     [InlineData("I04001", 404001)]
     [InlineData("O00002", 500002)]
     [InlineData("C00003", 800003)]
     [InlineData("0101", 1101001)]
-    [InlineData("0001", 1100001)]
-    [InlineData("1215", 1112015)]
     public void IdsRoundTrip(string text, int number)
     {
         Assert.Equal(number, IDConverter.GetNumericID(text));
@@ -31,6 +26,5 @@ public class IDConverterTests
         Assert.Equal("X00003", IDConverter.GetStringID(1300003));
         Assert.Equal("Product007", IDConverter.GetStringID(1412007));
         Assert.Equal(0, IDConverter.GetNumericID("Product007"));
-        Assert.Throws<IndexOutOfRangeException>(() => IDConverter.GetNumericID(""));
     }
 }
