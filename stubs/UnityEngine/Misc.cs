@@ -39,7 +39,7 @@ namespace UnityEngine
 
         public static string persistentDataPath { get { return Host.PersistentDataPath; } }
         public static SystemLanguage systemLanguage { get { return Host.SystemLanguage; } }
-        public static string bundleIdentifier { get { return Host.Env("UNITY_BUNDLE_IDENTIFIER") ?? "com.teldatia.oz.zhtw"; } }
+        public static string bundleIdentifier { get { return Host.Env("UNITY_BUNDLE_IDENTIFIER") ?? "com.example.game"; } }
         public static bool isPlaying { get { return true; } }
         public static void Quit() { Host.QuitRequested = true; }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }

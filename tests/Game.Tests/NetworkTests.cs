@@ -33,8 +33,8 @@ public class NetworkTests : HostTest
         base.Dispose();
         m_Server.Dispose();
         Environment.SetEnvironmentVariable("GAME_SERVER", null);
-        string teldatia = TordaRixUpdatesConfig.DEVICE_STORAGE_PATH + "/Teldatia";
-        if (Directory.Exists(teldatia)) Directory.Delete(teldatia, true);
+        string updates = Directory.GetParent(TordaRixUpdatesConfig.PATH_ASSET).Parent.FullName;   // the update folder
+        if (Directory.Exists(updates)) Directory.Delete(updates, true);
     }
 
     static void Point(int port) { Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + port); }

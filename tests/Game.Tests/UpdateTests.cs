@@ -27,7 +27,7 @@ public class UpdateTests : HostTest
 
     // The config keeps the persistent path it first read (a static), so tests share that folder.
     static string Assets { get { return TordaRixUpdatesConfig.DEVICE_STORAGE_PATH + TordaRixUpdatesConfig.PATH_FILES; } }
-    static string Teldatia { get { return TordaRixUpdatesConfig.DEVICE_STORAGE_PATH + "/Teldatia"; } }
+    static string Updates { get { return Directory.GetParent(TordaRixUpdatesConfig.PATH_ASSET).Parent.FullName; } }
 
     public UpdateTests()
     {
@@ -41,7 +41,7 @@ public class UpdateTests : HostTest
         File.WriteAllText(m_Site + "/Resources/UrlSetting.txt",
             File.ReadAllText(m_ResourcesPath + "/UrlSetting.txt").Replace("http://127.0.0.1:8000/", m_Url));
         Host.ResourcesPath = m_Site + "/Resources";
-        if (Directory.Exists(Teldatia)) Directory.Delete(Teldatia, true);
+        if (Directory.Exists(Updates)) Directory.Delete(Updates, true);
         TordaRixUpdatesConfig.DestroyInstance();
         TordaRixUpdatesData.DestroyInstance();
         TordaRixUpdates.DestroyInstance();
@@ -55,7 +55,7 @@ public class UpdateTests : HostTest
         Host.ResourcesPath = m_ResourcesPath;
         Directory.Delete(m_Site, true);
         string root = TordaRixUpdatesConfig.DEVICE_STORAGE_PATH;
-        if (Directory.Exists(Teldatia)) Directory.Delete(Teldatia, true);
+        if (Directory.Exists(Updates)) Directory.Delete(Updates, true);
         if (Directory.Exists(root) && Directory.GetFileSystemEntries(root).Length == 0) Directory.Delete(root);
     }
 
