@@ -23,5 +23,10 @@ public abstract class HostTest : IDisposable
     {
         Host.Reset();
         try { Directory.Delete(m_DataPath, true); } catch (IOException) { }
+        // The update config keeps the persistent path it first read (a static), so every test's
+        // updates land in one folder: it goes with each test, and its persistent folder once empty.
+        string root = TordaRixUpdatesConfig.DEVICE_STORAGE_PATH;
+        try { Directory.Delete(Directory.GetParent(TordaRixUpdatesConfig.PATH_ASSET).Parent.FullName, true); } catch (IOException) { }
+        if (Directory.Exists(root) && Directory.GetFileSystemEntries(root).Length == 0) Directory.Delete(root);
     }
 }

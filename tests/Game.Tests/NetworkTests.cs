@@ -33,8 +33,6 @@ public class NetworkTests : HostTest
         base.Dispose();
         m_Server.Dispose();
         Environment.SetEnvironmentVariable("GAME_SERVER", null);
-        string updates = Directory.GetParent(TordaRixUpdatesConfig.PATH_ASSET).Parent.FullName;   // the update folder
-        if (Directory.Exists(updates)) Directory.Delete(updates, true);
     }
 
     static void Point(int port) { Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + port); }

@@ -27,7 +27,6 @@ public class UpdateTests : HostTest
 
     // The config keeps the persistent path it first read (a static), so tests share that folder.
     static string Assets { get { return TordaRixUpdatesConfig.DEVICE_STORAGE_PATH + TordaRixUpdatesConfig.PATH_FILES; } }
-    static string Updates { get { return Directory.GetParent(TordaRixUpdatesConfig.PATH_ASSET).Parent.FullName; } }
 
     public UpdateTests()
     {
@@ -41,7 +40,6 @@ public class UpdateTests : HostTest
         File.WriteAllText(m_Site + "/Resources/UrlSetting.txt",
             File.ReadAllText(m_ResourcesPath + "/UrlSetting.txt").Replace("http://127.0.0.1:8000/", m_Url));
         Host.ResourcesPath = m_Site + "/Resources";
-        if (Directory.Exists(Updates)) Directory.Delete(Updates, true);
         TordaRixUpdatesConfig.DestroyInstance();
         TordaRixUpdatesData.DestroyInstance();
         TordaRixUpdates.DestroyInstance();
@@ -54,9 +52,6 @@ public class UpdateTests : HostTest
         m_Server.Close();
         Host.ResourcesPath = m_ResourcesPath;
         Directory.Delete(m_Site, true);
-        string root = TordaRixUpdatesConfig.DEVICE_STORAGE_PATH;
-        if (Directory.Exists(Updates)) Directory.Delete(Updates, true);
-        if (Directory.Exists(root) && Directory.GetFileSystemEntries(root).Length == 0) Directory.Delete(root);
     }
 
     /// <summary>
