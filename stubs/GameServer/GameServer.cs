@@ -14,7 +14,7 @@ using System.Net.Sockets;
 using System.Threading;
 using Packet;
 
-public class GameServer : IDisposable
+public partial class GameServer : IDisposable
 {
     public const int StartGold = 3000;
     public const int StartEmerald = 50;
