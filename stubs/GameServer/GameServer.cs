@@ -78,6 +78,12 @@ public partial class GameServer : IDisposable
         lock (m_Accounts) return m_Accounts.TryGetValue(token, out Account account) ? account : null;
     }
 
+    /// <summary>Makes the account of an access token before its first login (a test's or a try's own account).</summary>
+    public Account Create(string token, string nickname = "")
+    {
+        lock (m_Accounts) return m_Accounts[token] = NewAccount(m_Accounts.Count + 1, nickname);
+    }
+
     public void Dispose()
     {
         m_Listener.Stop();

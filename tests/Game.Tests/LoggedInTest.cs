@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Base of the tests of what lies behind the login: a stand-in game server of the test's own, the start
+/// run to the title, and a login begun behind the integrity check, as NetworkTests does it.
+/// </summary>
+public abstract class LoggedInTest : HostTest
+{
+    protected readonly GameServer m_Server = new GameServer();
+
+    protected LoggedInTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + m_Server.Port);
+        Host.LoadSceneDescriptions(Path.Combine(AppContext.BaseDirectory, "Scenes.json"));
+        Host.LoadScene("GamePreprocesser");
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(UIStartPage)) != null, 30f));
+        // What an update leaves in the persistent folder: the bundle manifest and the asset mapping.
+        string assets = TordaRixUpdatesConfig.PATH_ASSET;
+        Directory.CreateDirectory(assets);
+        File.WriteAllBytes(assets + "/AssetBundles", new byte[0]);
+        using (FileStream file = File.Create(assets + "/AssetMapping"))
+            new BinaryFormatter().Serialize(file, new Dictionary<string, ResourceManager.AssetInfo>());
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        m_Server.Dispose();
+        Environment.SetEnvironmentVariable("GAME_SERVER", null);
+    }
+
+    /// <summary>Makes the player's account with the given tutorial progress and logs in behind the check.</summary>
+    protected GameServer.Account Login(TutorialProgress progress)
+    {
+        GameServer.Account account = m_Server.Create(Player.Instance.GetLoginToken());
+        account.User.tutorial_progress = (int)progress;
+        UIStartPage page = (UIStartPage)UnityEngine.Object.FindObjectOfType(typeof(UIStartPage));
+        SocketNetManager.Instance.ConnectToProxy(code => page.StartCoroutine("CheckServerService"));
+        Assert.True(Host.RunUntil(() => SocketNetManager.Instance.m_IsLoggedIn, 20f));
+        return account;
+    }
+}
