@@ -970,9 +970,9 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
                     {
                         OnLostConnect(this, EventArgs.Empty);
                     }
-                }
 
-                DisconnectFromServer();
+                    DisconnectFromServer();
+                }
 
                 continue;
             }

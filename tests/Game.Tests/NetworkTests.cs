@@ -138,8 +138,9 @@ public class NetworkTests : HostTest
         net.RequestPlayerAttributeData(r => reply = r);
         Assert.NotNull(net.WaitSendData);
 
-        // Proxy, version check, game server, login, then the parked request.
-        Assert.True(Host.RunUntil(() => reply != null, 10f));
+        // Proxy, version check, game server, login, then the parked request; the frames come at the
+        // start's pace (30 a second of the wall clock), as the race with the receive thread runs there.
+        Assert.True(Host.RunUntil(() => { Thread.Sleep(33); return reply != null; }, 10f));
         Assert.True(net.m_IsLoggedIn);
         Assert.Equal(m_Server.Find(Player.Instance.GetLoginToken()).User.account_sid, reply.user_attribute.account_sid);
         Assert.Equal(GameServer.StartGold, Player.Instance.gold);
