@@ -436,6 +436,10 @@ public class DataCenter : MonoSingleton<DataCenter>
             m_DataCache = (Data)bf.Deserialize(stream);
             stream.Close();
         }
+        else
+        {
+            m_DataCache = new Data();
+        }
     }
 
     public void SavePurchasedEmeraldResult(Packet.product _Product, string _Signature, string _Json, string _Currency, float _Price)

@@ -83,6 +83,7 @@ public class SaveDataTests : HostTest
         center.m_Data.m_WateringCount = 1;
         panel.SetServer(second);
         AssertStartingTeam(player);                    // nothing saved for that server yet
+        Assert.Equal(0, center.m_Data.m_WateringCount);
         player.m_LocalData.m_FacebookName = "second";
         center.m_Data.m_WateringCount = 2;
 
@@ -92,6 +93,7 @@ public class SaveDataTests : HostTest
         Assert.Equal(("second", 2), (player.m_LocalData.m_FacebookName, center.m_Data.m_WateringCount));
 
         panel.SetID(2);
+        Assert.Equal(0, center.m_Data.m_WateringCount);
         center.m_Data.m_WateringCount = 5;
         panel.SetID(0);
         Assert.Equal(2, center.m_Data.m_WateringCount);
