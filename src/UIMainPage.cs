@@ -432,6 +432,24 @@ public class UIMainPage : MonoBehaviour
     }
 
     /// <summary>
+    /// The farm is a stage of its own: the lobby fades in its loading screen and changes to it, as
+    /// it does for a battle.
+    /// </summary>
+    public void FarmButtonPressUp(Vector2 _StartPos, Vector2 _EndPos, bool changePahse)
+    {
+        if (Vector2.Distance(_StartPos, _EndPos) > m_DragFactorValue)
+        {
+            return;
+        }
+
+        if (changePahse && m_LobbyStage.m_CurrentPhase == LobbyStage.PhaseList.MainMenu)
+        {
+            m_LobbyStage.m_NextStage = StageManager.StageList.FarmStage;
+            m_LobbyStage.ChangePhase(LobbyStage.PhaseList.WaitFadeIn, false, false);
+        }
+    }
+
+    /// <summary>
     /// Maps x in 0..1 to a tilt of -40..+40 degrees, e.g. x = 0.75 gives +20 on the buttons and -20
     /// on the camera root, so the two tilts cancel each other.
     /// </summary>

@@ -3,8 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Forwards pointer events to the UIMainPage handler for this button's page; Farm has no case, so
-/// Farm buttons do nothing.
+/// Forwards pointer events to the UIMainPage handler for this button's page.
 /// </summary>
 public class UIMainPageButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
@@ -88,6 +87,9 @@ public class UIMainPageButton : MonoBehaviour, IPointerDownHandler, IPointerUpHa
                 break;
             case PageList.Option:
                 m_UIMainPage.OptionButtonPressUp(_EventData.pressPosition, _EventData.position, enabled);
+                break;
+            case PageList.Farm:
+                m_UIMainPage.FarmButtonPressUp(_EventData.pressPosition, _EventData.position, enabled);
                 break;
         }
     }
