@@ -42,12 +42,13 @@ public class FarmResultPanel : MonoBehaviour {
                         // inactive slot.
                         continue;
                 }
-                Sprite newIcon = Instantiate(MonoSingleton<ResourceManager>.Instance.LoadAsset<Sprite>(target));
+                Sprite newIcon = MonoSingleton<ResourceManager>.Instance.LoadAsset<Sprite>(target);
                 if (newIcon == null)
                 {
                     Debug.LogWarning("Can not load sprite , path = " + target+id);
                     continue;
                 }
+                newIcon = Instantiate(newIcon);
 
                 var newItem = Instantiate(_itemPrefab);
                 var newUI = newItem.GetComponent<FarmRewardIcon>();

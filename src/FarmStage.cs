@@ -172,6 +172,14 @@ public class FarmStage : MonoBehaviour
             return;
         _UIFarmInstance.RemoveRewardResultUI();
         List<FarmingReq> sendReqDataList = new List<FarmingReq>();
+        foreach (var tree in _farmInstance.harvestTreeList)
+        {
+            FarmingReq req = new FarmingReq();
+            req.field_code = (int)tree.id;
+            req.fruit_status = (int)MonoSingleton<DataCenter>.Instance.m_Data.m_FarmData[(UICoinTree.TreeID)tree.id].treeType;
+            req.end_date = tree.targetDateTime.ToFileTimeUtc();
+            sendReqDataList.Add(req);
+        }
         if (sendReqDataList.Count <= 0)
             return;
         MonoSingleton<SocketNetManager>.Instance.RequestHarvestFarm(sendReqDataList, (Packet.FarmingHarvestResponses response) => {
@@ -192,7 +200,6 @@ public class FarmStage : MonoBehaviour
             else
             {
                 _farmInstance.SetTreeGrowingPause(true);
-                _currentCoroutine = StartCoroutine("HarvestProcess");
                 _farmInstance.ResetAllSaveData();
                 _currentCoroutine = StartCoroutine("HarvestProcess");
             }

@@ -142,7 +142,7 @@ public class FarmTree : MonoBehaviour {
             seedSeat.sprite = _currentSprite;
         }
         else {
-            if (seedSeat == null) {
+            if (petSeat == null) {
                 Debug.LogWarning("_petSeat is null !");
                 return;
             }
@@ -282,7 +282,7 @@ public class FarmTree : MonoBehaviour {
         if (seedSeat.sprite != null) {
             Destroy(seedSeat.sprite);
         }
-        seedSeat.sprite = Instantiate(MonoSingleton<ResourceManager>.Instance.LoadAsset<Sprite>("Prefab/Farm/2.5D_GoldEgg1"));
+        seedSeat.sprite = Instantiate(MonoSingleton<ResourceManager>.Instance.LoadAsset<Sprite>("Prefab/Farm/2.5D_GoldEgg1.png"));
         seedSeat.gameObject.SetActive(true);
     }
 

@@ -14,10 +14,13 @@ public class PlantItem : MonoBehaviour {
     private FarmTreeData.TreeData _treeSaveDataCache;
 
     /// <summary>
-    /// Nothing in this class assigns the cache, so this stays null unless set elsewhere.
+    /// This tree's saved planting: the store's data of the tree once a pet has been planted on it.
     /// </summary>
     private FarmTreeData.TreeData _treeSaveData {
         get {
+            if (_treeSaveDataCache == null && _farmSaveData[(UICoinTree.TreeID)_id] != null && _farmSaveData[(UICoinTree.TreeID)_id].petID != null) {
+                _treeSaveDataCache = _farmSaveData[(UICoinTree.TreeID)_id];
+            }
             return _treeSaveDataCache;
         }
     }
@@ -43,7 +46,6 @@ public class PlantItem : MonoBehaviour {
     private bool _lockOperationCache = false;
     private bool _lockOperation {
         get {
-            // With isUnlocked always false here, operations always read as locked.
             if (!isUnlocked) {
                 return true;
             }
@@ -67,8 +69,7 @@ public class PlantItem : MonoBehaviour {
 
     private bool isUnlocked {
         get {
-            // Always false, so every planting and removal guard below returns early.
-            return false;
+            return _farmSaveData.unlockedTreeID.Contains((UICoinTree.TreeID)_id);
         }
     }
 
@@ -291,6 +292,9 @@ public class PlantItem : MonoBehaviour {
     public void EnableLock(bool enable) {
         _lockOperation = enable;
         if (enable) {
+            // The pet and the seed are saved as this tree's planting.
+            _farmSaveData[(UICoinTree.TreeID)_id].petID = _petData.id;
+            _farmSaveData[(UICoinTree.TreeID)_id].seedID = _seedData.id;
             // Fixed 60 second grow time.
             float secondTest = 1f * 60;
             _targetTree.AssignGrowUpTime(secondTest, 1, true);
@@ -298,6 +302,10 @@ public class PlantItem : MonoBehaviour {
             ResetInvokeUpdate();
         }
         else {
+            if (_treeSaveData != null) {
+                _treeSaveData.petID = _treeSaveData.seedID = null;
+                _treeSaveDataCache = null;
+            }
             // Ratio 0 with growing false sinks the tree back over 1 second without ever reaching
             // GrowingFinish.
             _targetTree.AssignGrowUpTime(1, 0, false);

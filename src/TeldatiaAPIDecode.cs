@@ -1132,6 +1132,7 @@ public class TeldatiaAPIDecode
     private void RcvRequestUnlockFarmResp(byte[] _Data)
     {
         Packet.FarmingFieldUnlockResponses pak = ProtoLoader.deserializeProtoObject<Packet.FarmingFieldUnlockResponses>(_Data);
+        pak.Exec();
 
         if (m_SocketNetManager.RequestUnlockFarmReaction != null)
         {

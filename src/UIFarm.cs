@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Linq;
 
 /// <summary>
 /// Farm screen controller: places draggable pet and seed icons, scrolls the scene to a ratio and
@@ -163,8 +164,8 @@ public class UIFarm : MonoBehaviour
 
         if ((monsterIconPrefab != null) && (monsterGrid != null))
         {
-            // This list is built empty here, so the loop adds no pet icons.
-            var petList = new List<string>();
+            // The player's pets, by their string ids.
+            var petList = Player.Instance.m_RemoteData.user_pet.Select(pet => IDConverter.GetStringID(pet.pet_code)).ToList();
 
             foreach( string id in petList )
             {
@@ -200,8 +201,8 @@ public class UIFarm : MonoBehaviour
 
         if ((seedIconPrefab != null) && (seedGrid != null))
         {
-            // This map is built empty here, so the loop adds no seed icons.
-            var cropMap = new Dictionary<string, int>();
+            // The player's crops (items of kind 8) and how many of each.
+            var cropMap = Player.Instance.m_RemoteData.user_item.Where(item => item.item_code / 100000 == 8).ToDictionary(item => IDConverter.GetStringID(item.item_code), item => item.item_amount);
             foreach( KeyValuePair<string, int> kvp in cropMap )
             {
                 var id = kvp.Key;

@@ -147,6 +147,14 @@ namespace Packet
     global::ProtoBuf.IExtension global::ProtoBuf.IExtensible.GetExtensionObject(bool createIfMissing)
       { return global::ProtoBuf.Extensible.GetExtensionObject(ref extensionObject, createIfMissing); }
 
+    public void Exec()
+    {
+      if (resultEvent != null)
+      {
+        resultEvent(this);
+      }
+    }
+
     public static void Reset()
     {
       resultEvent = null;

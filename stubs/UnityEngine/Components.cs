@@ -60,8 +60,28 @@ namespace UnityEngine
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
         public void SetTrigger(int id) { m_Reached.Clear(); Set(id, true); }
         public void ResetTrigger(string name) { Set(StringToHash(name), false); }
-        public void Play(string stateName) { m_Reached.Clear(); }
-        public void Play(string stateName, int layer) { m_Reached.Clear(); }
+        public void Play(string stateName) { m_Reached.Clear(); SendEvents(stateName); }
+        public void Play(string stateName, int layer) { m_Reached.Clear(); SendEvents(stateName); }
+
+        // A state's animation events (its clip's, named in the scene or prefab: "events": [ { "state":
+        // "Name", "methods": [ ... ] } ]). The animation ends at once, so they are all sent, in order,
+        // when the state is played, to the components of the animator's object that have them.
+        [Serializable]
+        public class StateEvents
+        {
+            public string state;
+            public string[] methods = new string[0];
+        }
+        public List<StateEvents> events = new List<StateEvents>();
+
+        void SendEvents(string stateName)
+        {
+            foreach (StateEvents e in events.ToArray())
+                if (e.state == stateName)
+                    foreach (string method in e.methods)
+                        foreach (Component c in gameObject.m_Components.ToArray())
+                            if (c is MonoBehaviour mb && !mb.m_Destroyed) Host.Call(mb, Life.Find(mb.GetType(), method, 0));
+        }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Animator = this }; }
         public bool IsInTransition(int layerIndex) { return false; }
         public AnimatorCullingMode cullingMode { get; set; }

@@ -10,12 +10,14 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    // A call wired in a scene or prefab: a public method, by name, on a component.
+    // A call wired in a scene or prefab: a public method, by name, on a component; a method of one
+    // parameter on an event without arguments gets the call's own constant argument.
     [Serializable]
     internal class PersistentCall
     {
         public Object m_Target;
         public string m_MethodName;
+        public object m_Argument;
     }
 
     [Serializable]
@@ -33,7 +35,7 @@ namespace UnityEngine.Events
             {
                 if (Object.IsNull(call.m_Target)) continue;
                 MethodInfo method = call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public);
-                method.Invoke(call.m_Target, method.GetParameters().Length == 0 ? null : args);
+                method.Invoke(call.m_Target, method.GetParameters().Length == 0 ? null : args ?? new[] { call.m_Argument });
             }
         }
     }

@@ -169,8 +169,8 @@ namespace UnityEngine
             return typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
         }
 
-        // An event's persistent calls: [ { "target": "#A/B", "method": "Name" } ], the method taken from
-        // the first component of the target object that has it.
+        // An event's persistent calls: [ { "target": "#A/B", "method": "Name", "argument": value } ], the
+        // method taken from the first component of the target object that has it; "argument" is optional.
         static object Event(JsonElement v, Type type, GameObject root)
         {
             var e = (Events.UnityEventBase)New(type);
@@ -181,7 +181,11 @@ namespace UnityEngine
                 Component target = (object)go == null ? null
                     : go.m_Components.FirstOrDefault(c => c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public) != null);
                 if ((object)target == null) { Debug.LogWarning("Object tree: no method '" + method + "' at '" + call.GetProperty("target").GetString() + "'"); continue; }
-                e.m_PersistentCalls.Add(new Events.PersistentCall { m_Target = target, m_MethodName = method });
+                var pc = new Events.PersistentCall { m_Target = target, m_MethodName = method };
+                ParameterInfo[] parameters = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public).GetParameters();
+                if (call.TryGetProperty("argument", out JsonElement arg) && parameters.Length == 1)
+                    pc.m_Argument = Convert(arg, parameters[0].ParameterType, root, new HashSet<(object, string)>());
+                e.m_PersistentCalls.Add(pc);
             }
             return e;
         }
