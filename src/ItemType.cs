@@ -7,6 +7,7 @@ public enum ItemType
 	Orb = 5,
 	Gold = 6,
 	Emerald = 7,
+	OtherProduct = 13,
 	GiftContent = 14,
 	Box = 16,
 };
@@ -28,19 +29,20 @@ public enum ItemStatusType
 	SpecialSale = 4,
 };
 
+// A bundle line's item_type: the ItemType values ("Crystal" is the emerald).
 public enum ProductType
 {
-	Dice = 3,
-	Item = 4,
-	Orb = 5,
-	Gold = 6,
-	Crystal = 7,
-	OtherProduct = 13,
+	Dice = ItemType.Dice,
+	Item = ItemType.Item,
+	Orb = ItemType.Orb,
+	Gold = ItemType.Gold,
+	Crystal = ItemType.Emerald,
+	OtherProduct = ItemType.OtherProduct,
 };
 
 public enum UserItemType
 {
-	Dice = 3,
-	Item = 4,
-	Orb = 5,
+	Dice = ItemType.Dice,
+	Item = ItemType.Item,
+	Orb = ItemType.Orb,
 };

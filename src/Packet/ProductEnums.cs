@@ -1,11 +1,13 @@
 namespace Packet
 {
+	// The product's item_type and currency as the server sends them: the same values as ItemType and
+	// ItemCurrency (the numeric id's category), so every panel compares against one set.
 	public enum ProductItemType
 	{
-		MONSTER = 2,
-		DICE = 3,
-		ITEM = 4,
-		ORB = 5,
+		MONSTER = ItemType.Monster,
+		DICE = ItemType.Dice,
+		ITEM = ItemType.Item,
+		ORB = ItemType.Orb,
 	};
 
 	public enum productConfig
@@ -20,7 +22,7 @@ namespace Packet
 
 	public enum ProductCurrencyType
 	{
-		GOLD = 1,
-		JEWEL = 2,
+		GOLD = ItemCurrency.Gold,
+		JEWEL = ItemCurrency.Emerald,
 	};
 }
