@@ -188,6 +188,10 @@ public class DataCenter : MonoSingleton<DataCenter>
                     case UICoinTree.TreeID.three:
                         TargetTS = FarmInfo.three_end_date;
                         Type = (UICoinTree.TreeType)FarmInfo.three_fruit_status;
+                        if (FarmInfo.field_status >= (int)Type && Type != UICoinTree.TreeType.none)
+                        {
+                            UnlockTree(TreeID);
+                        }
                         break;
                 }
 

@@ -505,13 +505,13 @@ public partial class LobbyStage : MonoBehaviour
                 switch (_GachaData.machine_currency)
                 {
                     case 1:
-                        this.SyncFundAndMonster(0);
+                        this.SyncFundAndMonster(1);
                         break;
                     case 2:
-                        this.SyncFundAndMonster(0);
+                        this.SyncFundAndMonster(1);
                         break;
                     case 4:
-                        this.SyncFundAndMonster(0);
+                        this.SyncFundAndMonster(1);
                         this.m_UIManager.m_UILobby.m_UIGetMultipleCharacterWindow.m_isFreeGacha = true;
                         break;
                 }
@@ -535,15 +535,23 @@ public partial class LobbyStage : MonoBehaviour
         }
     }
 
+    private List<UserPet> m_SyncPetList = new List<UserPet>();
+
     private void SyncFundAndMonster(int _DataStart)
     {
         // This requests 10 pets per page, covering indices _DataStart to _DataStart + 9 inclusive;
-        // for example, start 0 covers 0 to 9 and start 10 covers 10 to 19.
+        // for example, start 1 covers 1 to 10 and start 11 covers 11 to 20. The pages are kept
+        // until the last one.
+        if (_DataStart == 1)
+        {
+            this.m_SyncPetList.Clear();
+        }
         this.m_SocketNetManager.RequestPlayerMonsterData(10, _DataStart, _DataStart + 9, new Action<ReplyUserPetData>(this.SyncFundAndMonsterReaction));
     }
 
     private void SyncFundAndMonsterReaction(ReplyUserPetData _RespPak)
     {
+        this.m_SyncPetList.AddRange(_RespPak.user_pet);
         // Status 2 means more pets follow. The next page starts one past the end index the server
         // returned, so pages chain until a status of 1 or 4 ends the sync.
         if (_RespPak.header_base.status_code == 2)
@@ -586,7 +594,7 @@ public partial class LobbyStage : MonoBehaviour
                 list.Add(this.m_Player.m_RemoteData.user_pet[i]);
             }
             this.m_Player.m_RemoteData.user_pet.Clear();
-            this.m_Player.m_RemoteData.user_pet.AddRange(_RespPak.user_pet);
+            this.m_Player.m_RemoteData.user_pet.AddRange(this.m_SyncPetList);
             for (int j = 0; j < this.m_Player.m_RemoteData.user_pet.Count; j++)
             {
                 // A code is added only if it was not owned before and is not already in the
@@ -726,15 +734,17 @@ public partial class LobbyStage : MonoBehaviour
                 // The previous results are cleared before the sync. Unlike the first draw, this
                 // path does not store the new results here.
                 this.m_LobbySceneRoot.m_GachaShowPanel.lastGachaResultList.Clear();
-                // Only currencies 1 and 2 start the sync, so other currencies are never synced on
-                // a repeat draw.
+                // Currencies 1, 2 and 4 start the sync, as on the first draw.
                 switch (_GachaData.machine_currency)
                 {
                     case 1:
-                        this.SyncFundAndMonster(0);
+                        this.SyncFundAndMonster(1);
                         break;
                     case 2:
-                        this.SyncFundAndMonster(0);
+                        this.SyncFundAndMonster(1);
+                        break;
+                    case 4:
+                        this.SyncFundAndMonster(1);
                         break;
                 }
             }

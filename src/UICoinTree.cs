@@ -284,8 +284,8 @@ public class UICoinTree : MonoBehaviour
             req.fruit_status = (int)treeType;
             DebugTool.TryCatch(() =>
             {
-                // Sends the target time as a UTC file time.
-                req.end_date = _targetDate.ToFileTimeUtc();//request 要傳UTC
+                // Sends the target time in the server's form, yyyyMMddHHmmss in UTC+8.
+                req.end_date = long.Parse(_targetDate.AddHours(8).ToString("yyyyMMddHHmmss"));
             });
             reqs.Add(req);
 
@@ -294,13 +294,12 @@ public class UICoinTree : MonoBehaviour
                   foreach (Packet.FarmingRes r in response.farming_responses)
                   {
                       DateTime result;
-                      // A failed parse leaves result at MinValue, and AddHours(-8) on MinValue
-                      // throws.
-                      DateTime.TryParseExact(r.next_end_date.ToString(), "yyyyMMddHHmmss", null,
+                      // A date that does not parse leaves the tree with no date (MaxValue).
+                      bool parsed = DateTime.TryParseExact(r.next_end_date.ToString(), "yyyyMMddHHmmss", null,
                                              System.Globalization.DateTimeStyles.None, out result);
 
                       // The server time is UTC+8, so 20240101080000 becomes 00:00 UTC.
-                      _targetDate = (result).AddHours(-8);//原本的資料是utc+8
+                      _targetDate = parsed ? (result).AddHours(-8) : DateTime.MaxValue;//原本的資料是utc+8
                       var data2 = MonoSingleton<DataCenter>.Instance.m_Data.m_FarmData[_id];
 
                       if (data2 != null)

@@ -85,13 +85,12 @@ public class UIMailWindow : MonoBehaviour
         LanguageParser.GetCurrentFont(serviceTextComponent);
         serviceTextComponent.text = LanguageParser.GetText("ServiceContent") + ServiceNum;
 
-        // Rows are built in list order. An entry with message_sid 0 ends the whole build, so
-        // entries after it are not shown.
+        // Rows are built in list order. An entry with message_sid 0 is skipped.
         foreach (Packet.message m_Mail in m_DataCenter.m_Data.m_MailDataList)
         {
             if (m_Mail.message_sid.Equals(0))
             {
-                return;
+                continue;
             }
 
             switch (m_Mail.message_type)

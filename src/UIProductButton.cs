@@ -384,8 +384,9 @@ public class UIProductButton : MonoBehaviour {
     private void unlockTree(FarmingFieldUnlockResponses res) {
         if (res.status_code != 1) { return; }
         MonoSingleton<DataCenter>.Instance.m_Data.m_FarmData.UnlockTree((UICoinTree.TreeID)res.tree_number);
-        // target_date is read as DateTime ticks.
-        MonoSingleton<DataCenter>.Instance.m_Data.m_FarmData.UpdateTreeData((UICoinTree.TreeID)res.tree_number, new DateTime(res.target_date), (UICoinTree.TreeType)res.tree_type);
+        // target_date is yyyyMMddHHmmss in server time (UTC+8), as DataCenter reads it.
+        DateTime target;
+        MonoSingleton<DataCenter>.Instance.m_Data.m_FarmData.UpdateTreeData((UICoinTree.TreeID)res.tree_number, DateTime.TryParseExact(res.target_date.ToString(), "yyyyMMddHHmmss", null, System.Globalization.DateTimeStyles.None, out target) ? target.AddHours(-8) : DateTime.MaxValue, (UICoinTree.TreeType)res.tree_type);
     }
 
     void SyncPlayerPropAndCharacterData() {
