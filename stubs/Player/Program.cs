@@ -1,8 +1,10 @@
 // The start: plays the Unity player's part and no more. It reads the scene descriptions (the
-// serialized values the scenes would hold, Scenes.json), loads the first scene, "GamePreprocesser",
-// and runs the frame loop in real time, 30 frames a second, printing the game's log, until the game
-// calls Application.Quit or the time limit passes (--seconds N, 30 by default). The player then
-// shuts down: OnApplicationQuit, then every object is destroyed.
+// serialized values the scenes would hold, Scenes.json), loads the first scene ("GamePreprocesser",
+// or the one --scene NAME names, as a player built with another first scene would), and runs the
+// frame loop in real time, 30 frames a second, printing the game's log, until the game calls
+// Application.Quit or the time limit passes (--seconds N, 30 by default). --key S presses a key
+// (Space) once, S seconds into the run. The player then shuts down: OnApplicationQuit, then every
+// object is destroyed.
 using System;
 using System.Diagnostics;
 using System.Globalization;
@@ -16,13 +18,18 @@ static class Program
     {
         int at = Array.IndexOf(args, "--seconds");
         double seconds = at >= 0 && at + 1 < args.Length ? double.Parse(args[at + 1], CultureInfo.InvariantCulture) : 30;
+        at = Array.IndexOf(args, "--scene");
+        string scene = at >= 0 && at + 1 < args.Length ? args[at + 1] : "GamePreprocesser";
+        at = Array.IndexOf(args, "--key");
+        double key = at >= 0 && at + 1 < args.Length ? double.Parse(args[at + 1], CultureInfo.InvariantCulture) : -1;
         const float frame = 1f / 30;
 
         Host.LoadSceneDescriptions(Path.Combine(AppContext.BaseDirectory, "Scenes.json"));
-        Host.LoadScene("GamePreprocesser");
+        Host.LoadScene(scene);
         Stopwatch clock = Stopwatch.StartNew();
         for (int n = 1; !Host.QuitRequested && clock.Elapsed.TotalSeconds < seconds; n++)
         {
+            if (key >= 0 && n * frame >= key) { Host.PressKey(KeyCode.Space); key = -1; }
             Host.Step(frame);
             int wait = (int)(n * frame * 1000 - clock.ElapsedMilliseconds);
             if (wait > 0) Thread.Sleep(wait);

@@ -56,6 +56,8 @@ namespace UnityEngine
         {
             s_MainThread = Environment.CurrentManagedThreadId;
             s_Frame++;
+            Input.s_Down = Input.s_Pressed;
+            Input.s_Pressed = KeyCode.None;
             Time.s_UnscaledDeltaTime = deltaTime;
             Time.s_DeltaTime = deltaTime * Time.timeScale;
             s_Time += Time.s_DeltaTime;
@@ -82,6 +84,9 @@ namespace UnityEngine
             FlushDestroys();
             if (QuitRequested && !s_QuitCalled) CallQuit();
         }
+
+        // A key press of the input device: the key is down in the next frame.
+        public static void PressKey(KeyCode key) { Input.s_Pressed = key; }
 
         public static void RunFor(float seconds, float deltaTime = 1f / 30)
         {
@@ -130,6 +135,7 @@ namespace UnityEngine
             Time.s_DeltaTime = Time.s_UnscaledDeltaTime = 0f;
             QuitRequested = false;
             s_QuitCalled = false;
+            Input.s_Pressed = Input.s_Down = KeyCode.None;
         }
 
         // ---- lifecycle ----

@@ -91,15 +91,17 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
 
+    // The key a press of Host.PressKey makes down: for the one frame after the press.
     public sealed class Input
     {
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        internal static KeyCode s_Pressed, s_Down;
+        public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == s_Down; }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool anyKeyDown { get { return false; } }
+        public static bool anyKeyDown { get { return s_Down != KeyCode.None; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static bool multiTouchEnabled { get; set; }
     }
