@@ -12,6 +12,10 @@ namespace UnityEngine
 {
     public static class Host
     {
+        // As in Unity's player, an exception nothing catches on another thread (a socket callback on
+        // a pool thread) is logged, and the program goes on.
+        static Host() { System.Runtime.ExceptionServices.ExceptionHandling.SetUnhandledExceptionHandler(e => { Debug.LogException(e); return true; }); }
+
         public static bool QuitRequested { get; set; }
         public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
 

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -12,6 +15,12 @@ public class SmallJobsTests : HostTest
     public SmallJobsTests()
     {
         Host.LoadSceneDescriptions(Path.Combine(AppContext.BaseDirectory, "Scenes.json"));
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        Environment.SetEnvironmentVariable("GAME_SERVER", null);
     }
 
     [Fact]
@@ -44,5 +53,30 @@ public class SmallJobsTests : HostTest
         Host.Step();
         Assert.NotNull(GameObject.Find("StartPage"));
         Assert.Null(GameObject.Find("SplashScene"));
+    }
+
+    [Fact]
+    public void StartWithNothingListeningLogsTheRefusalAndOffersARetry()
+    {
+        TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        closed.Stop();
+        Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port);
+        Host.LoadScene("GamePreprocesser");
+        Assert.True(Host.RunUntil(() => GameObject.Find("StartPage/UITitlePanel/StartButton") != null, 30f));
+
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(TextWriter.Synchronized(log));
+        try
+        {
+            GameObject.Find("StartPage/UITitlePanel/StartButton").GetComponent<Button>().onClick.Invoke();
+            // The refusal, thrown on the connect callback's pool thread, reaches the log.
+            Assert.True(Host.RunUntil(() => log.ToString().Contains("SocketException"), 5f));
+            // The start page's 20-second timeout then offers a retry.
+            Assert.True(Host.RunUntil(() => UIManager.Instance.m_UILoading.m_SmallLoadingTextComponent.text == LanguageParser.GetText("ConnectFail01"), 25f));
+            Assert.False(SocketNetManager.Instance.m_IsConnected);
+        }
+        finally { Console.SetOut(console); }
     }
 }
