@@ -416,11 +416,11 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
 
     /// <summary>
     /// Picks the starting server before anything connects, based on a flag read from
-    /// GameInitializer.
+    /// GameInitializer (none in the check mode's scene).
     /// </summary>
     void SetDefaultServer()
     {
-        if(GameInitializer.Instance.goToRickyServer)
+        if(GameInitializer.Instance != null && GameInitializer.Instance.goToRickyServer)
         {
             m_CurrentSelectServer = ServerEnum.Ricky;
         }

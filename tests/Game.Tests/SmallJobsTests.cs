@@ -122,6 +122,29 @@ public class SmallJobsTests : HostTest
         Assert.Equal("Slot1", player.m_LocalData.m_FacebookName);
     }
 
+    [Fact]
+    public void CheckModeSceneOpensTheSoundCheckOnScene03WithItsIds()
+    {
+        // The start with the check scene first, as a player built with it would.
+        Host.LoadScene("CheckMode");
+        Assert.True(Host.RunUntil(() => GameObject.Find("SoundCheckMode") != null, 10f));
+        Host.Step();
+
+        // The role list the check offers: its hero ids, then its monster ids.
+        Player player = Player.Instance;
+        Assert.Equal(new[] { IDConverter.GetNumericID("H00011001") }, player.m_RemoteData.user_role.ConvertAll(r => r.role_code));
+        Assert.Equal(new[] { IDConverter.GetNumericID("M00361001"), IDConverter.GetNumericID("M00411001") }, player.m_RemoteData.user_pet.ConvertAll(p => p.pet_code));
+        Assert.Equal("Scene03", GameObject.Find("SceneManager/Scene03").name);
+        Assert.NotNull(GameObject.Find("EffectCheckMode"));
+        Assert.NotNull(GameObject.Find("Effect Pool"));
+        // Every sound set is loaded for the check, and the game's UI stays off.
+        AudioManager audio = AudioManager.Instance;
+        Assert.True(Host.RunUntil(() => audio.IsLoadBattleComplete() && audio.IsLoadFlowComplete(), 5f));
+        Assert.False(UIManager.Instance.isActiveAndEnabled);
+        // With no GameInitializer in the scene, the network manager keeps its default server.
+        Assert.Equal(SocketNetManager.ServerEnum.GoogleCloud2, SocketNetManager.Instance.m_CurrentSelectServer);
+    }
+
     static UnityEngine.UI.Image[] Images(int count)
     {
         UnityEngine.UI.Image[] images = new UnityEngine.UI.Image[count];
