@@ -177,7 +177,7 @@ public class FarmStage : MonoBehaviour
             FarmingReq req = new FarmingReq();
             req.field_code = (int)tree.id;
             req.fruit_status = (int)MonoSingleton<DataCenter>.Instance.m_Data.m_FarmData[(UICoinTree.TreeID)tree.id].treeType;
-            req.end_date = tree.targetDateTime.ToFileTimeUtc();
+            req.end_date = long.Parse(tree.targetDateTime.AddHours(8).ToString("yyyyMMddHHmmss"));
             sendReqDataList.Add(req);
         }
         if (sendReqDataList.Count <= 0)

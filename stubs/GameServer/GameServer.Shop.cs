@@ -1,6 +1,6 @@
 // The stand-in game server's lobby answers: the shop (version, catalogue, purchase with gold, emerald
 // or a store receipt), the gacha (machine list, draw), the paged pet and item lists, the mail (list,
-// send, claim) and the coin trees (harvest, unlock after a purchase). Each reply is computed from the
+// send, claim) and the farm's fields, the coin trees among them (harvest, unlock after a purchase). Each reply is computed from the
 // request and the account's gold, emerald, pets, items, mail and tree dates.
 using System;
 using System.Collections.Generic;

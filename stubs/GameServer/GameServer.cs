@@ -167,8 +167,6 @@ public partial class GameServer : IDisposable
                 else if (AnswerLobby(c, id, body)) { }
                 else if (id == 1201 && ProtoLoader.deserializeProtoObject<UserAskGameData>(body).ask_type == 512)
                     c.Send(1208, new ReplyUserAttributeUnit { status_code = (int)MsgCode.SUCCESS, user_attribute = Attribute(c.Account) });
-                else if (id == 4101)
-                    HarvestFarm(c, ProtoLoader.deserializeProtoObject<FarmingHarvestRequest>(body));
                 else
                     Console.WriteLine("[GameServer] no answer for packet " + id);
                 break;

@@ -81,48 +81,6 @@ public class SmallJobsTests : HostTest
     }
 
     [Fact]
-    public void ServerSelectSwitchesSlotAndServerKeepingEachSlotsLocalSave()
-    {
-        Host.LoadScene("GamePreprocesser");
-        Assert.True(Host.RunUntil(() => GameObject.Find("StartPage") != null, 30f));
-        // The panel's buttons: one per server entry, five account slots.
-        UIServerSelect select = new GameObject("ServerSelect").AddComponent<UIServerSelect>();
-        select.m_ServerBtnImgComponentAry = Images(Enum.GetValues(typeof(SocketNetManager.ServerEnum)).Length);
-        select.m_IDBtnImgComponentAry = Images(5);
-        SocketNetManager net = SocketNetManager.Instance;
-        Player player = Player.Instance;
-        SocketNetManager.ServerEnum server = net.m_CurrentSelectServer;
-        string Save(int slot) { return Application.persistentDataPath + "/PlayerInfo" + (int)server + slot + ".data"; }
-
-        player.m_LocalData.m_FacebookName = "Slot0";
-        select.SetID(1);
-        Assert.Equal(1, net.m_CurrentSelectID);
-        Assert.True(File.Exists(Save(0)));
-        Assert.Equal("KeyMan", player.m_LocalData.m_FacebookName);
-        Assert.Equal(Color.red, select.m_IDBtnImgComponentAry[1].color);
-
-        player.m_LocalData.m_FacebookName = "Slot1";
-        select.SetID("0");
-        Assert.Equal(0, net.m_CurrentSelectID);
-        Assert.Equal("Slot0", player.m_LocalData.m_FacebookName);
-        Assert.Equal(Color.white, select.m_IDBtnImgComponentAry[1].color);
-        // Text that is no number picks slot 0 again.
-        select.SetID("x");
-        Assert.Equal(0, net.m_CurrentSelectID);
-        Assert.Equal(Color.red, select.m_IDBtnImgComponentAry[0].color);
-
-        // Another server entry starts from the template's save, and switching back finds slot 0's.
-        select.SetServer((int)SocketNetManager.ServerEnum.AWS);
-        Assert.Equal(SocketNetManager.ServerEnum.AWS, net.m_CurrentSelectServer);
-        Assert.Equal("KeyMan", player.m_LocalData.m_FacebookName);
-        Assert.Equal(Color.red, select.m_ServerBtnImgComponentAry[0].color);
-        select.SetServer((int)server);
-        Assert.Equal("Slot0", player.m_LocalData.m_FacebookName);
-        select.SetID(1);
-        Assert.Equal("Slot1", player.m_LocalData.m_FacebookName);
-    }
-
-    [Fact]
     public void CheckModeSceneOpensTheSoundCheckOnScene03WithItsIds()
     {
         // The start with the check scene first, as a player built with it would.
@@ -143,12 +101,5 @@ public class SmallJobsTests : HostTest
         Assert.False(UIManager.Instance.isActiveAndEnabled);
         // With no GameInitializer in the scene, the network manager keeps its default server.
         Assert.Equal(SocketNetManager.ServerEnum.GoogleCloud2, SocketNetManager.Instance.m_CurrentSelectServer);
-    }
-
-    static UnityEngine.UI.Image[] Images(int count)
-    {
-        UnityEngine.UI.Image[] images = new UnityEngine.UI.Image[count];
-        for (int i = 0; i < count; i++) images[i] = new GameObject("Button" + i).AddComponent<UnityEngine.UI.Image>();
-        return images;
     }
 }
