@@ -432,6 +432,8 @@ public class DataCenter : MonoSingleton<DataCenter>
 
     public void LoadDataFromMobile()
     {
+        // The unlock reply updates the farm data in use, not the data that this load replaces.
+        Packet.FarmingFieldUnlockResponses.resultEvent -= m_Data.m_FarmData.UpdateTree;
         if (File.Exists(fileName))
         {
             BinaryFormatter bf = new BinaryFormatter();
@@ -444,6 +446,7 @@ public class DataCenter : MonoSingleton<DataCenter>
         {
             m_DataCache = new Data();
         }
+        Packet.FarmingFieldUnlockResponses.resultEvent += m_Data.m_FarmData.UpdateTree;
     }
 
     public void SavePurchasedEmeraldResult(Packet.product _Product, string _Signature, string _Json, string _Currency, float _Price)
