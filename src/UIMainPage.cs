@@ -95,7 +95,7 @@ public class UIMainPage : MonoBehaviour
 
         //Initial Ref.
         m_LobbyStage = StageManager.Instance.m_LobbyStage;
-        m_SceneLobbyMainPanel = SceneManager.Instance.m_LobbySceneRoot.m_MainPanel;
+        m_SceneLobbyMainPanel = MonoSingleton<UIManager>.Instance.m_UILobby.m_LobbySceneRoot.m_MainPanel;
 
         m_StoryButtonAnimator = m_SceneLobbyMainPanel.m_StoryUIAnimator;
         m_VersusButtonAnimator = m_SceneLobbyMainPanel.m_VersusUIAnimator;
