@@ -426,7 +426,7 @@ public partial class LobbyStage : MonoBehaviour
                 MonoSingleton<DataCenter>.Instance.m_SingleStageData.WorldID = worldid;
                 m_isFormEditor = false;
                 m_UILoading.ShowSmallLoading(LanguageParser.GetText("Connect01"));
-                SyncPlayerMapData(0);
+                SyncPlayerMapData(1);
             }
             else
             {
@@ -445,12 +445,9 @@ public partial class LobbyStage : MonoBehaviour
 
     private void SyncPlayerMapData(int _Start)
     {
-        // This clears the buffer at the start of every page request, so pages gathered earlier are
-        // dropped whenever SyncPlayerMapData is called.
-        this.waitSyncMapData.Clear();
         Invoke("SyncPlayerMapDataReactionTimeoutAction", MonoSingleton<DataTable>.Instance.GetOZGameSetting().timeoutSetting);
-        // This requests map data in pages of 100 entries: start 0 asks for 0..99, and start 100
-        // asks for 100..199.
+        // This requests map data in pages of 100 entries, numbered from 1: start 1 asks for
+        // 1..100, and start 101 asks for 101..200.
         MonoSingleton<SocketNetManager>.Instance.RequestPlayerMapData(100, _Start, _Start + 100 - 1, SyncPlayerMapDataReaction);
     }
     private void SyncPlayerMapDataReaction(ReplyUserMapStageData _RespData)

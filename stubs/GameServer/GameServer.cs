@@ -165,7 +165,7 @@ public partial class GameServer : IDisposable
                     c.Send(9000, new ClientErrorMessage { error_code = (int)MsgCode.PassiveLogout });
                 else if (id == 1201 && ProtoLoader.deserializeProtoObject<UserAskGameData>(body).ask_type == 512)
                     c.Send(1208, new ReplyUserAttributeUnit { status_code = (int)MsgCode.SUCCESS, user_attribute = Attribute(c.Account) });
-                else
+                else if (!AnswerLobby(c, id, body))
                     Console.WriteLine("[GameServer] no answer for packet " + id);
                 break;
         }
@@ -243,6 +243,8 @@ public partial class GameServer : IDisposable
             bind_access_id = "", bind_access_token = "", official_emerald = u.official_emerald, account_emerald = u.account_emerald,
             account_gold = u.account_gold, login_date = u.login_date, logout_date = u.logout_date, create_date = account.CreateDate,
             tutorial_progress = u.tutorial_progress,
+            // The story opens once the tutorial is done.
+            is_open_story_mode = u.tutorial_progress == (int)TutorialProgress.TutorialProgressComplete ? 1 : 0,
         };
     }
 }

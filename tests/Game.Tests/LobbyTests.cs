@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using Packet;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The lobby behind the login, against the stand-in game server.</summary>
@@ -31,5 +34,48 @@ public class LobbyTests : LoggedInTest
         ToMainMenu();
         NoErrors();
         Assert.Equal(GameServer.StartGold.ToString(), UI.m_UIMainPanel.m_GoldTextComponent.text);
+    }
+
+    /// <summary>A tap on one of the main page's buttons: pressed and released at one point.</summary>
+    static void Tap(UIMainPageButton.PageList page)
+    {
+        foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
+            if (b.m_Page == page)
+            {
+                var e = new PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
+                b.OnPointerDown(e);
+                b.OnPointerUp(e);
+            }
+    }
+
+    static bool At(LobbyStage.PhaseList phase) { return Lobby != null && Lobby.m_CurrentPhase == phase; }
+
+    static void Cleared(GameServer.Account account, int world, int stages)
+    {
+        for (int i = 1; i <= stages; i++)
+            account.User.map_stage.Add(new MapStage { map_id = 1100000 + world * 1000 + i, map_score = GameServer.ClearScore });
+    }
+
+    [Fact]
+    public void StoryRunsFromTheMapToTheStageStart()
+    {
+        GameServer.Account account = ToMainMenu();
+        Cleared(account, 1, 1);
+        Tap(UIMainPageButton.PageList.Story);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 20f), "phase " + Lobby.m_CurrentPhase + " fade " + UIManager.Instance.m_UILoading.IsLoadingScreenFadeInComplete() + " ui " + UIManager.Instance.IsUILoadComplete() + " " + UIManager.Instance.m_CurrentUI);
+        UIWorldRoot map = UI.m_UIMapPanel.m_UIWorldRoot;
+        Assert.True(map.m_StageButtonAry[2].m_ButtonComponent.interactable);
+        Assert.False(map.m_StageButtonAry[3].m_ButtonComponent.interactable);
+
+        map.m_StageButtonAry[2].m_ButtonComponent.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeamStory), 20f));
+        Assert.Equal("0102", Player.Instance.m_CurrentPlayingStage);
+
+        Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Release), 20f));
+        NoErrors();
+        Assert.Equal(StageManager.StageList.SingleStage, Lobby.m_NextStage);
+        Assert.NotEqual(0, SocketNetManager.Instance.m_CurrentGameID);
+        Assert.Equal(account.User.user_role[0].role_code, Player.Instance.m_LocalData.m_CurrentTeam.captain);
     }
 }
