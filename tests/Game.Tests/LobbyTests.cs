@@ -63,6 +63,8 @@ public class LobbyTests : LoggedInTest
         Cleared(account, 1, 1);
         Tap(UIMainPageButton.PageList.Story);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 20f), "phase " + Lobby.m_CurrentPhase + " fade " + UIManager.Instance.m_UILoading.IsLoadingScreenFadeInComplete() + " ui " + UIManager.Instance.IsUILoadComplete() + " " + UIManager.Instance.m_CurrentUI);
+        // A world's first visit plays its story first.
+        Assert.True(Host.RunUntil(() => !UI.m_UIMapPanel.IsInStroyAnim(), 20f));
         UIWorldRoot map = UI.m_UIMapPanel.m_UIWorldRoot;
         Assert.True(map.m_StageButtonAry[2].m_ButtonComponent.interactable);
         Assert.False(map.m_StageButtonAry[3].m_ButtonComponent.interactable);
@@ -72,9 +74,12 @@ public class LobbyTests : LoggedInTest
         Assert.Equal("0102", Player.Instance.m_CurrentPlayingStage);
 
         Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
-        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Release), 20f));
+        LobbyStage lobby = Lobby;
+        // The lobby ends in its Release phase with StageManager.ChangeStage(SingleStage), which drops the lobby.
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_LobbyStage == null, 20f));
         NoErrors();
-        Assert.Equal(StageManager.StageList.SingleStage, Lobby.m_NextStage);
+        Assert.Equal(LobbyStage.PhaseList.Release, lobby.m_CurrentPhase);
+        Assert.Equal(StageManager.StageList.SingleStage, lobby.m_NextStage);
         Assert.NotEqual(0, SocketNetManager.Instance.m_CurrentGameID);
         Assert.Equal(account.User.user_role[0].role_code, Player.Instance.m_LocalData.m_CurrentTeam.captain);
     }
