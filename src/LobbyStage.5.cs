@@ -82,9 +82,9 @@ public partial class LobbyStage : MonoBehaviour
             {
                 m_isWaitFade = true;
                 m_SceneChangePageAnimator.SetTrigger("Out");
-                // Leaving Rank always reloads the lobby resources into MainMenuLoad, no matter
-                // what m_NextPhase holds.
-                StartCoroutine(LoadLobbyResource(PhaseList.MainMenuLoad));
+                // Leaving Rank reloads the lobby resources into m_NextPhase: MainMenuLoad, or
+                // Release on a forced return to the start page.
+                StartCoroutine(LoadLobbyResource(m_NextPhase));
             }
         }
     }
@@ -137,13 +137,13 @@ public partial class LobbyStage : MonoBehaviour
             }
         }
 
-        if (m_ChangeUI && !m_ChangeScene)
+        if (m_ChangeUI)
         {
-            // With only a UI change, the next phase waits until the page animator's layer 0 is
-            // back in the Idle state.
+            // With a UI change (with or without a scene change, as a forced return asks), the next
+            // phase waits until the page animator's layer 0 is back in the Idle state.
             if (m_UIChangePageAnimator.GetCurrentAnimatorStateInfo(0).IsName("Idle"))
             {
-                ChangePhase(m_NextPhase, true, false);
+                ChangePhase(m_NextPhase, true, m_ChangeScene);
             }
         }
         else if (!m_ChangeUI && !m_ChangeScene)

@@ -158,7 +158,9 @@ public partial class LobbyStage : MonoBehaviour
     }
     public void ChangePhaseToMainMenuFromOption()
     {
-        m_NextPhase = PhaseList.MainMenuLoad;
+        // A forced return to the start page keeps its Release target.
+        if (!m_isGoToStartPage)
+            m_NextPhase = PhaseList.MainMenuLoad;
         ChangePhase(PhaseList.OptionEnd, false, false);
     }
     /// <summary>

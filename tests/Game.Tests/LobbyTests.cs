@@ -83,4 +83,45 @@ public class LobbyTests : LoggedInTest
         Assert.NotEqual(0, SocketNetManager.Instance.m_CurrentGameID);
         Assert.Equal(account.User.user_role[0].role_code, Player.Instance.m_LocalData.m_CurrentTeam.captain);
     }
+
+    static void Click(Component panel, string name)
+    {
+        Array.Find(panel.GetComponentsInChildren<Button>(), b => b.name == name).onClick.Invoke();
+    }
+
+    [Fact]
+    public void OptionsSetSoundAndLanguage()
+    {
+        ToMainMenu();
+        Tap(UIMainPageButton.PageList.Option);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Option), 10f));
+        Click(UI.m_UIOptionPanel, "SoundOff");
+        Click(UI.m_UIOptionPanel, "ChineseTraditional");
+        Assert.False(Player.Instance.m_LocalData.m_IsSoundOn);
+        Assert.False(AudioManager.Instance.IsSoundON());
+        Assert.Equal(SystemLanguage.ChineseTraditional, Player.Instance.m_LocalData.m_LastSelectLanguage);
+        Assert.Equal(SystemLanguage.ChineseTraditional, UIManager.Instance.m_CurrentLanguage);
+
+        UI.m_UIOptionPanel.HidePanel();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 10f));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ALoginElsewhereSendsTheLobbyBackToTheStartPage()
+    {
+        ToMainMenu();
+        Tap(UIMainPageButton.PageList.Option);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Option), 10f));
+        // The same account logs in from elsewhere: the server's common-error reply logs this client out.
+        using (var other = new System.Net.Sockets.TcpClient("127.0.0.1", m_Server.Port))
+        {
+            other.GetStream().Write(GameServer.Frame(1001, new UserLogin { user_access_token = Player.Instance.GetLoginToken() }));
+            Assert.True(Host.RunUntil(() => UIManager.Instance.m_UILoading.m_MsgCheckedAction != null, 10f));
+        }
+        UIManager.Instance.m_UILoading.HideMsg();
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(UIStartPage)) != null, 20f));
+        Assert.Null(StageManager.Instance.m_LobbyStage);
+        NoErrors();
+    }
 }
