@@ -598,8 +598,10 @@ public class TeldatiaAPIDecode
 
         if (m_SocketNetManager.RequestPlayerMapDataReaction != null)
         {
-            m_SocketNetManager.RequestPlayerMapDataReaction(pak);
+            // Cleared before the call, so a reaction that asks for the next page keeps its own.
+            Action<Packet.ReplyUserMapStageData> reaction = m_SocketNetManager.RequestPlayerMapDataReaction;
             m_SocketNetManager.RequestPlayerMapDataReaction = null;
+            reaction(pak);
         }
     }
 

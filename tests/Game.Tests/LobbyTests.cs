@@ -124,4 +124,17 @@ public class LobbyTests : LoggedInTest
         Assert.Null(StageManager.Instance.m_LobbyStage);
         NoErrors();
     }
+
+    [Fact]
+    public void MapSyncKeepsEveryPage()
+    {
+        GameServer.Account account = ToMainMenu();
+        // 150 stages of other worlds come first, so world 01's cleared stages are on the second page.
+        for (int world = 2; world <= 11; world++) Cleared(account, world, 15);
+        Cleared(account, 1, 1);
+        Tap(UIMainPageButton.PageList.Story);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 20f));
+        Assert.Equal(151, Player.Instance.m_RemoteData.map_stage.Count);
+        Assert.True(UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[2].m_ButtonComponent.interactable);
+    }
 }
