@@ -62,7 +62,7 @@ public class LobbyTests : LoggedInTest
         GameServer.Account account = ToMainMenu();
         Cleared(account, 1, 1);
         Tap(UIMainPageButton.PageList.Story);
-        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 20f), "phase " + Lobby.m_CurrentPhase + " fade " + UIManager.Instance.m_UILoading.IsLoadingScreenFadeInComplete() + " ui " + UIManager.Instance.IsUILoadComplete() + " " + UIManager.Instance.m_CurrentUI);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 20f));
         // A world's first visit plays its story first.
         Assert.True(Host.RunUntil(() => !UI.m_UIMapPanel.IsInStroyAnim(), 20f));
         UIWorldRoot map = UI.m_UIMapPanel.m_UIWorldRoot;
