@@ -46,8 +46,8 @@ public partial class GameServer
         return mail;
     }
 
-    /// <summary>Answers the lobby's packets; false for a packet that is not one of them.</summary>
-    bool AnswerLobby(Client c, int id, byte[] body)
+    /// <summary>Answers the shop, gacha, mail and farm-field packets; false for a packet that is not one of them.</summary>
+    bool AnswerShop(Client c, int id, byte[] body)
     {
         Account a = c.Account;
         UserData u = a.User;
