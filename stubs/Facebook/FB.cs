@@ -36,12 +36,21 @@ namespace Facebook.Unity
 			{ onInitComplete(); }
 		}
 
+		private static Dictionary<string, string> m_Friends = new Dictionary<string, string>();
+
 		/// <summary>
-		/// For tests only: logs userId in with the given permissions.
+		/// For tests only: logs userId in with the given permissions and friends (id to name).
 		/// </summary>
-		public static void LogInForTest(string userId, IEnumerable<string> permissions)
+		public static void LogInForTest(string userId, IEnumerable<string> permissions, IDictionary<string, string> friends = null)
 		{
 			AccessToken.CurrentAccessToken = new AccessToken(userId, (permissions ?? new string[0]).ToList());
+			m_Friends = friends == null ? new Dictionary<string, string>() : new Dictionary<string, string>(friends);
+		}
+
+		public static void LogOut()
+		{
+			AccessToken.CurrentAccessToken = null;
+			m_Friends = new Dictionary<string, string>();
 		}
 
 		public static void ActivateApp()
@@ -62,7 +71,8 @@ namespace Facebook.Unity
 
 		/// <summary>
 		/// When logged in, a query on "me" answers "id" and "name" (both the user id) and, when the
-		/// query asks for friends, "friends" = { "data": [] }; any other path answers an error.
+		/// query asks for friends, "friends" = { "data": [ { "id", "name" } of the friends given at
+		/// login ] }; any other path answers an error.
 		/// </summary>
 		public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData)
 		{
@@ -81,7 +91,7 @@ namespace Facebook.Unity
 			if (query.Contains("friends"))
 			{
 				Dictionary<string, object> friends = new Dictionary<string, object>();
-				friends["data"] = new List<object>();
+				friends["data"] = m_Friends.Select(f => (object)new Dictionary<string, object> { { "id", f.Key }, { "name", f.Value } }).ToList();
 				result["friends"] = friends;
 			}
 			callback(FacebookResult.Success(result));

@@ -30,10 +30,11 @@ public partial class GameServer : IDisposable
     readonly Dictionary<string, Account> m_Accounts = new Dictionary<string, Account>();
     readonly List<Client> m_Clients = new List<Client>();
 
-    public class Account
+    public partial class Account
     {
         public UserData User;
         public long CreateDate;
+        public List<Packet.message> Mail = new List<Packet.message>();
     }
 
     class Client
@@ -165,6 +166,7 @@ public partial class GameServer : IDisposable
                     c.Send(9000, new ClientErrorMessage { error_code = (int)MsgCode.PassiveLogout });
                 else if (id == 1201 && ProtoLoader.deserializeProtoObject<UserAskGameData>(body).ask_type == 512)
                     c.Send(1208, new ReplyUserAttributeUnit { status_code = (int)MsgCode.SUCCESS, user_attribute = Attribute(c.Account) });
+                else if (AnswerSocial(c, id, body)) return;
                 else
                     Console.WriteLine("[GameServer] no answer for packet " + id);
                 break;
@@ -211,7 +213,7 @@ public partial class GameServer : IDisposable
         UserData user = new UserData
         {
             account_sid = sid, account_nickname = nickname, account_country = "TW", account_level = 1,
-            account_gold = StartGold, account_emerald = StartEmerald, tutorial_progress = 0,
+            account_gold = StartGold, account_emerald = StartEmerald, tutorial_progress = 0, present_limit = PresentLimit,
             standing_data = new RankData { access_sid = sid, country = "TW", sns_access_id = "", account_nickname = nickname },
             farming_data = new UserFarming { account_sid = sid },
             bonus_stage_opening_info = new BonusStageOpeningInfo { bonus_stage_id = "" },
@@ -240,9 +242,10 @@ public partial class GameServer : IDisposable
         return new AttributeUnit
         {
             account_sid = u.account_sid, account_nickname = u.account_nickname, account_conuntry = u.account_country,
-            bind_access_id = "", bind_access_token = "", official_emerald = u.official_emerald, account_emerald = u.account_emerald,
+            bind_access_id = account.SnsId ?? "", bind_access_token = "", official_emerald = u.official_emerald, account_emerald = u.account_emerald,
             account_gold = u.account_gold, login_date = u.login_date, logout_date = u.logout_date, create_date = account.CreateDate,
             tutorial_progress = u.tutorial_progress,
+            present_limit = u.present_limit, present_amount = u.present_amount, battle_rank = u.standing_data.battle_rank,
         };
     }
 }
