@@ -435,6 +435,9 @@ public class DataCenter : MonoSingleton<DataCenter>
             Stream stream = File.OpenRead(fileName);
             m_DataCache = (Data)bf.Deserialize(stream);
             stream.Close();
+            // A saved ranking reset already past moves on to the next Monday, as a new save's does.
+            if (m_DataCache.m_NextRankingUpdateTime < DateTime.Now)
+                m_DataCache.m_NextRankingUpdateTime = getNextWeekDay(DateTime.Now, DayOfWeek.Monday);
         }
         else
         {
