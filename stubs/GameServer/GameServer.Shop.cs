@@ -1,7 +1,7 @@
 // The stand-in game server's lobby answers: the shop (version, catalogue, purchase with gold, emerald
 // or a store receipt), the gacha (machine list, draw), the paged pet and item lists, the mail (list,
-// send, claim) and the farm's fields, the coin trees among them (harvest, unlock after a purchase). Each reply is computed from the
-// request and the account's gold, emerald, pets, items, mail and tree dates.
+// claim; gifts come in by GameServer.Social) and the farm's fields, the coin trees among them (harvest,
+// unlock after a purchase). Each reply is computed from the request and the account's gold, emerald, pets, items, mail and tree dates.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,16 +94,6 @@ public partial class GameServer
                 MessageListRes mails = new MessageListRes { status_code = (int)MsgCode.SUCCESS };
                 lock (a.Mail) mails.message.AddRange(a.Mail);
                 c.Send(3002, mails);
-                return true;
-            case 3003:
-                // Gold sent to a friend (by account number or nickname) goes to the friend's box.
-                foreach (message m in ProtoLoader.deserializeProtoObject<MessageSend>(body).message)
-                {
-                    Account to;
-                    lock (m_Accounts) to = m_Accounts.Values.FirstOrDefault(x => x.User.account_sid.ToString() == m.reciver_access_id || x.User.account_nickname == m.reciver_access_id);
-                    if (to != null) SendMail(to, u.account_nickname, m.item_type == 0 ? (int)ItemType.Gold : m.item_type, m.item_amount, m.content);
-                }
-                c.Send(3004, new MessageSendRes { status_code = (int)MsgCode.SUCCESS });
                 return true;
             case 3005:
                 MessageAction action = ProtoLoader.deserializeProtoObject<MessageAction>(body);
