@@ -606,6 +606,7 @@ public class DataCenter : MonoSingleton<DataCenter>
         else if (_RespData.header_base.status_code == 4
                     || _RespData.header_base.status_code == 1)
         {
+            Player.Instance.m_RemoteAttData = _RespData.attribute_data;
             Player.Instance.m_RemoteData.account_gold = _RespData.attribute_data.account_gold;
             Player.Instance.m_RemoteData.account_emerald = _RespData.attribute_data.account_emerald;
             Player.Instance.m_RemoteData.official_emerald = _RespData.attribute_data.official_emerald;
@@ -645,6 +646,7 @@ public class DataCenter : MonoSingleton<DataCenter>
         else if (_RespData.header_base.status_code == 4
                     || _RespData.header_base.status_code == 1)
         {
+            Player.Instance.m_RemoteAttData = _RespData.attribute_data;
             Player.Instance.m_RemoteData.account_gold = _RespData.attribute_data.account_gold;
             Player.Instance.m_RemoteData.account_emerald = _RespData.attribute_data.account_emerald;
             Player.Instance.m_RemoteData.official_emerald = _RespData.attribute_data.official_emerald;

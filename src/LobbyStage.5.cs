@@ -470,6 +470,7 @@ public partial class LobbyStage : MonoBehaviour
                 MonoSingleton<Player>.Instance.m_RemoteData.map_stage.Clear();
                 MonoSingleton<Player>.Instance.m_RemoteData.map_stage.AddRange(this.waitSyncMapData);
                 this.waitSyncMapData.Clear();
+                MonoSingleton<Player>.Instance.m_RemoteAttData = _RespData.attribute_data;
                 MonoSingleton<Player>.Instance.m_RemoteData.account_gold = _RespData.attribute_data.account_gold;
                 MonoSingleton<Player>.Instance.m_RemoteData.account_emerald = _RespData.attribute_data.account_emerald;
                 MonoSingleton<Player>.Instance.m_RemoteData.official_emerald = _RespData.attribute_data.official_emerald;

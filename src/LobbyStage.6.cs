@@ -227,7 +227,7 @@ public partial class LobbyStage : MonoBehaviour
 	{
 		// battle_rank is 1-based and the rank table is 0-based, so rank 1 reads entry 0. The
 		// player needs at least that rank's ticket cost in gold.
-		if(m_Player.m_RemoteData.account_gold >= m_DataCenter.m_RankDataList[m_Player.m_RemoteAttData.battle_rank-1].tickets)
+		if(m_Player.m_RemoteAttData.account_gold >= m_DataCenter.m_RankDataList[m_Player.m_RemoteAttData.battle_rank-1].tickets)
 		{
 			m_UILoading.ShowSmallLoading(LanguageParser.GetText("Connect01"), null, null);
 			

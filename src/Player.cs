@@ -163,6 +163,7 @@ public partial class Player : MonoSingleton<Player>
         set
         {
             m_RemoteData.account_gold = value;
+            m_RemoteAttData.account_gold = value;
 
             if(MonoSingleton<UIManager>.Instance.m_UILobby != null)
                 MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMainPanel.SetGold(value);

@@ -334,6 +334,7 @@ public class UICoinTree : MonoBehaviour
                           // official 5 against a previous 12 gives +3.
                           int add = r.attribute_data.account_emerald + r.attribute_data.official_emerald - MonoSingleton<Player>.Instance.emerald;
                           MonoSingleton<Player>.Instance.m_RemoteData.account_emerald = r.attribute_data.account_emerald;
+                          MonoSingleton<Player>.Instance.m_RemoteAttData = r.attribute_data;
                           MonoSingleton<Player>.Instance.m_RemoteData.official_emerald = r.attribute_data.official_emerald;
                           MonoSingleton<Player>.Instance.emerald = r.attribute_data.account_emerald + r.attribute_data.official_emerald;
                           _uiBtn.TextCoin.text = string.Format("+{0}", add);

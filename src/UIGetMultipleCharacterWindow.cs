@@ -175,7 +175,7 @@ public class UIGetMultipleCharacterWindow : MonoBehaviour {
             return;
         }
 		//mr01,mr02
-        if (MonoSingleton<SocketNetManager>.Instance.WaitGachaData.machine_currency == 1 && MonoSingleton<Player>.Instance.m_RemoteData.account_gold < (_Count * MonoSingleton<SocketNetManager>.Instance.WaitGachaData.machine_pay_amount))
+        if (MonoSingleton<SocketNetManager>.Instance.WaitGachaData.machine_currency == 1 && MonoSingleton<Player>.Instance.m_RemoteAttData.account_gold < (_Count * MonoSingleton<SocketNetManager>.Instance.WaitGachaData.machine_pay_amount))
         {
             // When gold is short, the first button asks friends if the account is bound and
             // otherwise explains that a connection is needed. The second button opens the gold
@@ -193,7 +193,7 @@ public class UIGetMultipleCharacterWindow : MonoBehaviour {
                 }
             }, GoToShopGold, null, null, false, LanguageParser.GetText("FromFriends"), LanguageParser.GetText("ToShop"));
         }
-        else if (MonoSingleton<SocketNetManager>.Instance.WaitGachaData.machine_currency == 2 && MonoSingleton<Player>.Instance.m_RemoteData.account_emerald + MonoSingleton<Player>.Instance.m_RemoteData.official_emerald < (_Count * MonoSingleton<SocketNetManager>.Instance.WaitGachaData.machine_pay_amount))
+        else if (MonoSingleton<SocketNetManager>.Instance.WaitGachaData.machine_currency == 2 && MonoSingleton<Player>.Instance.m_RemoteAttData.account_emerald + MonoSingleton<Player>.Instance.m_RemoteAttData.official_emerald < (_Count * MonoSingleton<SocketNetManager>.Instance.WaitGachaData.machine_pay_amount))
         {
             MonoSingleton<UIManager>.Instance.m_UILoading.ShowCheckMsg(LanguageParser.GetText("NotenoughEmerald"), false, null, null, GoToShop, null, false, "Yes", "No");
         }

@@ -426,6 +426,7 @@ public class UIProductButton : MonoBehaviour {
 
                 m_Player.CheckUserPets();
 
+                m_Player.m_RemoteAttData = _RespData.attribute_data;
                 m_Player.m_RemoteData.account_gold = _RespData.attribute_data.account_gold;
                 m_Player.m_RemoteData.account_emerald = _RespData.attribute_data.account_emerald;
                 m_Player.m_RemoteData.official_emerald = _RespData.attribute_data.official_emerald;
@@ -529,6 +530,7 @@ public class UIProductButton : MonoBehaviour {
                 m_Player.m_RemoteData.user_item.Clear();
                 m_Player.m_RemoteData.user_item.AddRange(_RespData.user_item);
 
+                m_Player.m_RemoteAttData = _RespData.attribute_data;
                 m_Player.m_RemoteData.account_gold = _RespData.attribute_data.account_gold;
                 m_Player.m_RemoteData.account_emerald = _RespData.attribute_data.account_emerald;
                 m_Player.m_RemoteData.official_emerald = _RespData.attribute_data.official_emerald;
@@ -762,7 +764,6 @@ public class UIProductButton : MonoBehaviour {
             case ItemCurrency.Gold:
                 return MonoSingleton<Player>.Instance.m_RemoteAttData.account_gold >= m_ProductData.m_MainProduct.price;
             case ItemCurrency.Emerald:
-                // Funds are read from m_RemoteAttData, while the sync methods write m_RemoteData.
                 return MonoSingleton<Player>.Instance.m_RemoteAttData.account_emerald + MonoSingleton<Player>.Instance.m_RemoteAttData.official_emerald
                     >= m_ProductData.m_MainProduct.price;
             // Cash currencies never pass this check, so they must go through

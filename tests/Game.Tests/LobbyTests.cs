@@ -31,9 +31,37 @@ public class LobbyTests : LoggedInTest
     [Fact]
     public void LobbyComesUpToTheMainMenu()
     {
-        ToMainMenu();
+        GameServer.Account account = ToMainMenu();
         NoErrors();
         Assert.Equal(GameServer.StartGold.ToString(), UI.m_UIMainPanel.m_GoldTextComponent.text);
+        Assert.Equal(GameServer.StartEmerald.ToString(), UI.m_UIMainPanel.m_EmeraldTextComponent.text);
+        Assert.False(UI.m_UIMainPanel.mailStateGameObject.activeSelf);
+
+        // A mail arrives; the main page shows it once the mail list has been read.
+        m_Server.SendMail(account, "1", (int)ItemType.Gold, 10);
+        Tap(UIMainPageButton.PageList.Mail);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Mail), 10f));
+        UI.m_UIMailWindow.GoToMainMenu();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 10f));
+        // The badge is drawn when the main page comes up again, here on the way back from the map.
+        Tap(UIMainPageButton.PageList.Story);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 20f));
+        Assert.True(Host.RunUntil(() => !UI.m_UIMapPanel.IsInStroyAnim(), 20f));
+        Lobby.ChangePhaseToMainMenuFromBrowseMap();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
+        Assert.True(UI.m_UIMainPanel.mailStateGameObject.activeSelf);
+        NoErrors();
+    }
+
+    [Fact]
+    public void AFundCheckSeesTheGoldOfTheLatestSync()
+    {
+        GameServer.Account account = ToMainMenu();
+        // Gold spent elsewhere: the map sync's reply brings the account's gold.
+        account.User.account_gold = 7;
+        Tap(UIMainPageButton.PageList.Story);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 20f));
+        Assert.Equal(7, Player.Instance.m_RemoteAttData.account_gold);
     }
 
     /// <summary>A tap on one of the main page's buttons: pressed and released at one point.</summary>
