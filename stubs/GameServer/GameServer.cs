@@ -164,7 +164,7 @@ public partial class GameServer : IDisposable
             default:
                 if (c.Account == null)
                     c.Send(9000, new ClientErrorMessage { error_code = (int)MsgCode.PassiveLogout });
-                else if (AnswerLobby(c, id, body)) { }
+                else if (AnswerLobby(c, id, body) || AnswerMissions(c, id, body)) { }
                 else if (id == 1201 && ProtoLoader.deserializeProtoObject<UserAskGameData>(body).ask_type == 512)
                     c.Send(1208, new ReplyUserAttributeUnit { status_code = (int)MsgCode.SUCCESS, user_attribute = Attribute(c.Account) });
                 else if (AnswerSocial(c, id, body)) { }

@@ -64,6 +64,25 @@ public class LobbyTests : LoggedInTest
         Assert.Equal(7, Player.Instance.m_RemoteAttData.account_gold);
     }
 
+    [Fact]
+    public void AMissionIsClaimed()
+    {
+        GameServer.Account account = ToMainMenu();
+        // The player's button opens the profile window; its mission list comes from the server.
+        Click(UI.m_UIMainPanel, "PlayerButton");
+        UIMissionBar bar = null;
+        Assert.True(Host.RunUntil(() => (bar = UI.m_UIPlayerDataWindow.m_MissionGrid.GetComponentInChildren<UIMissionBar>()) != null, 10f));
+        Assert.Equal(2, UI.m_UIPlayerDataWindow.m_MissionGrid.transform.childCount);
+        // The daily login mission is reached and listed first; its claim gives its gold.
+        Button claim = Array.Find(bar.GetComponentsInChildren<Button>(), b => b.name == "_btnForReward");
+        Assert.True(claim.interactable);
+        claim.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => DataCenter.Instance.m_MissionList.Count == 1 && !claim.interactable, 10f));
+        Assert.Equal(GameServer.StartGold + 100, account.User.account_gold);
+        Assert.True(Host.RunUntil(() => Player.Instance.m_RemoteAttData.account_gold == GameServer.StartGold + 100, 10f));
+        NoErrors();
+    }
+
     /// <summary>A tap on one of the main page's buttons: pressed and released at one point.</summary>
     static void Tap(UIMainPageButton.PageList page)
     {
