@@ -55,6 +55,20 @@ public class FarmTests : LoggedInTest
     }
 
     [Fact]
+    public void TheMainPagesFarmButtonLeadsToTheFarm()
+    {
+        LoginWithFarm(DateTime.UtcNow);
+        LobbyStage lobby = StageManager.Instance.m_LobbyStage;
+        Assert.True(Host.RunUntil(() => lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 30f));
+        var e = new UnityEngine.EventSystems.PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
+        UIMainPageButton farm = Array.Find(UIManager.Instance.m_UILobby.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>(), b => b.m_Page == UIMainPageButton.PageList.Farm);
+        farm.OnPointerDown(e);
+        farm.OnPointerUp(e);
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_IsChangeStageComplete && StageManager.Instance.m_FarmStage != null, 20f));
+        Assert.Null(StageManager.Instance.m_LobbyStage);
+    }
+
+    [Fact]
     public void PlantedTreeGrowsAndIsHarvestedToTheRewardPanel()
     {
         GameServer.Account account = LoginWithFarm(DateTime.UtcNow);
