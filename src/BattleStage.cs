@@ -218,7 +218,7 @@ public class BattleStage : MonoBehaviour
     //等待一個結果預演兩秒多之後才發動再等待結束
     private int m_WaitMessageStep = -1;
     //負責執行擲骰子的步驟
-    private int m_DecideTurnStep = -1;
+    private int m_DecideTurnStep = 0;
     private int m_SetOrbsStep = -1;
     private bool m_isPressButton;
     private float m_GameOverPhaseUpdateDelay;

@@ -165,6 +165,7 @@ public partial class GameServer : IDisposable
                     c.Send(9000, new ClientErrorMessage { error_code = (int)MsgCode.PassiveLogout });
                 else if (id == 1201 && ProtoLoader.deserializeProtoObject<UserAskGameData>(body).ask_type == 512)
                     c.Send(1208, new ReplyUserAttributeUnit { status_code = (int)MsgCode.SUCCESS, user_attribute = Attribute(c.Account) });
+                else if (AnswerBattle(c, id, body)) { }
                 else
                     Console.WriteLine("[GameServer] no answer for packet " + id);
                 break;

@@ -30,9 +30,21 @@ namespace UnityEngine
         [NonSerialized] readonly Dictionary<int, string> m_Names = new Dictionary<int, string>();
         [NonSerialized] readonly Dictionary<string, int> m_Reached = new Dictionary<string, int>();
         static readonly Dictionary<int, string> s_HashNames = new Dictionary<int, string>();
+        public List<AnimationEvent> events = new List<AnimationEvent>();
+        // Where a played state rests once it ends ({ "state": "BattleIn", "next": "Idle_M" }): that state
+        // holds until the next change.
+        public List<AnimatorStateLink> links = new List<AnimatorStateLink>();
+        [NonSerialized] string m_Resting;
+
+        void Played(string state)
+        {
+            m_Resting = links.Find(l => l.state == state)?.next;
+            AnimationEvents.Played(this, events, state);
+        }
 
         internal bool Reached(string state)
         {
+            if (m_Resting != null) return state == m_Resting;
             if (!m_Reached.TryGetValue(state, out int frame)) m_Reached[state] = frame = Host.s_Frame;
             return frame == Host.s_Frame;
         }
@@ -47,9 +59,11 @@ namespace UnityEngine
 
         void Set(int id, object value)
         {
-            if (!m_Values.TryGetValue(id, out object old) || !Equals(old, value)) m_Reached.Clear();
+            bool changed = !m_Values.TryGetValue(id, out object old) || !Equals(old, value);
+            if (changed) m_Reached.Clear();
             m_Values[id] = value;
             if (s_HashNames.TryGetValue(id, out string name)) m_Names[id] = name;
+            if (changed && value is bool on && on) Played(name);
         }
 
         public void SetBool(string name, bool value) { Set(StringToHash(name), value); }
@@ -58,10 +72,10 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { Set(StringToHash(name), value); }
         public void SetInteger(string name, int value) { Set(StringToHash(name), value); }
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
-        public void SetTrigger(int id) { m_Reached.Clear(); Set(id, true); }
+        public void SetTrigger(int id) { m_Reached.Clear(); m_Values.Remove(id); Set(id, true); }
         public void ResetTrigger(string name) { Set(StringToHash(name), false); }
-        public void Play(string stateName) { m_Reached.Clear(); }
-        public void Play(string stateName, int layer) { m_Reached.Clear(); }
+        public void Play(string stateName) { m_Reached.Clear(); Played(stateName); }
+        public void Play(string stateName, int layer) { Play(stateName); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Animator = this }; }
         public bool IsInTransition(int layerIndex) { return false; }
         public AnimatorCullingMode cullingMode { get; set; }
@@ -75,6 +89,13 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
+    }
+
+    [Serializable]
+    public sealed class AnimatorStateLink
+    {
+        public string state;
+        public string next;
     }
 
     public class StateMachineBehaviour : ScriptableObject
@@ -94,10 +115,11 @@ namespace UnityEngine
     {
         [NonSerialized] readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         public AnimationClip clip { get; set; }
+        public List<AnimationEvent> events = new List<AnimationEvent>();
         public bool isPlaying { get { return false; } }
-        public bool Play() { return true; }
-        public bool Play(string animation) { return true; }
-        public AnimationState PlayQueued(string animation, QueueMode queue) { return this[animation]; }
+        public bool Play() { return clip == null || Play(clip.name); }
+        public bool Play(string animation) { AnimationEvents.Played(this, events, animation); return true; }
+        public AnimationState PlayQueued(string animation, QueueMode queue) { AnimationEvents.Played(this, events, animation); return this[animation]; }
         public AnimationState this[string name]
         {
             get { if (!m_States.TryGetValue(name, out AnimationState s)) m_States[name] = s = new AnimationState(); return s; }

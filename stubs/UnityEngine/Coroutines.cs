@@ -163,6 +163,14 @@ namespace UnityEngine
             s_All.RemoveAll(co => co.m_Done);
         }
 
+        // A coroutine waiting on a scene load resumes in the frame the load completes, before the
+        // loaded scene's Start.
+        internal static void ResumeWaitingOn(AsyncOperation op)
+        {
+            foreach (Coroutine co in s_All.ToArray())
+                if (!co.m_Done && co.m_Wait == op && !Object.IsNull(co.m_Owner) && co.m_Owner.m_GameObject.activeInHierarchy) Advance(co);
+        }
+
         internal static void Stop(MonoBehaviour mb, Predicate<Coroutine> match)
         {
             foreach (Coroutine co in s_All)

@@ -69,12 +69,14 @@ namespace UnityEngine
             foreach (var (name, additive, op) in loads)
             {
                 LoadNow(name, additive);
-                if (op != null) op.m_Done = true;
+                if (op != null) { op.m_Done = true; Coroutines.ResumeWaitingOn(op); }
             }
 
             RunStarts();
             Each(l => l.FixedUpdate);
+            Falls.Run();
             Each(l => l.Update);
+            AnimationEvents.Run();
             Invokes.Run();
             Coroutines.Run(false);
             Each(l => l.LateUpdate);
@@ -118,6 +120,7 @@ namespace UnityEngine
             s_SceneDescriptions.Clear();
             Coroutines.Clear();
             Invokes.Clear();
+            AnimationEvents.Clear();
             WWW.s_Pending.Clear();
             AsyncOperation.s_Pending.Clear();
             Resources.ClearCache();
