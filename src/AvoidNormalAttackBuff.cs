@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class AvoidNormalAttackBuff : BuffBase
 {
-	int _randomValue;
+	int _randomValue = -1;
 
 	System.Random _rand;
 
@@ -85,7 +85,7 @@ public class AvoidNormalAttackBuff : BuffBase
     {
         get
         {
-            if (_setting.affectValues.Count <= 0)
+            if (!this.enabled || _setting.affectValues.Count <= 0)
 				return true;
 			
             if (_randomValue < 0)

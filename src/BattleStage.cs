@@ -1806,7 +1806,7 @@ public class BattleStage : MonoBehaviour
             //以血量認輸贏
             if (m_StageData.GetStagePlayKind() == StagePlayKind.TimeLimit)
             {
-                if (m_StageData.IsStageTimeEnd())
+                if (m_StageData.IsStageTimeEnd() || m_PlayerCharacter.m_CurrentHealthPoint <= 0)
                 {
                     m_isPlayerWin = false;
                 }

@@ -40,7 +40,8 @@ public class RoleActionProcess : MonoBehaviour
 		Vector3 selfPos = MonoSingleton<ModelManager>.Instance.m_CharacterModelList[0].transform.position;
 		if (player.m_isEnemy)
 		{
-			int playerListLength = MonoSingleton<StageManager>.Instance.m_StageData.GetPlayer().m_OwnedCharacter.Length;
+			// Enemy models are keyed 5+order (ModelManager), whatever the player's team size.
+			int playerListLength = 5;
 			selfPos = MonoSingleton<ModelManager>.Instance.m_CharacterModelList[playerListLength].transform.position;
 		}
 		return selfPos;
@@ -359,7 +360,7 @@ public class RoleActionProcess : MonoBehaviour
 		int playerIdx = 0;
 		if (player.m_isEnemy)
 		{
-			playerIdx = MonoSingleton<StageManager>.Instance.m_StageData.GetPlayer().m_OwnedCharacter.Length;
+			playerIdx = 5;
 		}
 
 		StartCoroutine(WaitPlayInOutAttack (0.4f, playerIdx, eraseIdx, pos));

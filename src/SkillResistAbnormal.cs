@@ -37,9 +37,9 @@ public class SkillResistAbnormal : SkillBase
     void Start () {
 		m_ActiveRound = 0;
 		// Round counters are seeded from inspector values here rather than reset to zero as other
-		// skills do.
-		m_AvailableRound = (int)m_ActiveCountInRound;
-		m_CountInRound = (int)m_ValidRound;
+		// skills do: rounds from the valid rounds, uses from the count per round, as SkillActive does.
+		m_AvailableRound = (int)m_ValidRound / 2f;
+		m_CountInRound = (int)m_ActiveCountInRound;
 		m_WaitActiveRound = 0;
 
         m_isValid = false;
