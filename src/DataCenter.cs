@@ -188,6 +188,10 @@ public class DataCenter : MonoSingleton<DataCenter>
                     case UICoinTree.TreeID.three:
                         TargetTS = FarmInfo.three_end_date;
                         Type = (UICoinTree.TreeType)FarmInfo.three_fruit_status;
+                        if (FarmInfo.field_status >= (int)Type && Type != UICoinTree.TreeType.none)
+                        {
+                            UnlockTree(TreeID);
+                        }
                         break;
                 }
 
@@ -428,6 +432,8 @@ public class DataCenter : MonoSingleton<DataCenter>
 
     public void LoadDataFromMobile()
     {
+        // The unlock reply updates the farm data in use, not the data that this load replaces.
+        Packet.FarmingFieldUnlockResponses.resultEvent -= m_Data.m_FarmData.UpdateTree;
         if (File.Exists(fileName))
         {
             BinaryFormatter bf = new BinaryFormatter();
@@ -436,6 +442,11 @@ public class DataCenter : MonoSingleton<DataCenter>
             m_DataCache = (Data)bf.Deserialize(stream);
             stream.Close();
         }
+        else
+        {
+            m_DataCache = new Data();
+        }
+        Packet.FarmingFieldUnlockResponses.resultEvent += m_Data.m_FarmData.UpdateTree;
     }
 
     public void SavePurchasedEmeraldResult(Packet.product _Product, string _Signature, string _Json, string _Currency, float _Price)

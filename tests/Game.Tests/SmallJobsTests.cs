@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The smaller jobs the start offers: the splash scene, the server select, the check mode, and a
+/// Start with no server listening.
+/// </summary>
+public class SmallJobsTests : HostTest
+{
+    public SmallJobsTests()
+    {
+        Host.LoadSceneDescriptions(Path.Combine(AppContext.BaseDirectory, "Scenes.json"));
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        Environment.SetEnvironmentVariable("GAME_SERVER", null);
+    }
+
+    [Fact]
+    public void SplashShowsEachEntryForItsTimeThenTheTitle()
+    {
+        Host.LoadScene("GamePreprocesser");
+        Assert.True(Host.RunUntil(() => GameObject.Find("SplashScene/Splash1") != null, 30f));
+        float shown = Time.time;
+        Assert.Null(GameObject.Find("SplashScene/Splash2"));
+
+        Assert.True(Host.RunUntil(() => GameObject.Find("SplashScene/Splash2") != null, 5f));
+        Assert.InRange(Time.time - shown, 1.9f, 2.1f);
+        Assert.Null(GameObject.Find("SplashScene/Splash1"));
+
+        Assert.True(Host.RunUntil(() => GameObject.Find("StartPage") != null, 5f));
+        Assert.InRange(Time.time - shown, 3.9f, 4.2f);
+    }
+
+    [Fact]
+    public void AKeyPressSkipsTheSplashesToTheTitle()
+    {
+        Host.LoadScene("GamePreprocesser");
+        Assert.True(Host.RunUntil(() => GameObject.Find("SplashScene/Splash1") != null, 30f));
+        Host.RunFor(0.5f);
+        Assert.NotNull(GameObject.Find("SplashScene/Splash1"));
+
+        // The key is down for one frame; the next frame loads the title.
+        Host.PressKey(KeyCode.Space);
+        Host.Step();
+        Host.Step();
+        Assert.NotNull(GameObject.Find("StartPage"));
+        Assert.Null(GameObject.Find("SplashScene"));
+    }
+
+    [Fact]
+    public void StartWithNothingListeningLogsTheRefusalAndOffersARetry()
+    {
+        TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+        closed.Start();
+        closed.Stop();
+        Environment.SetEnvironmentVariable("GAME_SERVER", "127.0.0.1:" + ((IPEndPoint)closed.LocalEndpoint).Port);
+        Host.LoadScene("GamePreprocesser");
+        Assert.True(Host.RunUntil(() => GameObject.Find("StartPage/UITitlePanel/StartButton") != null, 30f));
+
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(TextWriter.Synchronized(log));
+        try
+        {
+            GameObject.Find("StartPage/UITitlePanel/StartButton").GetComponent<Button>().onClick.Invoke();
+            // The refusal, thrown on the connect callback's pool thread, reaches the log.
+            Assert.True(Host.RunUntil(() => log.ToString().Contains("SocketException"), 5f));
+            // The start page's 20-second timeout then offers a retry.
+            Assert.True(Host.RunUntil(() => UIManager.Instance.m_UILoading.m_SmallLoadingTextComponent.text == LanguageParser.GetText("ConnectFail01"), 25f));
+            Assert.False(SocketNetManager.Instance.m_IsConnected);
+        }
+        finally { Console.SetOut(console); }
+    }
+
+    [Fact]
+    public void CheckModeSceneOpensTheSoundCheckOnScene03WithItsIds()
+    {
+        // The start with the check scene first, as a player built with it would.
+        Host.LoadScene("CheckMode");
+        Assert.True(Host.RunUntil(() => GameObject.Find("SoundCheckMode") != null, 10f));
+        Host.Step();
+
+        // The role list the check offers: its hero ids, then its monster ids.
+        Player player = Player.Instance;
+        Assert.Equal(new[] { IDConverter.GetNumericID("H00011001") }, player.m_RemoteData.user_role.ConvertAll(r => r.role_code));
+        Assert.Equal(new[] { IDConverter.GetNumericID("M00361001"), IDConverter.GetNumericID("M00411001") }, player.m_RemoteData.user_pet.ConvertAll(p => p.pet_code));
+        Assert.Equal("Scene03", GameObject.Find("SceneManager/Scene03").name);
+        Assert.NotNull(GameObject.Find("EffectCheckMode"));
+        Assert.NotNull(GameObject.Find("Effect Pool"));
+        // Every sound set is loaded for the check, and the game's UI stays off.
+        AudioManager audio = AudioManager.Instance;
+        Assert.True(Host.RunUntil(() => audio.IsLoadBattleComplete() && audio.IsLoadFlowComplete(), 5f));
+        Assert.False(UIManager.Instance.isActiveAndEnabled);
+        // With no GameInitializer in the scene, the network manager keeps its default server.
+        Assert.Equal(SocketNetManager.ServerEnum.GoogleCloud2, SocketNetManager.Instance.m_CurrentSelectServer);
+    }
+}
