@@ -82,9 +82,9 @@ public partial class LobbyStage : MonoBehaviour
             {
                 m_isWaitFade = true;
                 m_SceneChangePageAnimator.SetTrigger("Out");
-                // Leaving Rank always reloads the lobby resources into MainMenuLoad, no matter
-                // what m_NextPhase holds.
-                StartCoroutine(LoadLobbyResource(PhaseList.MainMenuLoad));
+                // Leaving Rank reloads the lobby resources into m_NextPhase: MainMenuLoad, or
+                // Release on a forced return to the start page.
+                StartCoroutine(LoadLobbyResource(m_NextPhase));
             }
         }
     }
@@ -137,13 +137,13 @@ public partial class LobbyStage : MonoBehaviour
             }
         }
 
-        if (m_ChangeUI && !m_ChangeScene)
+        if (m_ChangeUI)
         {
-            // With only a UI change, the next phase waits until the page animator's layer 0 is
-            // back in the Idle state.
+            // With a UI change (with or without a scene change, as a forced return asks), the next
+            // phase waits until the page animator's layer 0 is back in the Idle state.
             if (m_UIChangePageAnimator.GetCurrentAnimatorStateInfo(0).IsName("Idle"))
             {
-                ChangePhase(m_NextPhase, true, false);
+                ChangePhase(m_NextPhase, true, m_ChangeScene);
             }
         }
         else if (!m_ChangeUI && !m_ChangeScene)
@@ -426,7 +426,7 @@ public partial class LobbyStage : MonoBehaviour
                 MonoSingleton<DataCenter>.Instance.m_SingleStageData.WorldID = worldid;
                 m_isFormEditor = false;
                 m_UILoading.ShowSmallLoading(LanguageParser.GetText("Connect01"));
-                SyncPlayerMapData(0);
+                SyncPlayerMapData(1);
             }
             else
             {
@@ -445,12 +445,9 @@ public partial class LobbyStage : MonoBehaviour
 
     private void SyncPlayerMapData(int _Start)
     {
-        // This clears the buffer at the start of every page request, so pages gathered earlier are
-        // dropped whenever SyncPlayerMapData is called.
-        this.waitSyncMapData.Clear();
         Invoke("SyncPlayerMapDataReactionTimeoutAction", MonoSingleton<DataTable>.Instance.GetOZGameSetting().timeoutSetting);
-        // This requests map data in pages of 100 entries: start 0 asks for 0..99, and start 100
-        // asks for 100..199.
+        // This requests map data in pages of 100 entries, numbered from 1: start 1 asks for
+        // 1..100, and start 101 asks for 101..200.
         MonoSingleton<SocketNetManager>.Instance.RequestPlayerMapData(100, _Start, _Start + 100 - 1, SyncPlayerMapDataReaction);
     }
     private void SyncPlayerMapDataReaction(ReplyUserMapStageData _RespData)

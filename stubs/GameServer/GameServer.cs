@@ -30,7 +30,7 @@ public partial class GameServer : IDisposable
     readonly Dictionary<string, Account> m_Accounts = new Dictionary<string, Account>();
     readonly List<Client> m_Clients = new List<Client>();
 
-    public class Account
+    public partial class Account
     {
         public UserData User;
         public long CreateDate;
@@ -168,7 +168,8 @@ public partial class GameServer : IDisposable
                 else if (id == 1201 && ProtoLoader.deserializeProtoObject<UserAskGameData>(body).ask_type == 512)
                     c.Send(1208, new ReplyUserAttributeUnit { status_code = (int)MsgCode.SUCCESS, user_attribute = Attribute(c.Account) });
                 else if (AnswerBattle(c, id, body)) { }
-                else
+                else if (AnswerSocial(c, id, body)) { }
+                else if (!AnswerShop(c, id, body))
                     Console.WriteLine("[GameServer] no answer for packet " + id);
                 break;
         }
@@ -214,7 +215,7 @@ public partial class GameServer : IDisposable
         UserData user = new UserData
         {
             account_sid = sid, account_nickname = nickname, account_country = "TW", account_level = 1,
-            account_gold = StartGold, account_emerald = StartEmerald, tutorial_progress = 0,
+            account_gold = StartGold, account_emerald = StartEmerald, tutorial_progress = 0, present_limit = PresentLimit,
             standing_data = new RankData { access_sid = sid, country = "TW", sns_access_id = "", account_nickname = nickname },
             farming_data = new UserFarming { account_sid = sid },
             bonus_stage_opening_info = new BonusStageOpeningInfo { bonus_stage_id = "" },
@@ -243,9 +244,12 @@ public partial class GameServer : IDisposable
         return new AttributeUnit
         {
             account_sid = u.account_sid, account_nickname = u.account_nickname, account_conuntry = u.account_country,
-            bind_access_id = "", bind_access_token = "", official_emerald = u.official_emerald, account_emerald = u.account_emerald,
+            bind_access_id = account.SnsId ?? "", bind_access_token = "", official_emerald = u.official_emerald, account_emerald = u.account_emerald,
             account_gold = u.account_gold, login_date = u.login_date, logout_date = u.logout_date, create_date = account.CreateDate,
             tutorial_progress = u.tutorial_progress,
+            // The story opens once the tutorial is done.
+            is_open_story_mode = u.tutorial_progress == (int)TutorialProgress.TutorialProgressComplete ? 1 : 0,
+            present_limit = u.present_limit, present_amount = u.present_amount, battle_rank = u.standing_data.battle_rank,
         };
     }
 }

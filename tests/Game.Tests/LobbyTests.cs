@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using Packet;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The lobby behind the login, against the stand-in game server.</summary>
+public class LobbyTests : LoggedInTest
+{
+    readonly List<string> m_Errors = new List<string>();
+
+    static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
+    static UILobby UI { get { return UIManager.Instance.m_UILobby; } }
+
+    GameServer.Account ToMainMenu()
+    {
+        Application.logMessageReceived += (condition, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error) m_Errors.Add(condition + "\n" + stack);
+        };
+        GameServer.Account account = Login(TutorialProgress.TutorialProgressComplete);
+        Assert.True(Host.RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 30f));
+        Host.RunFor(0.5f);
+        return account;
+    }
+
+    void NoErrors() { Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors)); }
+
+    [Fact]
+    public void LobbyComesUpToTheMainMenu()
+    {
+        ToMainMenu();
+        NoErrors();
+        Assert.Equal(GameServer.StartGold.ToString(), UI.m_UIMainPanel.m_GoldTextComponent.text);
+    }
+
+    /// <summary>A tap on one of the main page's buttons: pressed and released at one point.</summary>
+    static void Tap(UIMainPageButton.PageList page)
+    {
+        foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
+            if (b.m_Page == page)
+            {
+                var e = new PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
+                b.OnPointerDown(e);
+                b.OnPointerUp(e);
+            }
+    }
+
+    static bool At(LobbyStage.PhaseList phase) { return Lobby != null && Lobby.m_CurrentPhase == phase; }
+
+    static void Cleared(GameServer.Account account, int world, int stages)
+    {
+        for (int i = 1; i <= stages; i++)
+            account.User.map_stage.Add(new MapStage { map_id = 1100000 + world * 1000 + i, map_score = GameServer.ClearScore });
+    }
+
+    [Fact]
+    public void StoryRunsFromTheMapToTheStageStart()
+    {
+        GameServer.Account account = ToMainMenu();
+        Cleared(account, 1, 1);
+        Tap(UIMainPageButton.PageList.Story);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 20f));
+        // A world's first visit plays its story first.
+        Assert.True(Host.RunUntil(() => !UI.m_UIMapPanel.IsInStroyAnim(), 20f));
+        UIWorldRoot map = UI.m_UIMapPanel.m_UIWorldRoot;
+        Assert.True(map.m_StageButtonAry[2].m_ButtonComponent.interactable);
+        Assert.False(map.m_StageButtonAry[3].m_ButtonComponent.interactable);
+
+        map.m_StageButtonAry[2].m_ButtonComponent.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeamStory), 20f));
+        Assert.Equal("0102", Player.Instance.m_CurrentPlayingStage);
+
+        Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
+        LobbyStage lobby = Lobby;
+        // The lobby ends in its Release phase with StageManager.ChangeStage(SingleStage), which drops the lobby.
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_LobbyStage == null, 20f));
+        NoErrors();
+        Assert.Equal(LobbyStage.PhaseList.Release, lobby.m_CurrentPhase);
+        Assert.Equal(StageManager.StageList.SingleStage, lobby.m_NextStage);
+        Assert.NotEqual(0, SocketNetManager.Instance.m_CurrentGameID);
+        Assert.Equal(account.User.user_role[0].role_code, Player.Instance.m_LocalData.m_CurrentTeam.captain);
+    }
+
+    static void Click(Component panel, string name)
+    {
+        Array.Find(panel.GetComponentsInChildren<Button>(), b => b.name == name).onClick.Invoke();
+    }
+
+    [Fact]
+    public void OptionsSetSoundAndLanguage()
+    {
+        ToMainMenu();
+        Tap(UIMainPageButton.PageList.Option);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Option), 10f));
+        Click(UI.m_UIOptionPanel, "SoundOff");
+        Click(UI.m_UIOptionPanel, "ChineseTraditional");
+        Assert.False(Player.Instance.m_LocalData.m_IsSoundOn);
+        Assert.False(AudioManager.Instance.IsSoundON());
+        Assert.Equal(SystemLanguage.ChineseTraditional, Player.Instance.m_LocalData.m_LastSelectLanguage);
+        Assert.Equal(SystemLanguage.ChineseTraditional, UIManager.Instance.m_CurrentLanguage);
+
+        UI.m_UIOptionPanel.HidePanel();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 10f));
+        NoErrors();
+    }
+
+    [Fact]
+    public void ALoginElsewhereSendsTheLobbyBackToTheStartPage()
+    {
+        ToMainMenu();
+        Tap(UIMainPageButton.PageList.Option);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Option), 10f));
+        // The same account logs in from elsewhere: the server's common-error reply logs this client out.
+        using (var other = new System.Net.Sockets.TcpClient("127.0.0.1", m_Server.Port))
+        {
+            other.GetStream().Write(GameServer.Frame(1001, new UserLogin { user_access_token = Player.Instance.GetLoginToken() }));
+            Assert.True(Host.RunUntil(() => UIManager.Instance.m_UILoading.m_MsgCheckedAction != null, 10f));
+        }
+        UIManager.Instance.m_UILoading.HideMsg();
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(UIStartPage)) != null, 20f));
+        Assert.Null(StageManager.Instance.m_LobbyStage);
+        NoErrors();
+    }
+
+    [Fact]
+    public void MapSyncKeepsEveryPage()
+    {
+        GameServer.Account account = ToMainMenu();
+        // 150 stages of other worlds come first, so world 01's cleared stages are on the second page.
+        for (int world = 2; world <= 11; world++) Cleared(account, world, 15);
+        Cleared(account, 1, 1);
+        Tap(UIMainPageButton.PageList.Story);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 20f));
+        Assert.Equal(151, Player.Instance.m_RemoteData.map_stage.Count);
+        Assert.True(UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[2].m_ButtonComponent.interactable);
+    }
+}
