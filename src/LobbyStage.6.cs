@@ -424,6 +424,7 @@ public partial class LobbyStage : MonoBehaviour
 	// 觸發交友組隊相關
 	public void ChangePhaseToMatchRoomFromSelectMatchMode()
 	{
+		GetComponent<GPSModule>().RequestUserLocation(GetLocationAction);
 	}
 
 	public void ChangePhaseToShopFromSelectMatchMode()
@@ -552,6 +553,7 @@ public partial class LobbyStage : MonoBehaviour
 				m_SocketNetManager.IsGameHost = true;
 				// The room id arrives in a wider type and is narrowed to int here.
 				m_SocketNetManager.m_CurrentGameID = (int)_CreateGameRespPak.room_id;
+				m_SocketNetManager.EnemyRequestJoinGameReaction = m_SocketNetManager.EnemyJoinGame;
 				
 				// 開啟MatchRoom
 				m_NextPhase = PhaseList.MatchRoom;
@@ -572,6 +574,7 @@ public partial class LobbyStage : MonoBehaviour
 	
 	public void ChangePhaseToBrowseGameListFromSelectMatchMode()
 	{
+		GetComponent<GPSModule>().RequestUserLocation(GetGPSAction);
 	}
 
 	private void GetGPSAction(int _Status, float _Latitude, float _Longitude)

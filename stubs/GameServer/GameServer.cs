@@ -169,6 +169,7 @@ public partial class GameServer : IDisposable
                     c.Send(1208, new ReplyUserAttributeUnit { status_code = (int)MsgCode.SUCCESS, user_attribute = Attribute(c.Account) });
                 else if (AnswerBattle(c, id, body)) { }
                 else if (AnswerSocial(c, id, body)) { }
+                else if (AnswerVersus(c, id, body)) { }
                 else if (!AnswerShop(c, id, body))
                     Console.WriteLine("[GameServer] no answer for packet " + id);
                 break;
@@ -216,7 +217,7 @@ public partial class GameServer : IDisposable
         {
             account_sid = sid, account_nickname = nickname, account_country = "TW", account_level = 1,
             account_gold = StartGold, account_emerald = StartEmerald, tutorial_progress = 0, present_limit = PresentLimit,
-            standing_data = new RankData { access_sid = sid, country = "TW", sns_access_id = "", account_nickname = nickname },
+            standing_data = new RankData { access_sid = sid, battle_rank = 1, country = "TW", sns_access_id = "", account_nickname = nickname },
             farming_data = new UserFarming { account_sid = sid },
             bonus_stage_opening_info = new BonusStageOpeningInfo { bonus_stage_id = "" },
         };

@@ -35,10 +35,18 @@ namespace UnityEngine
         // holds until the next change.
         public List<AnimatorStateLink> links = new List<AnimatorStateLink>();
         [NonSerialized] string m_Resting;
+        // The objects a state's clip turns on and off ({ "state": "In_Page", "on": [ "#Page" ], "off": [ ... ] }),
+        // set as the state is played.
+        public List<AnimatorStateActives> actives = new List<AnimatorStateActives>();
 
         void Played(string state)
         {
             m_Resting = links.Find(l => l.state == state)?.next;
+            foreach (AnimatorStateActives a in actives.FindAll(a => a.state == state))
+            {
+                foreach (GameObject go in a.off) if (!Object.IsNull(go)) go.SetActive(false);
+                foreach (GameObject go in a.on) if (!Object.IsNull(go)) go.SetActive(true);
+            }
             AnimationEvents.Played(this, events, state);
         }
 
@@ -89,6 +97,14 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
+    }
+
+    [Serializable]
+    public sealed class AnimatorStateActives
+    {
+        public string state;
+        public List<GameObject> on = new List<GameObject>();
+        public List<GameObject> off = new List<GameObject>();
     }
 
     [Serializable]

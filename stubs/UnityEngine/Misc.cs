@@ -104,6 +104,7 @@ namespace UnityEngine
         public static bool anyKeyDown { get { return s_Down != KeyCode.None; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static bool multiTouchEnabled { get; set; }
+        public static LocationService location { get; } = new LocationService();
     }
 
     public sealed class SystemInfo
@@ -126,8 +127,34 @@ namespace UnityEngine
     {
     }
 
+    // The device's location service: the position comes from the setting UNITY_LOCATION
+    // ("latitude,longitude"); with none the user has not allowed it and it is not running.
     public class LocationService
     {
+        public bool isEnabledByUser { get { return Host.Env("UNITY_LOCATION") != null; } }
+        LocationServiceStatus m_Status;
+        public LocationServiceStatus status { get { return isEnabledByUser ? m_Status : LocationServiceStatus.Stopped; } }
+        public LocationInfo lastData { get; private set; }
+        public void Start() { Start(10f, 10f); }
+        public void Start(float desiredAccuracyInMeters, float updateDistanceInMeters)
+        {
+            string setting = Host.Env("UNITY_LOCATION");
+            if (setting == null) return;
+            string[] p = setting.Split(',');
+            lastData = new LocationInfo
+            {
+                latitude = float.Parse(p[0], System.Globalization.CultureInfo.InvariantCulture),
+                longitude = float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture),
+            };
+            m_Status = LocationServiceStatus.Running;
+        }
+        public void Stop() { m_Status = LocationServiceStatus.Stopped; }
+    }
+
+    public struct LocationInfo
+    {
+        public float latitude { get; internal set; }
+        public float longitude { get; internal set; }
     }
 
     public enum LocationServiceStatus { Stopped, Initializing, Running, Failed }

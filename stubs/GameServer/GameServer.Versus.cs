@@ -1,0 +1,268 @@
+// The stand-in game server's answers for versus: the quick-match ticket table (2207), the quick match
+// (2101: the first to ask waits in a room of its own, the next one asking is paired with it and both
+// get the start 2103; 2104 gives the waiting player an AI team instead; 2037 ends the wait), the bonus
+// stage (2301 start, 2303 clear) and the rooms found by location (2003 open, 2001 list, 2005 join,
+// 2007 leave, 2015 start). Each reply is computed from the request and the accounts' own state.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Packet;
+
+public partial class GameServer
+{
+    /// <summary>The quick-match ranks: rank r pays 100*r gold in tickets and plays 16 orbs.</summary>
+    public static readonly TariffUnit[] Tariffs = Enumerable.Range(1, 5).Select(r => new TariffUnit
+    {
+        rank = r, bead_size = 16, tickets = 100 * r, lower_limit = (r - 1) * 100, upper_limit = r * 100 - 1,
+    }).ToArray();
+    /// <summary>The bonus stage's rewards: gold (type 2) and emerald (type 16).</summary>
+    static readonly UserReward[] BonusRewards =
+    {
+        new UserReward { reward_type = 2, reward_code = 600000, reward_amount = 100 },
+        new UserReward { reward_type = 2, reward_code = 600000, reward_amount = 300 },
+        new UserReward { reward_type = 16, reward_code = 700000, reward_amount = 1 },
+    };
+
+    public partial class Account
+    {
+        /// <summary>The bonus stage started and not yet cleared (0: none).</summary>
+        public int BonusStage;
+    }
+
+    class Waiting { public Client Client; public QuickBattle Ask; public int Room; }
+    class Room { public int Id; public Client Host, Guest; public RoomOpen Open; public RoomJoin Join; }
+
+    Waiting m_Waiting;
+    readonly Dictionary<int, Room> m_Rooms = new Dictionary<int, Room>();
+
+    bool Connected(Client c)
+    {
+        lock (m_Clients) return m_Clients.Contains(c) && c.Account != null;
+    }
+
+    /// <summary>Answers a versus request; false if the packet is not one of versus'.</summary>
+    bool AnswerVersus(Client c, int id, byte[] body)
+    {
+        switch (id)
+        {
+            case 2207:
+            {
+                var reply = new ReplyQuickRankTariffList { status_code = (int)MsgCode.SUCCESS };
+                reply.tariff_list.AddRange(Tariffs);
+                c.Send(2208, reply);
+                return true;
+            }
+            case 2101: QuickMatch(c, ProtoLoader.deserializeProtoObject<QuickBattle>(body)); return true;
+            case 2104:
+            {
+                AskQuickBattleTeam ask = ProtoLoader.deserializeProtoObject<AskQuickBattleTeam>(body);
+                Waiting w;
+                lock (m_Rooms)
+                {
+                    w = m_Waiting;
+                    if (w == null || w.Client != c || w.Room != ask.room_id) return true;
+                    m_Waiting = null;
+                }
+                // The AI plays one of the starting teams under a name of its own.
+                PlayerInitialData.PlayerIniTeam t = m_Start.IniTeamList[w.Room % m_Start.IniTeamList.Count];
+                var team = new team
+                {
+                    captain = IDConverter.GetNumericID(t.m_CharacterIDAry[0]), item_code = Code(t.m_ItemID),
+                    dice_code = Code(t.m_DiceID), bead_code = Code(t.m_OrbID),
+                };
+                team.pet_list.AddRange(t.m_CharacterIDAry.Skip(1).Select(p => new UserPet { pet_code = IDConverter.GetNumericID(p), pet_level = 1 }));
+                QuickStart(c, 2, w.Room, new QuickBattle { player_name = "AI " + w.Room, sns_id = "-", team_data = team }, "TW");
+                return true;
+            }
+            case 2037:
+            {
+                CloseBattleRoom ask = ProtoLoader.deserializeProtoObject<CloseBattleRoom>(body);
+                lock (m_Rooms) if (m_Waiting != null && m_Waiting.Client == c && m_Waiting.Room == ask.room_id) m_Waiting = null;
+                c.Send(2038, new CloseBattleRoomRes { status_code = (int)MsgCode.SUCCESS });
+                return true;
+            }
+            case 2301:
+            {
+                UserData user = c.Account.User;
+                var reply = new StartBonusStageRes { status_code = 0, bonus_stage_opening_info = user.bonus_stage_opening_info, stage_info = new BonusStageInfo() };
+                if (user.bonus_stage_opening_info.isOpenBonusStage)
+                {
+                    reply.status_code = (int)MsgCode.SUCCESS;
+                    reply.bonus_stage_id = reply.stage_info.bonus_stage_id = c.Account.BonusStage = Interlocked.Increment(ref m_LastRoom);
+                    reply.stage_info.rewards_list.AddRange(BonusRewards);
+                }
+                c.Send(2302, reply);
+                return true;
+            }
+            case 2303:
+            {
+                ClearBonusStage ask = ProtoLoader.deserializeProtoObject<ClearBonusStage>(body);
+                UserData user = c.Account.User;
+                var reply = new ClearBonusStageRes { status_code = 0, bonus_stage_id = ask.bonus_stage_id };
+                if (c.Account.BonusStage != 0 && ask.bonus_stage_id == c.Account.BonusStage)
+                {
+                    // Only rewards the stage offered count; the stage closes until enough wins open it again.
+                    foreach (UserReward r in ask.rewards_list.Where(r => BonusRewards.Any(b => b.reward_type == r.reward_type && b.reward_code == r.reward_code && b.reward_amount == r.reward_amount)))
+                    {
+                        if (r.reward_type == 2) user.account_gold += r.reward_amount;
+                        else user.account_emerald += r.reward_amount;
+                        reply.rewards_list.Add(r);
+                    }
+                    c.Account.BonusStage = 0;
+                    user.bonus_stage_opening_info.isOpenBonusStage = false;
+                    user.bonus_stage_opening_info.player_win_times = 0;
+                    reply.status_code = (int)MsgCode.SUCCESS;
+                }
+                reply.new_attribute_data = Attribute(c.Account);
+                c.Send(2304, reply);
+                return true;
+            }
+            case 2003:
+            {
+                RoomOpen ask = ProtoLoader.deserializeProtoObject<RoomOpen>(body);
+                var room = new Room { Id = Interlocked.Increment(ref m_LastRoom), Host = c, Open = ask };
+                lock (m_Rooms) m_Rooms[room.Id] = room;
+                c.Send(2004, new RoomOpenRes { status_code = (int)MsgCode.SUCCESS, room_id = room.Id });
+                return true;
+            }
+            case 2001:
+            {
+                RoomList ask = ProtoLoader.deserializeProtoObject<RoomList>(body);
+                var reply = new RoomListRes();
+                lock (m_Rooms)
+                    foreach (Room r in m_Rooms.Values.Where(r => r.Guest == null && r.Host != c && Connected(r.Host)))
+                    {
+                        var listed = new room
+                        {
+                            id = r.Id, name = r.Open.room_name, sns_id = r.Open.sns_id, country = r.Host.Account.User.account_country,
+                            distance = (int)Math.Round(Kilometres(ask.latitude, ask.longitude, r.Open.latitude, r.Open.longitude)),
+                            captain = r.Open.team_data.captain, item_code = r.Open.team_data.item_code,
+                            dice_code = r.Open.team_data.dice_code, bead_type = r.Open.team_data.bead_code,
+                        };
+                        listed.pet_list.AddRange(r.Open.team_data.pet_list);
+                        reply.room_data.Add(listed);
+                    }
+                reply.room_data.Sort((a, b) => a.distance.CompareTo(b.distance));
+                // -13: no room open.
+                reply.status_code = reply.room_data.Count > 0 ? (int)MsgCode.SUCCESS : -13;
+                c.Send(2002, reply);
+                return true;
+            }
+            case 2005:
+            {
+                RoomJoin ask = ProtoLoader.deserializeProtoObject<RoomJoin>(body);
+                Room room;
+                lock (m_Rooms)
+                {
+                    if (m_Rooms.TryGetValue(ask.room_id, out room) && room.Guest == null && room.Host != c && Connected(room.Host))
+                    {
+                        room.Guest = c;
+                        room.Join = ask;
+                    }
+                    else room = null;
+                }
+                c.Send(2006, new RoomJoinRes { status_code = room != null ? (int)MsgCode.SUCCESS : 0, standing_data = c.Account.User.standing_data });
+                // The host learns who joined from the join itself.
+                if (room != null) Tell(room.Host, 2005, ask);
+                return true;
+            }
+            case 2007:
+            {
+                RoomLeave ask = ProtoLoader.deserializeProtoObject<RoomLeave>(body);
+                Client other = null;
+                lock (m_Rooms)
+                    if (m_Rooms.TryGetValue((int)ask.room_id, out Room room))
+                    {
+                        // The guest leaving frees the room; the host leaving closes it.
+                        if (room.Guest == c) { room.Guest = null; other = room.Host; }
+                        else if (room.Host == c) { m_Rooms.Remove(room.Id); other = room.Guest; }
+                    }
+                c.Send(2008, new RoomLeaveRes { status_code = (int)MsgCode.SUCCESS });
+                if (other != null) Tell(other, 2007, ask);
+                return true;
+            }
+            case 2015:
+            {
+                GameStart ask = ProtoLoader.deserializeProtoObject<GameStart>(body);
+                Room room;
+                lock (m_Rooms)
+                    if (!m_Rooms.TryGetValue((int)ask.room_id, out room) || room.Host != c || room.Guest == null || !Connected(room.Guest)) room = null;
+                if (room == null)
+                {
+                    c.Send(2016, new GameStartRes { status_code = 0 });
+                    return true;
+                }
+                // The start order: one side goes first (1), the other second (0).
+                int order;
+                lock (m_Random) order = m_Random.Next(2);
+                c.Send(2016, new GameStartRes { status_code = (int)MsgCode.SUCCESS, random_value = order });
+                Tell(room.Guest, 2016, new GameStartRes { status_code = (int)MsgCode.SUCCESS, random_value = 1 - order });
+                return true;
+            }
+        }
+        return false;
+    }
+
+    static int Code(string id)
+    {
+        return string.IsNullOrEmpty(id) ? 0 : IDConverter.GetNumericID(id);
+    }
+
+    static void Tell<T>(Client c, int id, T message)
+    {
+        try { c.Send(id, message); }
+        catch (Exception) { }
+    }
+
+    static double Kilometres(double lat1, double lon1, double lat2, double lon2)
+    {
+        double r = Math.PI / 180, a = Math.Pow(Math.Sin((lat2 - lat1) * r / 2), 2)
+            + Math.Cos(lat1 * r) * Math.Cos(lat2 * r) * Math.Pow(Math.Sin((lon2 - lon1) * r / 2), 2);
+        return 6371 * 2 * Math.Asin(Math.Sqrt(a));
+    }
+
+    /// <summary>The quick match: the one asking meets the player waiting, or waits in a room of its own.</summary>
+    void QuickMatch(Client c, QuickBattle ask)
+    {
+        if (c.Account.User.account_gold < Tariff(c.Account).tickets)
+        {
+            c.Send(2102, new QuickBattleRes { status_code = 0, attribute_data = Attribute(c.Account) });
+            return;
+        }
+        Waiting w;
+        lock (m_Rooms)
+        {
+            w = m_Waiting;
+            if (w != null && (w.Client.Account == c.Account || !Connected(w.Client))) w = null;
+            m_Waiting = w == null ? new Waiting { Client = c, Ask = ask, Room = Interlocked.Increment(ref m_LastRoom) } : null;
+            if (w == null) w = m_Waiting;
+        }
+        if (w.Client == c)
+        {
+            // The room opened: this player hosts it and waits.
+            c.Send(2102, new QuickBattleRes { status_code = (int)MsgCode.SUCCESS, room_id = w.Room, attribute_data = Attribute(c.Account) });
+            return;
+        }
+        QuickStart(w.Client, 1, w.Room, ask, c.Account.User.account_country);
+        QuickStart(c, 1, w.Room, w.Ask, w.Client.Account.User.account_country);
+    }
+
+    static TariffUnit Tariff(Account a)
+    {
+        return Tariffs[Math.Clamp(a.User.standing_data.battle_rank, 1, Tariffs.Length) - 1];
+    }
+
+    /// <summary>The start of a quick match (status 1: a player, 2: the AI): the tickets paid, the opponent's team.</summary>
+    void QuickStart(Client c, int status, int room, QuickBattle opponent, string country)
+    {
+        TariffUnit tariff = Tariff(c.Account);
+        lock (m_Accounts) c.Account.User.account_gold -= tariff.tickets;
+        Tell(c, 2103, new QuickBattleStart
+        {
+            status_code = status, room_id = room, bead_num = tariff.bead_size, player_name = opponent.player_name,
+            sns_id = opponent.sns_id, country = country, team_data = opponent.team_data,
+            attribute_data = Attribute(c.Account), standing_data = c.Account.User.standing_data,
+        });
+    }
+}

@@ -1,0 +1,273 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Packet;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Versus from the lobby: quick match, rooms found by location, the bonus stage; against the stand-in game server.</summary>
+public class VersusTests : LoggedInTest
+{
+    readonly List<string> m_Errors = new List<string>();
+
+    static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
+    static UILobby UI { get { return UIManager.Instance.m_UILobby; } }
+    static bool At(LobbyStage.PhaseList phase) { return Lobby != null && Lobby.m_CurrentPhase == phase; }
+    static bool AtMatchMode() { return At(LobbyStage.PhaseList.SelectMatchMode) && UI.m_UINetworkMatchPanel.gameObject.activeInHierarchy; }
+    static bool InRoom() { return At(LobbyStage.PhaseList.MatchRoom) && UI.m_UIMatchRoom.gameObject.activeInHierarchy; }
+
+    static void Click(Component panel, string name)
+    {
+        Array.Find(panel.GetComponentsInChildren<Button>(), b => b.name == name).onClick.Invoke();
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        Environment.SetEnvironmentVariable("UNITY_LOCATION", null);
+    }
+
+    /// <summary>Logs in, taps Versus on the main page, picks the team: the match-mode page with its ticket table.</summary>
+    GameServer.Account ToMatchMode()
+    {
+        Application.logMessageReceived += (condition, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error) m_Errors.Add(condition + "\n" + stack);
+        };
+        GameServer.Account account = Login(TutorialProgress.TutorialProgressComplete);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
+        Host.RunFor(0.5f);
+        foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
+            if (b.m_Page == UIMainPageButton.PageList.Versus)
+            {
+                var e = new PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
+                b.OnPointerDown(e);
+                b.OnPointerUp(e);
+            }
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 20f));
+        Click(UI.m_UISelectTeamPanel, "StartButton");
+        Assert.True(Host.RunUntil(AtMatchMode, 20f));
+        return account;
+    }
+
+    void NoErrors() { Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors)); }
+
+    /// <summary>Runs until the lobby has released itself into the given stage.</summary>
+    static void EndsIn(StageManager.StageList stage)
+    {
+        LobbyStage lobby = Lobby;
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_LobbyStage == null, 30f));
+        Assert.Equal(stage, lobby.m_NextStage);
+    }
+
+    [Fact]
+    public void QuickMatchWithNobodyElsePlaysTheAI()
+    {
+        GameServer.Account account = ToMatchMode();
+        int rank = account.User.standing_data.battle_rank;
+        Assert.Equal(GameServer.Tariffs[rank - 1].tickets.ToString(), UI.m_UINetworkMatchPanel.m_BetCountTextComponent.text);
+
+        Click(UI.m_UINetworkMatchPanel, "QuickButton");
+        Assert.True(Host.RunUntil(() => SocketNetManager.Instance.IsGameHost, 10f));
+        // Nobody else asks: after the search time the AI's team is asked for, and the match starts.
+        Assert.True(Host.RunUntil(InRoom, 40f));
+        SocketNetManager net = SocketNetManager.Instance;
+        Assert.True(net.m_EnemyIsAI);
+        Assert.True(net.IsQuickBattle);
+        Assert.Equal(1, net.m_StartOrder);
+        Assert.NotEqual(0, net.m_EnemyTeam.captain);
+        Assert.Equal(GameServer.StartGold - GameServer.Tariffs[rank - 1].tickets, account.User.account_gold);
+        Assert.Equal(account.User.account_gold, Player.Instance.m_RemoteData.account_gold);
+        EndsIn(StageManager.StageList.VersusStage);
+        NoErrors();
+    }
+
+    [Fact]
+    public void QuickMatchPairsTwoAskingAndACancelledSearchIsNotPaired()
+    {
+        GameServer.Account account = ToMatchMode();
+        Click(UI.m_UINetworkMatchPanel, "QuickButton");
+        Assert.True(Host.RunUntil(() => SocketNetManager.Instance.IsGameHost, 10f));
+        // Cancelled: the server drops the wait (2037), so the next one asking opens a room of its own.
+        UIManager.Instance.m_UILoading.m_SmallLoadingButtonComponent.onClick.Invoke();
+        Assert.True(Host.RunUntil(AtMatchMode, 10f));
+        using (var peer = new VersusPeer(m_Server, "peer"))
+        {
+            Assert.Equal(2102, peer.Ask(2101, new QuickBattle { player_name = "Peer", sns_id = "-", team_data = Player.Instance.m_LocalData.m_CurrentTeam }).Item1);
+
+            // Now this client asks second: it is paired with the peer as the guest.
+            Click(UI.m_UINetworkMatchPanel, "QuickButton");
+            Assert.True(Host.RunUntil(InRoom, 20f));
+            SocketNetManager net = SocketNetManager.Instance;
+            Assert.False(net.IsGameHost);
+            Assert.False(net.m_EnemyIsAI);
+            Assert.Equal("Peer", net.m_EnemyName);
+            Assert.Equal(0, net.m_StartOrder);
+            var start = ProtoLoader.deserializeProtoObject<QuickBattleStart>(peer.Read(2103));
+            Assert.Equal(1, start.status_code);
+            Assert.Equal(net.m_CurrentGameID, start.room_id);
+            Assert.Equal(Player.Instance.GetPlayerName(), start.player_name);
+        }
+        EndsIn(StageManager.StageList.VersusStage);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ARoomIsListedJoinedLeftAndStarted()
+    {
+        Environment.SetEnvironmentVariable("UNITY_LOCATION", "25.03,121.56");
+        ToMatchMode();
+        using (var peer = new VersusPeer(m_Server, "host"))
+        {
+            // Another player's room, a few kilometres away.
+            var opened = ProtoLoader.deserializeProtoObject<RoomOpenRes>(peer.Ask(2003, new RoomOpen
+            {
+                room_name = "Host's room", latitude = 25.0, longitude = 121.5, sns_id = "-", team_data = Player.Instance.m_LocalData.m_CurrentTeam,
+            }).Item2);
+            Click(UI.m_UINetworkMatchPanel, "JoinButton");
+            Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseGameList), 20f));
+            Assert.True(Host.RunUntil(() => UI.m_UIGameListPanel.GetComponentsInChildren<UIGameInfoBtn>().Length == 1, 5f));
+            UIGameInfoBtn listed = UI.m_UIGameListPanel.GetComponentInChildren<UIGameInfoBtn>();
+            Assert.Equal((int)opened.room_id, listed.m_GameInfoData.id);
+            Assert.Equal(7, listed.m_GameInfoData.distance);
+
+            listed.m_ButtonComponent.onClick.Invoke();
+            Assert.True(Host.RunUntil(InRoom, 20f));
+            Assert.Equal("Host's room", UI.m_UIMatchRoom.m_EnemyNameTextComponent.text);
+            Assert.Equal((int)opened.room_id, ProtoLoader.deserializeProtoObject<RoomJoin>(peer.Read(2005)).room_id);
+
+            // Left: the host is told, and the room can be joined again.
+            Click(UI.m_UIMatchRoom, "BackButton");
+            Assert.True(Host.RunUntil(AtMatchMode, 20f));
+            Assert.Equal(opened.room_id, ProtoLoader.deserializeProtoObject<RoomLeave>(peer.Read(2007)).room_id);
+            Click(UI.m_UINetworkMatchPanel, "JoinButton");
+            Assert.True(Host.RunUntil(() => UI.m_UIGameListPanel.GetComponentsInChildren<UIGameInfoBtn>().Length == 1, 20f));
+            UI.m_UIGameListPanel.GetComponentInChildren<UIGameInfoBtn>().m_ButtonComponent.onClick.Invoke();
+            Assert.True(Host.RunUntil(InRoom, 20f));
+            peer.Read(2005);
+
+            // The host starts: the joiner is told its start order and goes to the versus stage.
+            var started = ProtoLoader.deserializeProtoObject<GameStartRes>(peer.Ask(2015, new GameStart { room_id = opened.room_id }).Item2);
+            Assert.Equal(1, started.status_code);
+            EndsIn(StageManager.StageList.VersusStage);
+            Assert.Equal(1 - started.random_value, SocketNetManager.Instance.m_StartOrder);
+        }
+        NoErrors();
+    }
+
+    [Fact]
+    public void ARoomOpenedHereIsJoinedAndStartedByItsHost()
+    {
+        Environment.SetEnvironmentVariable("UNITY_LOCATION", "25.03,121.56");
+        ToMatchMode();
+        Click(UI.m_UINetworkMatchPanel, "CreateButton");
+        Assert.True(Host.RunUntil(InRoom, 20f));
+        SocketNetManager net = SocketNetManager.Instance;
+        Assert.True(net.IsGameHost);
+        using (var peer = new VersusPeer(m_Server, "guest"))
+        {
+            var list = ProtoLoader.deserializeProtoObject<RoomListRes>(peer.Ask(2001, new RoomList { latitude = 25.03, longitude = 121.56 }).Item2);
+            Packet.room room = Assert.Single(list.room_data);
+            Assert.Equal(net.m_CurrentGameID, room.id);
+            Assert.Equal(Player.Instance.m_LocalData.m_CurrentTeam.captain, room.captain);
+
+            var join = new RoomJoin { room_id = room.id, player_name = "Guest", sns_id = "-", country = "TW", team_data = Player.Instance.m_LocalData.m_CurrentTeam, standing_data = new RankData { battle_rank = 2 } };
+            Assert.Equal(1, ProtoLoader.deserializeProtoObject<RoomJoinRes>(peer.Ask(2005, join).Item2).status_code);
+            Assert.True(Host.RunUntil(() => UI.m_UIMatchRoom.m_EnemyNameTextComponent.text == "Guest", 10f));
+            // Once the countdown has run out the host starts the game (2015); both are told the start order.
+            LobbyStage lobby = Lobby;
+            Assert.True(Host.RunUntil(() => Lobby == null, 30f));
+            Assert.Equal(StageManager.StageList.VersusStage, lobby.m_NextStage);
+            var started = ProtoLoader.deserializeProtoObject<GameStartRes>(peer.Read(2016));
+            Assert.Equal(1 - started.random_value, net.m_StartOrder);
+        }
+        NoErrors();
+    }
+
+    [Fact]
+    public void WithoutALocationNoRoomIsOpened()
+    {
+        ToMatchMode();
+        Click(UI.m_UINetworkMatchPanel, "CreateButton");
+        Assert.True(Host.RunUntil(() => UIManager.Instance.m_UILoading.m_MsgTextComponent.text == LanguageParser.GetText("ConnectFail02"), 10f));
+        Assert.True(At(LobbyStage.PhaseList.SelectMatchMode));
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheBonusStageStartsAndIsCleared()
+    {
+        GameServer.Account account = ToMatchMode();
+        Assert.False(UI.m_UINetworkMatchPanel.m_BonusButtonObj.activeSelf);
+        // Enough versus wins open the bonus stage.
+        account.User.bonus_stage_opening_info.isOpenBonusStage = true;
+        UI.m_UINetworkMatchPanel.gameObject.SetActive(false);
+        Player.Instance.m_isOpenBonusStage = true;
+        UI.m_UINetworkMatchPanel.gameObject.SetActive(true);
+        Assert.True(UI.m_UINetworkMatchPanel.m_BonusButtonObj.activeSelf);
+
+        Click(UI.m_UINetworkMatchPanel, "BonusButton");
+        EndsIn(StageManager.StageList.SingleStage);
+        Assert.Equal("0002", Player.Instance.m_CurrentPlayingStage);
+        Assert.Equal(3, DataCenter.Instance.m_BonusStageRewardList.Count);
+        Assert.Equal(account.BonusStage, Player.Instance.m_BonusStageID);
+
+        // The clear as the result sends it: the rewards collected, taken from the stage's list.
+        ClearBonusStageRes cleared = null;
+        var collected = DataCenter.Instance.m_BonusStageRewardList.Where(r => r.reward_type == 2).ToList();
+        SocketNetManager.Instance.ClearBonusStage(Player.Instance.m_BonusStageID, collected, res => cleared = res);
+        Assert.True(Host.RunUntil(() => cleared != null, 10f));
+        Assert.Equal(1, cleared.status_code);
+        Assert.Equal(GameServer.StartGold + 400, account.User.account_gold);
+        Assert.Equal(account.User.account_gold, Player.Instance.m_RemoteAttData.account_gold);
+        Assert.False(account.User.bonus_stage_opening_info.isOpenBonusStage);
+
+        // A second clear of the same stage gives nothing.
+        cleared = null;
+        SocketNetManager.Instance.ClearBonusStage(Player.Instance.m_BonusStageID, collected, res => cleared = res);
+        Assert.True(Host.RunUntil(() => cleared != null, 10f));
+        Assert.Equal(0, cleared.status_code);
+        Assert.Equal(GameServer.StartGold + 400, account.User.account_gold);
+    }
+
+    /// <summary>A second player on the stand-in game server: its own connection, logged in, speaking frames.</summary>
+    sealed class VersusPeer : IDisposable
+    {
+        readonly System.Net.Sockets.TcpClient m_Tcp;
+
+        public VersusPeer(GameServer server, string token)
+        {
+            server.Create(token, token).User.account_country = "TW";
+            m_Tcp = new System.Net.Sockets.TcpClient("127.0.0.1", server.Port) { NoDelay = true };
+            Ask(1001, new UserLogin { user_access_token = token });
+        }
+
+        public Tuple<int, byte[]> Ask<T>(int id, T message)
+        {
+            m_Tcp.GetStream().Write(GameServer.Frame(id, message));
+            return Next();
+        }
+
+        /// <summary>The next frame (its id and body), running the game's frames while it comes.</summary>
+        public Tuple<int, byte[]> Next()
+        {
+            Assert.True(Host.RunUntil(() => m_Tcp.Available >= 6, 10f));
+            byte[] head = new byte[6];
+            m_Tcp.GetStream().ReadExactly(head);
+            byte[] body = new byte[(head[0] << 8 | head[1]) - 4];
+            m_Tcp.GetStream().ReadExactly(body);
+            return Tuple.Create(head[2] << 24 | head[3] << 16 | head[4] << 8 | head[5], body);
+        }
+
+        /// <summary>The body of the next frame of the given id, passing over others.</summary>
+        public byte[] Read(int id)
+        {
+            for (Tuple<int, byte[]> f = Next(); ; f = Next())
+                if (f.Item1 == id) return f.Item2;
+        }
+
+        public void Dispose() { m_Tcp.Close(); }
+    }
+}
