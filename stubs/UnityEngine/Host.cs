@@ -75,12 +75,14 @@ namespace UnityEngine
             foreach (var (name, additive, op) in loads)
             {
                 LoadNow(name, additive);
-                if (op != null) op.m_Done = true;
+                if (op != null) { op.m_Done = true; Coroutines.ResumeWaitingOn(op); }
             }
 
             RunStarts();
             Each(l => l.FixedUpdate);
+            Falls.Run();
             Each(l => l.Update);
+            AnimationEvents.Run();
             Invokes.Run();
             Coroutines.Run(false);
             Each(l => l.LateUpdate);
@@ -118,8 +120,13 @@ namespace UnityEngine
         public static void Reset()
         {
             if (!s_QuitCalled) CallQuit();
-            foreach (GameObject go in s_Objects.ToArray())
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyNow(go);
+            // An OnDestroy may make an object again (a singleton's Instance): it goes too, as a new run has none.
+            for (bool any = true; any;)
+            {
+                any = false;
+                foreach (GameObject go in s_Objects.ToArray())
+                    if (!go.m_Destroyed && go.m_Transform.m_Parent == null) { DestroyNow(go); any = true; }
+            }
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_PendingDestroy.Clear();
@@ -127,6 +134,7 @@ namespace UnityEngine
             s_SceneDescriptions.Clear();
             Coroutines.Clear();
             Invokes.Clear();
+            AnimationEvents.Clear();
             WWW.s_Pending.Clear();
             AsyncOperation.s_Pending.Clear();
             Resources.ClearCache();
