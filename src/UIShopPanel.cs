@@ -95,6 +95,8 @@ public class UIShopPanel : MonoBehaviour
         m_isBackToLobby = false;
 
         m_DataCenter = MonoSingleton<DataCenter>.Instance;
+        // A store receipt saved but not yet answered by the server is sent again first.
+        m_DataCenter.IsBuyFlowOK();
         m_SceneLobbyShopPanel = MonoSingleton<SceneManager>.Instance.m_LobbySceneRoot.m_ShopPanel;
 
         m_GoldTextComponent.text = MonoSingleton<Player>.Instance.m_RemoteAttData.account_gold.ToString();
