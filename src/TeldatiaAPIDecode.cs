@@ -576,8 +576,10 @@ public class TeldatiaAPIDecode
 
         if (m_SocketNetManager.RequestPlayerMonsterDataReaction != null)
         {
-            m_SocketNetManager.RequestPlayerMonsterDataReaction(pak);
+            // Cleared before the call, so a reaction that asks for the next page keeps its own.
+            Action<Packet.ReplyUserPetData> reaction = m_SocketNetManager.RequestPlayerMonsterDataReaction;
             m_SocketNetManager.RequestPlayerMonsterDataReaction = null;
+            reaction(pak);
         }
     }
 
@@ -587,8 +589,10 @@ public class TeldatiaAPIDecode
         
         if (m_SocketNetManager.RequestPlayerPropDataReaction != null)
         {
-            m_SocketNetManager.RequestPlayerPropDataReaction(pak);
+            // Cleared before the call, so a reaction that asks for the next page keeps its own.
+            Action<Packet.ReplyUserItemData> reaction = m_SocketNetManager.RequestPlayerPropDataReaction;
             m_SocketNetManager.RequestPlayerPropDataReaction = null;
+            reaction(pak);
         }
     }
 

@@ -34,6 +34,18 @@ public partial class GameServer
         new GashaponMachine { machine_type = 4, machine_name = "Free", machine_code = 400001, machine_currency = 4, machine_pay_amount = 0, expiry_date = Forever, pet_code_one = "M00461001", pet_code_two = "M00771001", pet_code_three = "M00211001" },
     };
 
+    public partial class Account
+    {
+        /// <summary>Draws the account may take on the free machine.</summary>
+        public int FreeDraws;
+    }
+
+    /// <summary>The free draws as the login and pet replies carry them: the draws left in the high half, status 1 in the low half while any are left.</summary>
+    static int FreeDrawDays(Account a)
+    {
+        return a.FreeDraws << 16 | (a.FreeDraws > 0 ? 1 : 0);
+    }
+
     readonly Random m_Random = new Random();
     readonly HashSet<string> m_Receipts = new HashSet<string>();
     long m_MailSid;
@@ -183,17 +195,19 @@ public partial class GameServer
         return pet;
     }
 
-    /// <summary>One pet from the machine's pool per paid entry; a machine not listed or funds short refuse the draw.</summary>
+    /// <summary>One pet from the machine's pool per paid entry; a machine not listed, funds or free draws short refuse the draw.</summary>
     GashaponResponses Draw(Account a, GashaponRequest request)
     {
         UserData u = a.User;
         GashaponMachine m = Machines.FirstOrDefault(x => x.machine_code == request.gashapon_status);
         int cost = m == null ? 0 : m.machine_pay_amount * request.gashapon_request.Count;
         if (m == null || request.gashapon_request.Count == 0
-            || (m.machine_currency == 1 && u.account_gold < cost) || (m.machine_currency == 2 && u.account_emerald < cost))
+            || (m.machine_currency == 1 && u.account_gold < cost) || (m.machine_currency == 2 && u.account_emerald < cost)
+            || (m.machine_currency == 4 && a.FreeDraws < request.gashapon_request.Count))
             return new GashaponResponses { status_code = Refused, new_tutorial_phase = -1 };
         if (m.machine_currency == 1) u.account_gold -= cost;
         if (m.machine_currency == 2) u.account_emerald -= cost;
+        if (m.machine_currency == 4) a.FreeDraws -= request.gashapon_request.Count;
         string[] pool = { m.pet_code_one, m.pet_code_two, m.pet_code_three };
         GashaponResponses res = new GashaponResponses { status_code = (int)MsgCode.SUCCESS, new_tutorial_phase = -1 };
         for (int i = 0; i < request.gashapon_request.Count; i++)

@@ -118,8 +118,10 @@ namespace UnityEngine
         public static void Reset()
         {
             if (!s_QuitCalled) CallQuit();
-            foreach (GameObject go in s_Objects.ToArray())
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyNow(go);
+            // An object made while the world is torn down (a singleton read in OnDisable) goes too.
+            for (int pass = 0; pass < 3 && s_Objects.Exists(go => !go.m_Destroyed && go.m_Transform.m_Parent == null); pass++)
+                foreach (GameObject go in s_Objects.ToArray())
+                    if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyNow(go);
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_PendingDestroy.Clear();

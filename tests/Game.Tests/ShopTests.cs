@@ -15,13 +15,18 @@ public class ShopTests : LoggedInTest
     static UILobby UI { get { return UIManager.Instance.m_UILobby; } }
     static bool At(LobbyStage.PhaseList phase) { return Lobby != null && Lobby.m_CurrentPhase == phase; }
 
-    GameServer.Account ToMainMenu()
+    /// <summary>Logs in an account, made as the given step sets it, and waits for the main menu.</summary>
+    GameServer.Account ToMainMenu(Action<GameServer.Account> made = null)
     {
         Application.logMessageReceived += (condition, stack, type) =>
         {
             if (type == LogType.Exception || type == LogType.Error) m_Errors.Add(condition + "\n" + stack);
         };
-        GameServer.Account account = Login(TutorialProgress.TutorialProgressComplete);
+        GameServer.Account account = m_Server.Create(Player.Instance.GetLoginToken());
+        account.User.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
+        if (made != null) made(account);
+        UIStartPage page = (UIStartPage)UnityEngine.Object.FindObjectOfType(typeof(UIStartPage));
+        SocketNetManager.Instance.ConnectToProxy(code => page.StartCoroutine("CheckServerService"));
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
         Host.RunFor(0.5f);
         return account;
@@ -100,6 +105,120 @@ public class ShopTests : LoggedInTest
         Assert.True(Host.RunUntil(() => DataCenter.Instance.m_Data.m_TransactionData.Product == null, 10f));
         Assert.Equal(GameServer.StartEmerald + 6, account.User.account_emerald);
         Assert.True(Host.RunUntil(() => UI.m_UIShopPanel.m_EmeraldTextComponent.text == (GameServer.StartEmerald + 6).ToString(), 10f));
+        NoErrors();
+    }
+
+    UIGacha OpenGacha(int machine)
+    {
+        Tap(UIMainPageButton.PageList.Gacha);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Gacha), 20f));
+        return UI.m_UIGachaPanel.GetComponentsInChildren<UIGacha>(true).First(g => g.m_GachaData.machine_code == machine);
+    }
+
+    [Fact]
+    public void DrawAddsAPet()
+    {
+        GameServer.Account account = ToMainMenu();
+        int pets = Player.Instance.m_RemoteData.user_pet.Count;
+        OpenGacha(200001).StartGacha(1);
+        UIManager.Instance.m_UILoading.m_PurchaseMsgGoldButtonComponent.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.GachaShowEndA), 20f));
+        Assert.Equal(GameServer.StartGold - 300, account.User.account_gold);
+        GashaponRes drawn = Assert.Single(UI.m_UIGetMultipleCharacterWindow.lastGachaResultList);
+        Assert.Contains(Player.Instance.m_RemoteData.user_pet, p => p.pet_code == drawn.gashapon_code);
+        Assert.Equal(account.User.user_pet.Count, Player.Instance.m_RemoteData.user_pet.Count);
+        NoErrors();
+    }
+
+    [Fact]
+    public void RepeatDrawOnTheFreeMachine()
+    {
+        GameServer.Account account = ToMainMenu(a => a.FreeDraws = 2);
+        int owned = account.User.user_pet.Sum(p => p.cumulative_number + 1);
+        OpenGacha(400001).StartGacha(1);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.GachaShowEndA), 20f));
+        // Draw again from the result window, as its phase method does.
+        Lobby.ChangePhaseToGachaShowFromGachaShow(1);
+        Assert.True(Host.RunUntil(() => !At(LobbyStage.PhaseList.GachaShowEndA), 20f));
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.GachaShowEndA), 20f));
+        Assert.Equal(2, account.User.user_pet.Sum(p => p.cumulative_number + 1) - owned);
+        Assert.Equal(account.User.user_pet.Count, Player.Instance.m_RemoteData.user_pet.Count);
+        NoErrors();
+    }
+
+    [Fact]
+    public void DrawResyncKeepsEveryPageOfPets()
+    {
+        // Twenty-five pets: three pages of ten.
+        GameServer.Account account = ToMainMenu(a =>
+        {
+            for (int i = 0; a.User.user_pet.Count < 25; i++)
+                a.User.user_pet.Add(new UserPet { ComposeKey = a.User.account_sid + "_" + (290001 + i), account_sid = a.User.account_sid, pet_code = 290001 + i, pet_level = 1 });
+        });
+        OpenGacha(200001).StartGacha(1);
+        UIManager.Instance.m_UILoading.m_PurchaseMsgGoldButtonComponent.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.GachaShowEndA), 20f));
+        Assert.Equal(account.User.user_pet.Select(p => p.pet_code).OrderBy(c => c), Player.Instance.m_RemoteData.user_pet.Select(p => p.pet_code).OrderBy(c => c));
+        NoErrors();
+    }
+
+    [Fact]
+    public void MailListedAndClaimed()
+    {
+        GameServer.Account account = null;
+        account = ToMainMenu(a => m_Server.SendMail(a, " ", (int)ItemType.Gold, 200));
+        Tap(UIMainPageButton.PageList.Mail);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Mail), 20f));
+        UIMail mail = Assert.Single(UI.m_UIMailWindow.GetComponentsInChildren<UIMail>(true));
+        mail.GetMailAttchment();
+        // The claim is followed by the attribute refresh (1208), which the main page shows.
+        Assert.True(Host.RunUntil(() => UI.m_UIMainPanel.m_GoldTextComponent.text == (GameServer.StartGold + 200).ToString(), 10f));
+        Assert.Equal(GameServer.StartGold + 200, account.User.account_gold);
+        Assert.Empty(account.Mail);
+        Assert.Empty(DataCenter.Instance.m_Data.m_MailDataList);
+        // The claimed mail plays its effect and goes.
+        Assert.True(Host.RunUntil(() => mail == null, 10f));
+        NoErrors();
+    }
+
+    static void TapTree(FingerTouchPlane tree)
+    {
+        var e = new PointerEventData();
+        tree.OnPointerDown(e);
+        tree.OnPointerUp(e);
+    }
+
+    [Fact]
+    public void CoinTreeHarvestedWhenReadyAndRefusedBefore()
+    {
+        GameServer.Account account = ToMainMenu(a =>
+        {
+            GameServer.SetTree(a, UICoinTree.TreeID.one, DateTime.UtcNow.AddMinutes(-1));
+            GameServer.SetTree(a, UICoinTree.TreeID.two, DateTime.UtcNow.AddHours(1));
+        });
+        TapTree(UI.CoinTree2Btn);
+        TapTree(UI.CoinTree1Btn);
+        Assert.True(Host.RunUntil(() => account.User.account_gold == GameServer.StartGold + GameServer.TreeGold, 10f));
+        Assert.True(Host.RunUntil(() => DataCenter.Instance.m_Data.m_FarmData[UICoinTree.TreeID.one].targetDate > DateTime.UtcNow.AddHours(GameServer.TreeHours - 1), 10f));
+        Assert.Equal(GameServer.StartEmerald, account.User.account_emerald);
+        // Once harvested, the tree bears again only at its next date.
+        TapTree(UI.CoinTree1Btn);
+        Host.RunFor(1f);
+        Assert.Equal(GameServer.StartGold + GameServer.TreeGold, account.User.account_gold);
+        Assert.Equal(GameServer.StartGold + GameServer.TreeGold, Player.Instance.gold);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TreeBoughtInTheShopUnlocks()
+    {
+        ToMainMenu();
+        Assert.DoesNotContain(UICoinTree.TreeID.three, DataCenter.Instance.m_Data.m_FarmData.unlockedTreeID);
+        OpenShopAt(4).CheckPurchaseProduct();
+        UIProductPreviewWindow window = UI.windowTransform.GetComponentInChildren<UIProductPreviewWindow>();
+        Array.Find(window.GetComponentsInChildren<UnityEngine.UI.Button>(), b => b.name == "Confirm").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => DataCenter.Instance.m_Data.m_FarmData.unlockedTreeID.Contains(UICoinTree.TreeID.three), 10f));
+        Assert.True(DataCenter.Instance.m_Data.m_FarmData[UICoinTree.TreeID.three].targetDate <= DateTime.UtcNow);
         NoErrors();
     }
 }
