@@ -173,6 +173,34 @@ public class LobbyTests : LoggedInTest
     }
 
     [Fact]
+    public void ATeamEditIsSavedAndReadBack()
+    {
+        ToMainMenu();
+        Tap(UIMainPageButton.PageList.Team);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.TeamEdit), 20f));
+        UITeamEditPanel panel = UI.m_UITeamEditPanel;
+        int[] before = Player.Instance.m_LocalData.m_CurrentTeam.pet_list.ConvertAll(p => p.pet_code).ToArray();
+
+        // The first pet's card opens the monster window; the team's third pet is picked, so the two swap.
+        UITeamEditInfoPanelList cards = panel.m_InfoPanelGridTransform.GetComponentInChildren<UITeamEditInfoPanelList>();
+        cards.m_UITeamEditInfoPanelAry[0].m_PanelButton.onClick.Invoke();
+        Assert.True(panel.m_UISelectMonsterWindow.IsOpenWindow());
+        UIMonsterEditButton third = panel.m_UISelectMonsterWindow.m_MonsterIconList.Find(b => b.m_CharacterData.pet_code == before[2]);
+        third.GetComponent<Button>().onClick.Invoke();
+        panel.m_UISelectMonsterWindow.m_OKButtonObject.GetComponent<Button>().onClick.Invoke();
+        int[] swapped = { before[2], before[1], before[0], before[3] };
+        Assert.Equal(swapped, Player.Instance.m_LocalData.m_CurrentTeam.pet_list.ConvertAll(p => p.pet_code).ToArray());
+
+        // Leaving the editor saves the local data on the way to the main menu; the save reads back with the edit.
+        Click(panel, "QuitButton");
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
+        Player.Instance.m_LocalData = null;
+        Player.Instance.LoadPlayerLocalSaveData();
+        Assert.Equal(swapped, Player.Instance.m_LocalData.m_CurrentTeam.pet_list.ConvertAll(p => p.pet_code).ToArray());
+        NoErrors();
+    }
+
+    [Fact]
     public void MapSyncKeepsEveryPage()
     {
         GameServer.Account account = ToMainMenu();
