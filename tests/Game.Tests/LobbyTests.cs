@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Facebook.Unity;
 using Packet;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,6 +25,12 @@ public class LobbyTests : LoggedInTest
         Assert.True(Host.RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 30f));
         Host.RunFor(0.5f);
         return account;
+    }
+
+    public override void Dispose()
+    {
+        FB.LogOut();
+        base.Dispose();
     }
 
     void NoErrors() { Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors)); }
@@ -151,6 +158,30 @@ public class LobbyTests : LoggedInTest
 
         UI.m_UIOptionPanel.HidePanel();
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 10f));
+        NoErrors();
+    }
+
+    [Fact]
+    public void FacebookIsBoundFromTheOptions()
+    {
+        GameServer.Account account = ToMainMenu();
+        Tap(UIMainPageButton.PageList.Option);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Option), 10f));
+        // Not logged in to Facebook: the bind fails by the code's own path and nothing is bound.
+        Click(UI.m_UIOptionPanel, "Facebook");
+        Assert.True(Host.RunUntil(() => UIManager.Instance.m_UILoading.m_MsgTextComponent.text == LanguageParser.GetText("ConnectFail01"), 5f));
+        Assert.False(Player.Instance.m_LocalData.m_IsBind);
+        Assert.True(string.IsNullOrEmpty(account.SnsId));
+        UIManager.Instance.m_UILoading.HideMsg();
+
+        // Logged in: the request logs in again on its way; the account is bound, and the lobby goes back to the start page.
+        FB.LogInForTest("2001", new[] { "public_profile", "email", "user_friends" });
+        Click(UI.m_UIOptionPanel, "Facebook");
+        Assert.True(Host.RunUntil(() => Player.Instance.m_LocalData.m_IsBind, 10f));
+        Assert.Equal("2001", account.SnsId);
+        Assert.Equal("2001", Player.Instance.m_LocalData.m_FacebookID);
+        UIManager.Instance.m_UILoading.m_CheckOKButtonComponent.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(UIStartPage)) != null, 20f));
         NoErrors();
     }
 
