@@ -91,7 +91,7 @@ public class LobbyTests : LoggedInTest
     }
 
     /// <summary>A tap on one of the main page's buttons: pressed and released at one point.</summary>
-    static void Tap(UIMainPageButton.PageList page)
+    internal static void Tap(UIMainPageButton.PageList page)
     {
         foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
             if (b.m_Page == page)

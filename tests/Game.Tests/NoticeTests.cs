@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -11,11 +12,13 @@ public class NoticeTests : LoggedInTest
         Login(TutorialProgress.TutorialProgressComplete);
         Assert.True(Host.RunUntil(() => StageManager.Instance.m_LobbyStage != null
             && StageManager.Instance.m_LobbyStage.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 20f));
-        // The main page's scene is the lobby's: the page here holds only its notice window prefab.
-        UIMainPage page = (UIMainPage)new GameObject("MainPage").AddComponent(typeof(UIMainPage));
-        page.uINoticeWindowPrefab = Resources.Load<UINoticeWindow>("Prefab/UI/Lobby/NoticeWindow");
-        page.OpenNoticeWindow();
-        WebViewBehavior view = ((UINoticeWindow)UnityEngine.Object.FindObjectOfType(typeof(UINoticeWindow))).webViewBehavior;
+        // The first main menu of the day has opened the notice by itself; the main page's button opens it again.
+        UILobby lobby = UIManager.Instance.m_UILobby;
+        UINoticeWindow[] shown = lobby.windowTransform.GetComponentsInChildren<UINoticeWindow>();
+        Assert.Single(shown);
+        Array.Find(lobby.m_UIMainPanel.GetComponentsInChildren<UnityEngine.UI.Button>(), b => b.name == "NoticeButton").onClick.Invoke();
+        UINoticeWindow window = lobby.windowTransform.GetComponentsInChildren<UINoticeWindow>().Except(shown).Single();
+        WebViewBehavior view = window.webViewBehavior;
         Assert.Equal(DataTable.Instance.GetOZGameSetting().noticeWindowUrl, view.Url);
         Assert.True(Host.RunUntil(() => view.Visibility, 2f));
     }

@@ -43,8 +43,8 @@ public class RankTests : LoggedInTest
     {
         MakePlayers();
         Assert.True(Host.RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 20f));
-        Lobby.ChangePhaseToRankFromMainMenu();
-        Assert.True(Host.RunUntil(() => Lobby.m_NextPhase == LobbyStage.PhaseList.RankLoad && SocketNetManager.Instance.AskLeaderboardRankingReaction.Count == 0, 10f));
+        LobbyTests.Tap(UIMainPageButton.PageList.Rank);
+        Assert.True(Host.RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.Rank, 20f));
         DataCenter.Data data = DataCenter.Instance.m_Data;
         Assert.Equal(Enumerable.Range(1, 13), data.rangedWorldCycleRankUIIndexPlaceMapping);
         Assert.Equal(650, data.m_rangedWorldCycleRankingList[7].Score);
@@ -52,9 +52,6 @@ public class RankTests : LoggedInTest
         Assert.Equal(new[] { "P1", "P2", "" }, data.m_rangedFriendRankingList.Values.Select(r => r.Name));
         Assert.Equal(0, data.mineIndexOfWorldCycle);
 
-        // What MainMenuEnd does once its page animation ends.
-        Lobby.ChangePhase(LobbyStage.PhaseList.RankLoad, true, true);
-        Assert.True(Host.RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.Rank, 10f));
         UIRankPanel panel = UIManager.Instance.m_UILobby.m_UIRankPanel;
         Host.Step();
         Assert.Equal(new[] { "P1", "P2", "P3", "P4", "P5", "P6", "", "P7" }, Rows(panel.leaderboard));
@@ -73,6 +70,7 @@ public class RankTests : LoggedInTest
 
         panel.GoToMainMenu();
         Assert.Equal(LobbyStage.PhaseList.RankEnd, Lobby.m_CurrentPhase);
+        Assert.True(Host.RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 20f));
     }
 
     [Fact]

@@ -8,8 +8,8 @@ using Xunit;
 
 /// <summary>
 /// Friends and Facebook, rankings and the rank scene: the lobby's own phase methods and the panels'
-/// button handlers against the stand-in game server and the Facebook stand-in. Where the lobby's
-/// own page change (MainMenuEnd) cannot run yet, the test makes the phase change it would make.
+/// button handlers against the stand-in game server and the Facebook stand-in, from the main page's
+/// buttons.
 /// </summary>
 public class SocialTests : LoggedInTest
 {
@@ -41,10 +41,8 @@ public class SocialTests : LoggedInTest
 
     UICommunityPanel OpenCommunity()
     {
-        Lobby.ChangePhaseToCommunityFromMainMenu();
-        Assert.True(Host.RunUntil(() => Lobby.m_NextPhase == LobbyStage.PhaseList.CommunityLoad, 10f));
-        Lobby.ChangePhase(LobbyStage.PhaseList.CommunityLoad, true, true);
-        Assert.True(Host.RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.Community, 10f));
+        LobbyTests.Tap(UIMainPageButton.PageList.Community);
+        Assert.True(Host.RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.Community, 20f));
         return UIManager.Instance.m_UILobby.m_UICommunityPanel;
     }
 
@@ -52,7 +50,7 @@ public class SocialTests : LoggedInTest
     public void BindingFacebookThenTheFriendsPanelListsTheFriendsWithAccounts()
     {
         ToMainMenu(false);
-        Lobby.ChangePhaseToCommunityFromMainMenu();
+        LobbyTests.Tap(UIMainPageButton.PageList.Community);
         Loading.m_CheckOKButtonComponent.onClick.Invoke();
         Assert.True(Host.RunUntil(() => Player.Instance.m_LocalData.m_IsBind, 10f));
         Assert.Equal("2001", m_Account.SnsId);
