@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Facebook.Unity;
 using Packet;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,6 +25,12 @@ public class LobbyTests : LoggedInTest
         Assert.True(Host.RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 30f));
         Host.RunFor(0.5f);
         return account;
+    }
+
+    public override void Dispose()
+    {
+        FB.LogOut();
+        base.Dispose();
     }
 
     void NoErrors() { Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors)); }
@@ -84,7 +91,7 @@ public class LobbyTests : LoggedInTest
     }
 
     /// <summary>A tap on one of the main page's buttons: pressed and released at one point.</summary>
-    static void Tap(UIMainPageButton.PageList page)
+    internal static void Tap(UIMainPageButton.PageList page)
     {
         foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
             if (b.m_Page == page)
@@ -155,6 +162,30 @@ public class LobbyTests : LoggedInTest
     }
 
     [Fact]
+    public void FacebookIsBoundFromTheOptions()
+    {
+        GameServer.Account account = ToMainMenu();
+        Tap(UIMainPageButton.PageList.Option);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Option), 10f));
+        // Not logged in to Facebook: the bind fails by the code's own path and nothing is bound.
+        Click(UI.m_UIOptionPanel, "Facebook");
+        Assert.True(Host.RunUntil(() => UIManager.Instance.m_UILoading.m_MsgTextComponent.text == LanguageParser.GetText("ConnectFail01"), 5f));
+        Assert.False(Player.Instance.m_LocalData.m_IsBind);
+        Assert.True(string.IsNullOrEmpty(account.SnsId));
+        UIManager.Instance.m_UILoading.HideMsg();
+
+        // Logged in: the request logs in again on its way; the account is bound, and the lobby goes back to the start page.
+        FB.LogInForTest("2001", new[] { "public_profile", "email", "user_friends" });
+        Click(UI.m_UIOptionPanel, "Facebook");
+        Assert.True(Host.RunUntil(() => Player.Instance.m_LocalData.m_IsBind, 10f));
+        Assert.Equal("2001", account.SnsId);
+        Assert.Equal("2001", Player.Instance.m_LocalData.m_FacebookID);
+        UIManager.Instance.m_UILoading.m_CheckOKButtonComponent.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(UIStartPage)) != null, 20f));
+        NoErrors();
+    }
+
+    [Fact]
     public void ALoginElsewhereSendsTheLobbyBackToTheStartPage()
     {
         ToMainMenu();
@@ -169,6 +200,34 @@ public class LobbyTests : LoggedInTest
         UIManager.Instance.m_UILoading.HideMsg();
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(UIStartPage)) != null, 20f));
         Assert.Null(StageManager.Instance.m_LobbyStage);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ATeamEditIsSavedAndReadBack()
+    {
+        ToMainMenu();
+        Tap(UIMainPageButton.PageList.Team);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.TeamEdit), 20f));
+        UITeamEditPanel panel = UI.m_UITeamEditPanel;
+        int[] before = Player.Instance.m_LocalData.m_CurrentTeam.pet_list.ConvertAll(p => p.pet_code).ToArray();
+
+        // The first pet's card opens the monster window; the team's third pet is picked, so the two swap.
+        UITeamEditInfoPanelList cards = panel.m_InfoPanelGridTransform.GetComponentInChildren<UITeamEditInfoPanelList>();
+        cards.m_UITeamEditInfoPanelAry[0].m_PanelButton.onClick.Invoke();
+        Assert.True(panel.m_UISelectMonsterWindow.IsOpenWindow());
+        UIMonsterEditButton third = panel.m_UISelectMonsterWindow.m_MonsterIconList.Find(b => b.m_CharacterData.pet_code == before[2]);
+        third.GetComponent<Button>().onClick.Invoke();
+        panel.m_UISelectMonsterWindow.m_OKButtonObject.GetComponent<Button>().onClick.Invoke();
+        int[] swapped = { before[2], before[1], before[0], before[3] };
+        Assert.Equal(swapped, Player.Instance.m_LocalData.m_CurrentTeam.pet_list.ConvertAll(p => p.pet_code).ToArray());
+
+        // Leaving the editor saves the local data on the way to the main menu; the save reads back with the edit.
+        Click(panel, "QuitButton");
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
+        Player.Instance.m_LocalData = null;
+        Player.Instance.LoadPlayerLocalSaveData();
+        Assert.Equal(swapped, Player.Instance.m_LocalData.m_CurrentTeam.pet_list.ConvertAll(p => p.pet_code).ToArray());
         NoErrors();
     }
 
