@@ -56,7 +56,7 @@ namespace UnityEngine
 {
     // Part of the plain stand-in for the Unity engine: a body falls to rest at once. Each frame, a
     // Rigidbody under gravity whose position is not frozen stops and lies at the height of the highest
-    // enabled, solid collider of another object below it.
+    // enabled, solid collider of a still object (one with no Rigidbody) below it: bodies do not pile up.
     internal static class Falls
     {
         internal static void Run()
@@ -67,7 +67,7 @@ namespace UnityEngine
             {
                 if (go.m_Destroyed || !go.activeInHierarchy) continue;
                 foreach (Component c in go.m_Components)
-                    if (c is Collider col && col.enabled && !col.isTrigger) colliders.Add(col);
+                    if (c is Collider col && col.enabled && !col.isTrigger && go.GetComponent<Rigidbody>() == null) colliders.Add(col);
                     else if (c is Rigidbody rb && rb.useGravity && (rb.constraints & RigidbodyConstraints.FreezePosition) == 0) bodies.Add(rb);
             }
             foreach (Rigidbody rb in bodies)

@@ -38,11 +38,55 @@ public class BattleTests : LoggedInTest
 
     static StagePhaseList Phase { get { return StageManager.Instance.m_StageData.GetCurrentPhase(); } }
 
+    // The player's flip, as BattleStage's PlayerTurnStart input handler makes it on a covered orb it hits.
+    static void Flip(OrbSE orb)
+    {
+        StageData data = StageManager.Instance.m_StageData;
+        data.GetPlayer().SelectOrb(orb);
+        data.AddSendOrb(orb.m_OrbID);
+    }
+
+    // One frame of the player's part: in its turn, when the handler would take a tap, a covered orb is
+    // flipped, the second matching the first picked (match) or not.
+    static float s_NextTap;
+    static void PlayerTaps(bool match)
+    {
+        StageData data = StageManager.Instance.m_StageData;
+        if (data == null || Phase != StagePhaseList.PlayerTurnStart || !data.IsPlayerTurn() || !data.CanTurnOrbFlag()
+            || data.IsItemShow() || data.IsInPause() || data.GetPlayer().m_PlayerCurrentSelectOrb.Count >= 2 || Time.time < s_NextTap) return;
+        var picked = data.GetPlayer().m_PlayerCurrentSelectOrb;
+        OrbSE orb = Array.Find(data.GetOrbManager().m_OrbAry, o => o.CurrentState == OrbSE.OrbStateList.Covered && !picked.Contains(o)
+            && (picked.Count == 0 || (o.OrbType == picked[0].OrbType) == match));
+        if (orb == null) return;
+        s_NextTap = Time.time + 0.2f;
+        Flip(orb);
+    }
+
+    // The phases seen (phase, side P/E, action points, c while orbs can be turned), for a failure's message.
+    static string s_Trace = "", s_Last = "";
+    static void Trace()
+    {
+        StageData d = StageManager.Instance.m_StageData;
+        if (d == null) return;
+        string now = Phase + (d.IsPlayerTurn() ? "P" : "E") + d.GetActivePlayer().m_CurrentActionPoint + (d.CanTurnOrbFlag() ? "c" : "");
+        if (now != s_Last) s_Trace += " " + (s_Last = now);
+    }
+
+    static bool Play(Func<bool> until, float seconds, bool match = true)
+    {
+        return Host.RunUntil(() => { PlayerTaps(match); Trace(); return until(); }, seconds);
+    }
+
     [Fact]
     public void StagePlayedToResultAndBackToMap()
     {
         BattleStage battle = StartStage();
         Assert.Equal("0101", Player.Instance.m_CurrentPlayingStage);
-        Assert.True(Host.RunUntil(() => StageManager.Instance.m_StageData != null && Phase == StagePhaseList.SetOrbs, 60f), "phase " + Phase);
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_StageData != null && Phase == StagePhaseList.PlayerTurnStart, 60f), "phase " + Phase);
+        // The side whose turn it is spends action points on its flips: the player's flips, or the AI's (AIProcess.Update).
+        // (Not yet reached: GameOver, the result and the map; an enemy turn stalls after its pairs.)
+        PlayerCharacter side = StageManager.Instance.m_StageData.GetActivePlayer();
+        int points = side.m_CurrentActionPoint;
+        Assert.True(Play(() => side.m_CurrentActionPoint < points, 60f), s_Trace);
     }
 }
