@@ -1,40 +1,92 @@
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The single-player battle against the AI: the stage started as the lobby starts it (2201/2202), played
-/// through BattleStage's phases to the result (2211/2212) and back to the lobby map.
+/// The single-player battle against the AI: the stage started from the lobby's story map (2201/2202),
+/// played through BattleStage's phases to the result (2211/2212) and back to the lobby map.
 /// </summary>
 public class BattleTests : LoggedInTest
 {
     GameServer.Account m_Account;
 
-    // What LobbyStage.ChangeStageToSingleStage does on the story path: the stage asked for, the room kept,
-    // then the stage change the lobby's release makes.
-    BattleStage StartStage(string stage)
+    static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
+    static UILobby UI { get { return UIManager.Instance.m_UILobby; } }
+    static bool At(LobbyStage.PhaseList phase) { return Lobby != null && Lobby.m_CurrentPhase == phase; }
+
+    // As the player starts a stage: the story page, the map's first stage (button 1), the team's start button.
+    BattleStage StartStage()
     {
         m_Account = Login(TutorialProgress.TutorialProgressComplete);
-        Player.Instance.m_CurrentPlayingStage = stage;
-        bool answered = false;
-        SocketNetManager.Instance.RequestSingleStage(IDConverter.GetNumericID(stage), res =>
-        {
-            Assert.Equal(1, res.status_code);
-            SocketNetManager.Instance.m_CurrentGameID = res.room_id;
-            answered = true;
-        });
-        Assert.True(Host.RunUntil(() => answered, 10f));
-        StageManager.Instance.ChangeStage(StageManager.StageList.SingleStage);
-        Assert.True(Host.RunUntil(() => StageManager.Instance.m_BattleStage != null, 10f));
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
+        foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
+            if (b.m_Page == UIMainPageButton.PageList.Story)
+            {
+                var e = new PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
+                b.OnPointerDown(e);
+                b.OnPointerUp(e);
+            }
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap) && !UI.m_UIMapPanel.IsInStroyAnim(), 20f));
+        UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[1].m_ButtonComponent.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeamStory), 20f));
+        Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_BattleStage != null, 20f));
         return StageManager.Instance.m_BattleStage;
     }
 
     static StagePhaseList Phase { get { return StageManager.Instance.m_StageData.GetCurrentPhase(); } }
 
+    // The player's flip, as BattleStage's PlayerTurnStart input handler makes it on a covered orb it hits.
+    static void Flip(OrbSE orb)
+    {
+        StageData data = StageManager.Instance.m_StageData;
+        data.GetPlayer().SelectOrb(orb);
+        data.AddSendOrb(orb.m_OrbID);
+    }
+
+    // One frame of the player's part: in its turn, when the handler would take a tap, a covered orb is
+    // flipped, the second matching the first picked (match) or not.
+    static float s_NextTap;
+    static void PlayerTaps(bool match)
+    {
+        StageData data = StageManager.Instance.m_StageData;
+        if (data == null || Phase != StagePhaseList.PlayerTurnStart || !data.IsPlayerTurn() || !data.CanTurnOrbFlag()
+            || data.IsItemShow() || data.IsInPause() || data.GetPlayer().m_PlayerCurrentSelectOrb.Count >= 2 || Time.time < s_NextTap) return;
+        var picked = data.GetPlayer().m_PlayerCurrentSelectOrb;
+        OrbSE orb = Array.Find(data.GetOrbManager().m_OrbAry, o => o.CurrentState == OrbSE.OrbStateList.Covered && !picked.Contains(o)
+            && (picked.Count == 0 || (o.OrbType == picked[0].OrbType) == match));
+        if (orb == null) return;
+        s_NextTap = Time.time + 0.2f;
+        Flip(orb);
+    }
+
+    // The phases seen (phase, side P/E, action points, c while orbs can be turned), for a failure's message.
+    static string s_Trace = "", s_Last = "";
+    static void Trace()
+    {
+        StageData d = StageManager.Instance.m_StageData;
+        if (d == null) return;
+        string now = Phase + (d.IsPlayerTurn() ? "P" : "E") + d.GetActivePlayer().m_CurrentActionPoint + (d.CanTurnOrbFlag() ? "c" : "");
+        if (now != s_Last) s_Trace += " " + (s_Last = now);
+    }
+
+    static bool Play(Func<bool> until, float seconds, bool match = true)
+    {
+        return Host.RunUntil(() => { PlayerTaps(match); Trace(); return until(); }, seconds);
+    }
+
     [Fact]
     public void StagePlayedToResultAndBackToMap()
     {
-        BattleStage battle = StartStage("0101");
-        Assert.True(Host.RunUntil(() => StageManager.Instance.m_StageData != null && Phase == StagePhaseList.SetOrbs, 60f), "phase " + Phase + " step " + typeof(BattleStage).GetField("m_DecideTurnStep", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(battle));
+        BattleStage battle = StartStage();
+        Assert.Equal("0101", Player.Instance.m_CurrentPlayingStage);
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_StageData != null && Phase == StagePhaseList.PlayerTurnStart, 60f), "phase " + Phase);
+        // The side whose turn it is spends action points on its flips: the player's flips, or the AI's (AIProcess.Update).
+        // (Not yet reached: GameOver, the result and the map; an enemy turn stalls after its pairs.)
+        PlayerCharacter side = StageManager.Instance.m_StageData.GetActivePlayer();
+        int points = side.m_CurrentActionPoint;
+        Assert.True(Play(() => side.m_CurrentActionPoint < points, 60f), s_Trace);
     }
 }
