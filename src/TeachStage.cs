@@ -2741,16 +2741,17 @@ public class TeachStage : MonoBehaviour
     }
 
     /// <summary>
-    /// Only phase indexes other than WaitDecideTurn and WaitChangeTurn are stored in m_EnemyPhase.
-    /// WaitDecideTurn only enables the enemy dice shake, and WaitChangeTurn is dropped here.
+    /// Only phase indexes other than PlayerShakeDice and EnemyShakeDice (18 and 19, as BattleStage reads
+    /// them) are stored in m_EnemyPhase. PlayerShakeDice only enables the enemy dice shake, and
+    /// EnemyShakeDice is dropped here.
     /// </summary>
     private void GetEnemyPhase(object sender, OnGetEnemyPhaseIndexArgs e)
     {
-        if (e.PhaseIndex == (int)StagePhaseList.WaitDecideTurn)
+        if (e.PhaseIndex == (int)StagePhaseList.PlayerShakeDice)
         {
             m_UIDiceShake.SetEnemyShakeDice(true);
         }
-        else if (e.PhaseIndex == (int)StagePhaseList.WaitChangeTurn)
+        else if (e.PhaseIndex == (int)StagePhaseList.EnemyShakeDice)
         {
             //優化過後ChangeTurn已經關掉，所以改聽server通知來關掉，以防有在等待狀態沒開導致系統卡住問題
         }

@@ -184,7 +184,8 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Collider collider { get { return null; } }
+        internal Collider m_Collider;
+        public Collider collider { get { return m_Collider; } }
     }
 
     public struct RaycastHit2D
@@ -198,7 +199,12 @@ namespace UnityEngine
 
     public sealed class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
+        // A ray hits only the collider a click points at, in the frame of the click.
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            hitInfo = new RaycastHit { m_Collider = Input.s_Pointed != null && Input.s_Pointed.gameObject.activeInHierarchy ? Input.s_Pointed : null };
+            return hitInfo.m_Collider != null;
+        }
     }
 
     public class Physics2D

@@ -62,6 +62,8 @@ namespace UnityEngine
             s_Frame++;
             Input.s_Down = Input.s_Pressed;
             Input.s_Pressed = KeyCode.None;
+            Input.s_Pointed = Input.s_PointedPressed;
+            Input.s_PointedPressed = null;
             Time.s_UnscaledDeltaTime = deltaTime;
             Time.s_DeltaTime = deltaTime * Time.timeScale;
             s_Time += Time.s_DeltaTime;
@@ -93,6 +95,7 @@ namespace UnityEngine
 
         // A key press of the input device: the key is down in the next frame.
         public static void PressKey(KeyCode key) { Input.s_Pressed = key; }
+        public static void Click(Collider target = null) { Input.s_Pressed = KeyCode.Mouse0; Input.s_PointedPressed = target; }
 
         public static void RunFor(float seconds, float deltaTime = 1f / 30)
         {
@@ -143,6 +146,7 @@ namespace UnityEngine
             QuitRequested = false;
             s_QuitCalled = false;
             Input.s_Pressed = Input.s_Down = KeyCode.None;
+            Input.s_PointedPressed = Input.s_Pointed = null;
         }
 
         // ---- lifecycle ----

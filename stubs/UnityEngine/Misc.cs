@@ -91,15 +91,17 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0, Escape = 27, Space = 32, Mouse0 = 323 }
 
-    // The key a press of Host.PressKey makes down: for the one frame after the press.
+    // The key a press of Host.PressKey makes down: for the one frame after the press. A click of Host.Click is
+    // the left mouse button down, with the pointer over the clicked collider, for that one frame.
     public sealed class Input
     {
         internal static KeyCode s_Pressed, s_Down;
+        internal static Collider s_PointedPressed, s_Pointed;
         public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == s_Down; }
         public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down == KeyCode.Mouse0; }
         public static bool GetMouseButtonUp(int button) { return false; }
         public static bool anyKeyDown { get { return s_Down != KeyCode.None; } }
         public static Vector3 mousePosition { get { return Vector3.zero; } }

@@ -44,6 +44,7 @@ namespace UnityEngine
             string name = json.TryGetProperty("name", out JsonElement n) ? n.GetString() : defaultName;
             var go = new GameObject(name, true);
             if (json.TryGetProperty("active", out JsonElement a)) go.m_ActiveSelf = a.GetBoolean();
+            if (json.TryGetProperty("tag", out JsonElement t)) go.tag = t.GetString();
             if (parent != null) { go.m_Transform.m_Parent = parent; parent.m_Children.Add(go.m_Transform); }
             if (json.TryGetProperty("components", out JsonElement comps))
                 foreach (JsonElement comp in comps.EnumerateArray())
