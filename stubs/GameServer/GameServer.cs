@@ -165,6 +165,7 @@ public partial class GameServer : IDisposable
                 if (c.Account == null)
                     c.Send(9000, new ClientErrorMessage { error_code = (int)MsgCode.PassiveLogout });
                 else if (AnswerLobby(c, id, body)) { }
+                else if (AnswerTutorial(c, id, body)) { }
                 else if (id == 1201 && ProtoLoader.deserializeProtoObject<UserAskGameData>(body).ask_type == 512)
                     c.Send(1208, new ReplyUserAttributeUnit { status_code = (int)MsgCode.SUCCESS, user_attribute = Attribute(c.Account) });
                 else if (AnswerBattle(c, id, body)) { }

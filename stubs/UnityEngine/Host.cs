@@ -123,8 +123,13 @@ namespace UnityEngine
         public static void Reset()
         {
             if (!s_QuitCalled) CallQuit();
-            foreach (GameObject go in s_Objects.ToArray())
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null) DestroyNow(go);
+            // An OnDestroy may make an object again (a singleton's Instance): it goes too, as a new run has none.
+            for (bool any = true; any;)
+            {
+                any = false;
+                foreach (GameObject go in s_Objects.ToArray())
+                    if (!go.m_Destroyed && go.m_Transform.m_Parent == null) { DestroyNow(go); any = true; }
+            }
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_PendingDestroy.Clear();
