@@ -370,6 +370,14 @@ public class UIDiceShake : MonoBehaviour
 		m_isAddActionOK = true;
 	}
 
+	/// <summary>
+	/// The item's show has ended: the battle may put the item into effect (WaitItemEffect).
+	/// </summary>
+	public void SetItemShowOK()
+	{
+		StageManager.Instance.m_StageData.SetItemStatus(false);
+	}
+
 	public void SetOnlyShakeDice(bool isShake)
 	{
 		m_isOnlyShakeDice = isShake;

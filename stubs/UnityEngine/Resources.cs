@@ -45,7 +45,7 @@ namespace UnityEngine
             {
                 if (!s_Prefabs.TryGetValue(file, out GameObject prefab))
                 {
-                    prefab = Serialization.BuildTree(Serialization.Parse(File.ReadAllText(file)), name);
+                    prefab = Serialization.BuildTree(Serialization.Parse(File.ReadAllText(file)), name = Path.GetFileNameWithoutExtension(file));
                     prefab.m_Name = name;
                     s_Prefabs[file] = prefab;
                 }

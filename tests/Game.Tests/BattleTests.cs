@@ -57,6 +57,7 @@ public class BattleTests : LoggedInTest
         var picked = data.GetPlayer().m_PlayerCurrentSelectOrb;
         OrbSE orb = Array.Find(data.GetOrbManager().m_OrbAry, o => o.CurrentState == OrbSE.OrbStateList.Covered && !picked.Contains(o)
             && (picked.Count == 0 || (o.OrbType == picked[0].OrbType) == match));
+        orb = orb ?? Array.Find(data.GetOrbManager().m_OrbAry, o => o.CurrentState == OrbSE.OrbStateList.Covered && !picked.Contains(o));
         if (orb == null) return;
         s_NextTap = Time.time + 0.2f;
         Flip(orb);
@@ -68,7 +69,7 @@ public class BattleTests : LoggedInTest
     {
         StageData d = StageManager.Instance.m_StageData;
         if (d == null) return;
-        string now = Phase + (d.IsPlayerTurn() ? "P" : "E") + d.GetActivePlayer().m_CurrentActionPoint + (d.CanTurnOrbFlag() ? "c" : "");
+        string now = Phase + (d.IsPlayerTurn() ? "P" : "E") + d.GetActivePlayer().m_CurrentActionPoint + (d.CanTurnOrbFlag() ? "c" : "") + "[" + d.GetPlayer().m_CurrentHealthPoint + "/" + d.GetPlayer().m_NeedSubHealth + "," + d.GetEnemy().m_CurrentHealthPoint + "/" + d.GetEnemy().m_NeedSubHealth + " cov" + Array.FindAll(d.GetOrbManager().m_OrbAry, o => o.CurrentState == OrbSE.OrbStateList.Covered).Length + "]";
         if (now != s_Last) s_Trace += " " + (s_Last = now);
     }
 

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+/// <summary>
+/// The battle model's animation events. The swing, the hit and the end of an attack raise the
+/// model's cues in ModelManager.m_RoleCheckList, which the Attack-, Hit- and Exit-timed effects
+/// wait for (EffectProcess). At the hit, the damage that this character's pairs queued on the
+/// other side (m_NeedSubHealthAry) is taken from that side's health.
+/// </summary>
+public class RoleCheckEvent : MonoBehaviour
+{
+    /// <summary>
+    /// The model's key in ModelManager (player 0..4, enemy 5..9), or -1 outside a battle.
+    /// </summary>
+    private int m_Key
+    {
+        get
+        {
+            foreach (var pair in MonoSingleton<ModelManager>.Instance.m_CharacterModelList)
+            {
+                if (pair.Value == gameObject)
+                    return pair.Key;
+            }
+            return -1;
+        }
+    }
+
+    public void SetAtkFlag()
+    {
+        if (m_Key >= 0)
+            MonoSingleton<ModelManager>.Instance.m_RoleCheckList[m_Key].isAtkFlag = true;
+    }
+
+    public void SetHitFlag()
+    {
+        int key = m_Key;
+        if (key < 0)
+            return;
+        MonoSingleton<ModelManager>.Instance.m_RoleCheckList[key].isHitFlag = true;
+
+        StageData stageData = MonoSingleton<StageManager>.Instance.m_StageData;
+        PlayerCharacter target = key < 5 ? stageData.GetEnemy() : stageData.GetPlayer();
+        target.m_CurrentHealthPoint -= target.m_NeedSubHealthAry[key % 5];
+        target.m_NeedSubHealthAry[key % 5] = 0;
+    }
+
+    public void SetExitFlag()
+    {
+        if (m_Key >= 0)
+            MonoSingleton<ModelManager>.Instance.m_RoleCheckList[m_Key].isExitFlag = true;
+    }
+}
