@@ -2688,6 +2688,7 @@ public class BattleStage : MonoBehaviour
                 }
             }
 
+            atkPoint += (int)(atkPoint * activePlayer.m_OwnedCharacter[scriteIndex].m_AddRatioAtkPoint / 100f);
             atkPoint += activePlayer.m_OwnedCharacter[scriteIndex].m_AddAtkPoint;
 
             //計算防禦損失
@@ -2737,6 +2738,7 @@ public class BattleStage : MonoBehaviour
             }
 
             //強制攻擊加乘處理
+            atkPoint += (int)(atkPoint * activePlayer.m_OwnedCharacter[scriteIndex].m_AddRatioAtkPoint / 100f);
             atkPoint += activePlayer.m_OwnedCharacter[scriteIndex].m_AddAtkPoint;
 
             //如果算完強制攻擊加乘是1就不用再進一步計算損失防禦的判斷

@@ -189,6 +189,20 @@ public class Character : MonoBehaviour
         }
     }
 
+    [HideInInspector]
+    public int m_AddRatioAtkPoint
+    {
+        get
+        {
+            int iResult = 0;
+            foreach (var element in _addRatioAtkPoints)
+            {
+                iResult += element.Value;
+            }
+            return iResult;
+        }
+    }
+
     public AbilitySetting currentAbilitySetting
     {
         get
