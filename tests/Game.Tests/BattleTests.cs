@@ -19,6 +19,7 @@ public class BattleTests : LoggedInTest
     // As the player starts a stage: the story page, the map's first stage (button 1), the team's start button.
     BattleStage StartStage()
     {
+        s_Trace = s_Last = "";
         m_Account = Login(TutorialProgress.TutorialProgressComplete);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
         foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
@@ -68,7 +69,7 @@ public class BattleTests : LoggedInTest
     static void Trace()
     {
         StageData d = StageManager.Instance.m_StageData;
-        if (d == null) return;
+        if (d == null || d.GetPlayer() == null || d.GetEnemy() == null || d.GetOrbManager() == null) return;
         string now = Phase + (d.IsPlayerTurn() ? "P" : "E") + d.GetActivePlayer().m_CurrentActionPoint + (d.CanTurnOrbFlag() ? "c" : "") + "[" + d.GetPlayer().m_CurrentHealthPoint + "/" + d.GetPlayer().m_NeedSubHealth + "," + d.GetEnemy().m_CurrentHealthPoint + "/" + d.GetEnemy().m_NeedSubHealth + " cov" + Array.FindAll(d.GetOrbManager().m_OrbAry, o => o.CurrentState == OrbSE.OrbStateList.Covered).Length + "]";
         if (now != s_Last) s_Trace += " " + (s_Last = now);
     }
@@ -106,5 +107,67 @@ public class BattleTests : LoggedInTest
         Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 60f));
         Assert.True(UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[2].m_ButtonComponent.interactable);
+    }
+
+    // True when the player's turn would take a tap (as PlayerTaps checks), without tapping.
+    static bool PlayerCanTap()
+    {
+        StageData data = StageManager.Instance.m_StageData;
+        return data != null && data.GetPlayer() != null && Phase == StagePhaseList.PlayerTurnStart && data.IsPlayerTurn() && data.CanTurnOrbFlag()
+            && !data.IsItemShow() && !data.IsInPause() && data.GetPlayer().m_PlayerCurrentSelectOrb.Count == 0;
+    }
+
+    // The player flips two covered orbs, of one type (match) or of two; returns them.
+    static OrbSE[] FlipPair(bool match)
+    {
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
+        OrbSE[] orbs = StageManager.Instance.m_StageData.GetOrbManager().m_OrbAry;
+        foreach (OrbSE a in orbs)
+        {
+            OrbSE b = Array.Find(orbs, o => o != a && o.CurrentState == OrbSE.OrbStateList.Covered && (o.OrbType == a.OrbType) == match);
+            if (a.CurrentState != OrbSE.OrbStateList.Covered || b == null) continue;
+            Flip(a);
+            Host.RunFor(0.2f);
+            Flip(b);
+            return new[] { a, b };
+        }
+        return null;
+    }
+
+    [Fact]
+    public void AMatchingPairIsTakenAndAMismatchIsCoveredAgainBothHitting()
+    {
+        StartStage();
+        PlayerCharacter player = null, enemy = null;
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_StageData != null && (player = StageManager.Instance.m_StageData.GetPlayer()) != null, 60f));
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
+        enemy = StageManager.Instance.m_StageData.GetEnemy();
+        int hp = enemy.m_CurrentHealthPoint, points = player.m_CurrentActionPoint;
+        OrbSE[] pair = FlipPair(true);
+        // A pair is taken off the field and gives one action point back (two flips, one back); its pet hits the enemy.
+        Assert.True(Host.RunUntil(() => pair[1].CurrentState == OrbSE.OrbStateList.Disabled, 10f));
+        Assert.Equal(OrbSE.OrbStateList.Disabled, pair[0].CurrentState);
+        Assert.Equal(points - 1, player.m_CurrentActionPoint);
+        Assert.True(Host.RunUntil(() => enemy.m_CurrentHealthPoint < hp, 10f));
+        // A mismatch is covered again, and the hero hits.
+        hp = enemy.m_CurrentHealthPoint;
+        pair = FlipPair(false);
+        Assert.True(Host.RunUntil(() => enemy.m_CurrentHealthPoint < hp, 10f));
+        Assert.True(Host.RunUntil(() => Array.TrueForAll(pair, o => o.CurrentState == OrbSE.OrbStateList.Covered), 10f));
+    }
+
+    [Fact]
+    public void TheAITakesItsTurn()
+    {
+        StartStage();
+        StageData data = null;
+        // The player flips matching pairs in its turns; in the enemy's, AIProcess flips on its own and the player's HP falls.
+        Assert.True(Play(() => (data = StageManager.Instance.m_StageData) != null && Phase == StagePhaseList.PlayerTurnStart
+            && !data.IsPlayerTurn() && data.CanTurnOrbFlag(), 300f), s_Trace);
+        PlayerCharacter enemy = data.GetEnemy();
+        int points = enemy.m_CurrentActionPoint, hp = data.GetPlayer().m_CurrentHealthPoint;
+        int covered = data.GetOrbManager().CheckCoverdOrbCount();
+        Assert.True(Host.RunUntil(() => enemy.m_CurrentActionPoint < points && data.GetOrbManager().CheckCoverdOrbCount() < covered, 30f));
+        Assert.True(Host.RunUntil(() => data.GetPlayer().m_CurrentHealthPoint < hp, 30f));
     }
 }
