@@ -26,9 +26,10 @@ public partial class GameServer
         new product { product_sid = 4, product_type = (int)productConfig.PRODUCT_TYPE_HOT, item_type = (int)ItemType.OtherProduct, item_code = 1300000 + (int)UICoinTree.TreeID.three, item_amount = 1, currency = (int)ItemCurrency.Emerald, price = 20, identifier = "coin_tree_three", belong = -1, sequence = 4, limit_number = 1, status = (int)ItemStatusType.OnSale, end_date = Forever },
     };
 
-    /// <summary>The machines: emerald, gold and free, each with a pool of three pets.</summary>
+    /// <summary>The machines: event (the only one the tutorial lists, drawn first), emerald, gold and free, each with a pool of three pets.</summary>
     public readonly List<GashaponMachine> Machines = new List<GashaponMachine>
     {
+        new GashaponMachine { machine_type = 3, machine_name = "Event", machine_code = 300001, machine_currency = 2, machine_pay_amount = 5, expiry_date = Forever, pet_code_one = "M00461001", pet_code_two = "M00771001", pet_code_three = "M00241001" },
         new GashaponMachine { machine_type = 1, machine_name = "Emerald", machine_code = 100001, machine_currency = 2, machine_pay_amount = 5, expiry_date = Forever, pet_code_one = "M00211001", pet_code_two = "M00221001", pet_code_three = "M00231001" },
         new GashaponMachine { machine_type = 2, machine_name = "Gold", machine_code = 200001, machine_currency = 1, machine_pay_amount = 300, expiry_date = Forever, pet_code_one = "M00241001", pet_code_two = "M00361001", pet_code_three = "M00411001" },
         new GashaponMachine { machine_type = 4, machine_name = "Free", machine_code = 400001, machine_currency = 4, machine_pay_amount = 0, expiry_date = Forever, pet_code_one = "M00461001", pet_code_two = "M00771001", pet_code_three = "M00211001" },
@@ -209,7 +210,7 @@ public partial class GameServer
         if (m.machine_currency == 2) u.account_emerald -= cost;
         if (m.machine_currency == 4) a.FreeDraws -= request.gashapon_request.Count;
         string[] pool = { m.pet_code_one, m.pet_code_two, m.pet_code_three };
-        GashaponResponses res = new GashaponResponses { status_code = (int)MsgCode.SUCCESS, new_tutorial_phase = -1 };
+        GashaponResponses res = new GashaponResponses { status_code = (int)MsgCode.SUCCESS, new_tutorial_phase = GachaTutorialDrawn(u) };
         for (int i = 0; i < request.gashapon_request.Count; i++)
         {
             int code = IDConverter.GetNumericID(pool[m_Random.Next(pool.Length)]);

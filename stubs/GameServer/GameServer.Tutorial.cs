@@ -1,5 +1,6 @@
 // The stand-in game server's answer for the tutorial's progress (1019/1020): the client reports the phase it has
 // finished; the account moves on to the phase after it (never back), and the login reply carries it from then on.
+// The gacha phase ends with the draw itself (its reply carries the new phase).
 using Packet;
 
 public partial class GameServer
@@ -17,5 +18,12 @@ public partial class GameServer
             status_code = known ? (int)MsgCode.SUCCESS : 0, new_tutorial_phase = c.Account.User.tutorial_progress
         });
         return true;
+    }
+
+    /// <summary>A draw made at the tutorial's gacha phase ends that phase: the new phase, else -1 (no change).</summary>
+    static int GachaTutorialDrawn(UserData u)
+    {
+        if (u.tutorial_progress != (int)TutorialProgress.TutorialProgressGachaStart) return -1;
+        return u.tutorial_progress = (int)TutorialProgress.TutorialProgressTeamEdit;
     }
 }

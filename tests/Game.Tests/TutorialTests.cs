@@ -39,37 +39,77 @@ public class TutorialTests : LoggedInTest
         button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
     }
 
-    // The teach battle from a new account's login: the dialogue, the scripted orb picks, the turn-button and dice
-    // lessons, up to the item lesson (the item's show waits on SetItemStatus(false), which nothing calls yet).
+    // The teach battle from a new account's login: the dialogue, the scripted orb picks, the turn-button, dice and
+    // item lessons, the free picks to the last pair, the enemy's and the guide's last words; then the progress
+    // request (1019/1020) and the lobby.
     [Fact]
-    public void TeachBattlePlayedToItemLesson()
+    public void TeachBattlePlayedToTheLobby()
     {
         GameServer.Account account = Login(TutorialProgress.TutorialProgressBattle);
         Assert.True(Host.RunUntil(() => TeachStage.Instance != null, 20f));
         TeachStage teach = TeachStage.Instance;
-        for (int i = 0; i < 600 && !Field(teach, "m_TeachStep").Equals(TeachStage.TeachStep.WaitTurnOrbClear); i++)
+        var steps = new System.Collections.Generic.List<object>();
+        var said = new System.Collections.Generic.HashSet<string>();
+        string[] lastWords = { UIManager.Instance.m_UILoading.GetTeachText("TeachMessage22"), UIManager.Instance.m_UILoading.GetTeachText("TeachMessage23") };
+        for (int i = 0; i < 1000 && TeachStage.Instance != null && Phase != StagePhaseList.Release; i++)
         {
             ClickAsTold(teach);
             Host.RunFor(0.2f);
+            object step = Field(teach, "m_TeachStep");
+            if (!steps.Contains(step)) steps.Add(step);
+            said.Add(teach.m_TeachObj.m_KeyManMsgText.text);
+            said.Add(teach.m_TeachObj.m_EnemyMsgText.text);
         }
-        Assert.Equal(TeachStage.TeachStep.WaitTurnOrbClear, Field(teach, "m_TeachStep"));
-        Assert.Equal(StagePhaseList.WaitItemEffect, Phase);
-        Assert.Equal("You have an item. Items help you in a hard spot.", UIManager.Instance.m_UILoading.GetTeachText("TeachMessage19"));
+        Assert.Equal(Enum.GetValues(typeof(TeachStage.TeachStep)).Cast<object>(), steps);
+        Assert.Superset(new System.Collections.Generic.HashSet<string>(lastWords), said);
+        Assert.True(StageManager.Instance.m_StageData.GetEnemy().m_CurrentHealthPoint <= 0);
 
-        // The progress the client reports (1019) moves the account to the next phase, kept for the next login; a
-        // phase past the last is refused and changes nothing. (One test: a second one in the same run waits on
-        // Host.Reset's singleton mend in the battle branch.)
-        Packet.AdvanceTutorialProgressRes reply = null;
-        SocketNetManager.Instance.RequestTutorialProgress(TutorialProgress.TutorialProgressBattle, r => reply = r);
-        Assert.True(Host.RunUntil(() => reply != null, 10f));
-        Assert.Equal(1, reply.status_code);
-        Assert.Equal((int)TutorialProgress.TutorialProgressGachaStart, reply.new_tutorial_phase);
+        // Released: the progress is reported and the lobby comes up with the next phase, kept for the next login.
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_LobbyStage != null, 30f));
+        Assert.Equal(TutorialProgress.TutorialProgressGachaStart, Player.Instance.m_TutorialProgress);
         Assert.Equal((int)TutorialProgress.TutorialProgressGachaStart, account.User.tutorial_progress);
 
-        reply = null;
+        // A phase past the last is refused and changes nothing.
+        Packet.AdvanceTutorialProgressRes reply = null;
         SocketNetManager.Instance.RequestTutorialProgress(TutorialProgress.TutorialProgressComplete, r => reply = r);
         Assert.True(Host.RunUntil(() => reply != null, 10f));
         Assert.Equal(0, reply.status_code);
         Assert.Equal((int)TutorialProgress.TutorialProgressGachaStart, account.User.tutorial_progress);
+    }
+}
+
+/// <summary>The lobby's tutorial steps, each chosen at the lobby's start by the progress the login brings.</summary>
+public class LobbyTutorialTests : LoggedInTest
+{
+    static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
+    static UILobby UI { get { return UIManager.Instance.m_UILobby; } }
+
+    // What a player does in the lobby's lessons: a tap anywhere to go on, a tap on the hole the cover leaves
+    // (the button the lesson points at), and the gacha result window's close button.
+    static void PlayUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); i++)
+        {
+            Host.Click(null);
+            if (UI != null && UI.m_UITeachPanel != null)
+                UI.m_UITeachPanel.m_CoverObject.transform.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            if (Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.GachaShowEndA)
+                UI.m_UIGetMultipleCharacterWindow.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            Host.RunFor(0.2f);
+        }
+    }
+
+    // The gacha lesson: to the gacha, a draw from the one machine it lists, back to the lobby; the draw's reply
+    // ends the phase, and the team lesson begins.
+    [Fact]
+    public void GachaStepPlayedToTheTeamStep()
+    {
+        GameServer.Account account = Login(TutorialProgress.TutorialProgressGachaStart);
+        PlayUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.TeamEdit);
+        Assert.Equal(LobbyStage.PhaseList.TeamEdit, Lobby.m_CurrentPhase);
+        Assert.Equal(TutorialProgress.TutorialProgressTeamEdit, Player.Instance.m_TutorialProgress);
+        Assert.Equal((int)TutorialProgress.TutorialProgressTeamEdit, account.User.tutorial_progress);
+        Assert.Contains(account.User.user_pet, p => p.pet_code == Player.Instance.m_TutorialGachaCharacter);
+        Assert.Equal(GameServer.StartEmerald - 5, account.User.account_emerald);
     }
 }
