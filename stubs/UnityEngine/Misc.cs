@@ -117,7 +117,16 @@ namespace UnityEngine
 
     public struct NetworkPlayer
     {
-        public string ipAddress { get { return "127.0.0.1"; } }
+        // This machine's address: its first IPv4 address other than loopback, else loopback.
+        public string ipAddress
+        {
+            get
+            {
+                foreach (var a in System.Net.Dns.GetHostAddresses(System.Net.Dns.GetHostName()))
+                    if (a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(a)) return a.ToString();
+                return "127.0.0.1";
+            }
+        }
     }
 
     public class Network
