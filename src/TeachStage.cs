@@ -2528,6 +2528,7 @@ public class TeachStage : MonoBehaviour
                     }
                     healthPoint = (int)(healthPoint * tmpAtlMultiple);
                 }
+                healthPoint += (int)(healthPoint * ActionPlayer.m_OwnedCharacter[skillIndex].m_AddRatioAtkPoint / 100f);
                 healthPoint += (int)ActionPlayer.m_OwnedCharacter[skillIndex].m_AddAtkPoint;
                 tmpHealthPoint = (int)(healthPoint * TargetPlayer.m_CalcPlayerInfo.defenseMultiple);
             }
@@ -2535,6 +2536,7 @@ public class TeachStage : MonoBehaviour
             {
                 healthPoint = (int)(ActionPlayer.m_OwnedCharacter[skillIndex].m_AttackPointValue * tmpestimate * totalAtkMultiple);
 
+                healthPoint += (int)(healthPoint * ActionPlayer.m_OwnedCharacter[skillIndex].m_AddRatioAtkPoint / 100f);
                 healthPoint += (int)ActionPlayer.m_OwnedCharacter[skillIndex].m_AddAtkPoint;
 
                 // On the player side, damage of exactly 1 skips the defense multiplier, so it
