@@ -17,11 +17,12 @@ public class BattleTests : LoggedInTest
     static bool At(LobbyStage.PhaseList phase) { return Lobby != null && Lobby.m_CurrentPhase == phase; }
 
     // As the player starts a stage: the story page, the map's first stage (button 1), the team's start button.
-    BattleStage StartStage()
+    BattleStage StartStage(Action atMainMenu = null)
     {
         s_Trace = s_Last = "";
         m_Account = Login(TutorialProgress.TutorialProgressComplete);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
+        if (atMainMenu != null) atMainMenu();
         foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
             if (b.m_Page == UIMainPageButton.PageList.Story)
             {
@@ -169,5 +170,52 @@ public class BattleTests : LoggedInTest
         int covered = data.GetOrbManager().CheckCoverdOrbCount();
         Assert.True(Host.RunUntil(() => enemy.m_CurrentActionPoint < points && data.GetOrbManager().CheckCoverdOrbCount() < covered, 30f));
         Assert.True(Host.RunUntil(() => data.GetPlayer().m_CurrentHealthPoint < hp, 30f));
+    }
+
+    // The stage started with the dice faces set after Initial (which fills them from the teams), before the first roll.
+    StageData StartWithDice(int[] playerFaces, int[] enemyFaces, Action atMainMenu = null)
+    {
+        StartStage(atMainMenu);
+        StageData data = null;
+        Assert.True(Host.RunUntil(() => (data = StageManager.Instance.m_StageData) != null && Phase == StagePhaseList.CameraZoomIn, 60f), "phase " + Phase);
+        data.GetPlayer().m_DicePoint = playerFaces;
+        data.GetEnemy().m_DicePoint = enemyFaces;
+        return data;
+    }
+
+    [Fact]
+    public void TheFirstRollDecidesWhoStartsAndTheDiceAddActionPoints()
+    {
+        // The player's faces beat the enemy's (1 or 3): the player starts, its roll (4) its action points.
+        StageData data = StartWithDice(new[] { 4, 4, 4, 4, 4, 4 }, new[] { 1, 1, 1, 1, 1, 3 });
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
+        Assert.True(data.IsPlayerTurn());
+        Assert.Equal(4, data.GetPlayer().m_CurrentActionPoint);
+        // Two mismatches spend the four points and end the turn; the enemy's roll of 1 counts as its first face above 1.
+        FlipPair(false);
+        FlipPair(false);
+        Assert.True(Host.RunUntil(() => { Trace(); return !data.IsPlayerTurn() && data.GetEnemy().m_CurrentActionPoint > 0; }, 60f), s_Trace);
+        Assert.Equal(3, data.GetEnemy().m_CurrentActionPoint);
+    }
+
+    [Fact]
+    public void TheDiceItemIsUsedInThePlayersTurnAndAddsItsRoll()
+    {
+        int item = IDConverter.GetNumericID("I04001");
+        // The team carries the dice item, one held.
+        StageData data = StartWithDice(new[] { 3, 3, 3, 3, 3, 3 }, new[] { 2, 2, 2, 2, 2, 2 }, () =>
+        {
+            Player.Instance.m_RemoteData.user_item.Add(new Packet.UserItem { item_code = item, item_type = item / 100000, item_amount = 1 });
+            Player.Instance.m_LocalData.m_CurrentTeam.item_code = item;
+        });
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
+        PlayerCharacter player = data.GetPlayer();
+        Assert.Equal(3, player.m_CurrentActionPoint);
+        // Its button in the player's turn: the item's show, then WaitItemEffect rolls the plain die, faces 3 to 6 (ItemDice).
+        UIItem button = (UIItem)UnityEngine.Object.FindObjectOfType(typeof(UIItem));
+        Assert.True(Host.RunUntil(() => { button.GetComponent<Button>().onClick.Invoke(); Trace(); return player.m_isItemUsed; }, 10f));
+        Assert.True(Host.RunUntil(() => { Trace(); return Phase == StagePhaseList.WaitItemEffect; }, 10f), s_Trace);
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 30f), s_Trace);
+        Assert.InRange(player.m_CurrentActionPoint, 3 + 3, 3 + 6);
     }
 }
