@@ -29,7 +29,7 @@ public partial class GameServer
     /// <summary>The machines: event (the only one the tutorial lists, drawn first), emerald, gold and free, each with a pool of three pets.</summary>
     public readonly List<GashaponMachine> Machines = new List<GashaponMachine>
     {
-        new GashaponMachine { machine_type = 3, machine_name = "Event", machine_code = 300001, machine_currency = 2, machine_pay_amount = 5, expiry_date = Forever, pet_code_one = "M00461001", pet_code_two = "M00771001", pet_code_three = "M00241001" },
+        new GashaponMachine { machine_type = 3, machine_name = "Event", machine_code = 300001, machine_currency = 2, machine_pay_amount = 5, expiry_date = Forever, pet_code_one = "M00461001", pet_code_two = "M00771001", pet_code_three = "M00361001" },
         new GashaponMachine { machine_type = 1, machine_name = "Emerald", machine_code = 100001, machine_currency = 2, machine_pay_amount = 5, expiry_date = Forever, pet_code_one = "M00211001", pet_code_two = "M00221001", pet_code_three = "M00231001" },
         new GashaponMachine { machine_type = 2, machine_name = "Gold", machine_code = 200001, machine_currency = 1, machine_pay_amount = 300, expiry_date = Forever, pet_code_one = "M00241001", pet_code_two = "M00361001", pet_code_three = "M00411001" },
         new GashaponMachine { machine_type = 4, machine_name = "Free", machine_code = 400001, machine_currency = 4, machine_pay_amount = 0, expiry_date = Forever, pet_code_one = "M00461001", pet_code_two = "M00771001", pet_code_three = "M00211001" },
@@ -216,6 +216,7 @@ public partial class GameServer
             int code = IDConverter.GetNumericID(pool[m_Random.Next(pool.Length)]);
             res.gashapon_responses.Add(new GashaponRes { serial_number = i + 1, gashapon_status = m.machine_code, gashapon_code = code, gashapon_pet = AddPet(u, code) });
         }
+        if (res.new_tutorial_phase != -1) u.first_gashapon_pet = res.gashapon_responses[0].gashapon_code;
         return res;
     }
 

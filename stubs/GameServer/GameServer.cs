@@ -210,7 +210,7 @@ public partial class GameServer : IDisposable
         c.Send(1002, new UserLoginRes { status_code = (int)MsgCode.SUCCESS, user_data = account.User, attribute_data = Attribute(account) });
     }
 
-    /// <summary>A new account: the roles, pets and items of the starting teams, the starting gold and emerald, the tutorial not begun.</summary>
+    /// <summary>A new account: the roles, pets and items of the starting teams, the starting gold and emerald, the first coin tree, the tutorial not begun.</summary>
     Account NewAccount(int sid, string nickname)
     {
         long now = Now();
@@ -237,7 +237,9 @@ public partial class GameServer : IDisposable
                     user.user_item.Add(new UserItem { ComposeKey = sid + "_" + item, account_sid = sid, item_code = item, item_type = item / 100000, item_amount = 1, create_date = now });
             }
         }
-        return new Account { User = user, CreateDate = now };
+        Account account = new Account { User = user, CreateDate = now };
+        SetTree(account, UICoinTree.TreeID.one, DateTime.UtcNow); // the first coin tree, ready: the tutorial's coin tree lesson harvests it
+        return account;
     }
 
     static AttributeUnit Attribute(Account account)

@@ -34,11 +34,13 @@ public abstract class LoggedInTest : HostTest
         Environment.SetEnvironmentVariable("GAME_SERVER", null);
     }
 
-    /// <summary>Makes the player's account with the given tutorial progress and logs in behind the check.</summary>
-    protected GameServer.Account Login(TutorialProgress progress)
+    /// <summary>Makes the player's account with the given tutorial progress (and what <paramref name="setUp"/> gives it)
+    /// and logs in behind the check.</summary>
+    protected GameServer.Account Login(TutorialProgress progress, Action<GameServer.Account> setUp = null)
     {
         GameServer.Account account = m_Server.Create(Player.Instance.GetLoginToken());
         account.User.tutorial_progress = (int)progress;
+        if (setUp != null) setUp(account);
         UIStartPage page = (UIStartPage)UnityEngine.Object.FindObjectOfType(typeof(UIStartPage));
         SocketNetManager.Instance.ConnectToProxy(code => page.StartCoroutine("CheckServerService"));
         Assert.True(Host.RunUntil(() => SocketNetManager.Instance.m_IsLoggedIn, 20f));

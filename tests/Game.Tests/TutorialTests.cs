@@ -95,6 +95,10 @@ public class LobbyTutorialTests : LoggedInTest
                 UI.m_UITeachPanel.m_CoverObject.transform.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             if (Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.GachaShowEndA)
                 UI.m_UIGetMultipleCharacterWindow.GetComponentInChildren<UnityEngine.UI.Button>().onClick.Invoke();
+            // An open item window, once the cover lets taps through: the first item that can be picked.
+            UISelectItemWindow items = UI == null || UI.m_UITeamEditPanel == null ? null : UI.m_UITeamEditPanel.m_UISelectItemWindow;
+            if (items != null && items.IsShowWindow() && !UI.m_UITeachPanel.m_CoverTransparentObject.activeSelf)
+                items.m_ItemGridTransform.GetComponentsInChildren<UISelectItemWindowItem>().First(b => b.m_ItemButtonComponent.interactable).m_ItemButtonComponent.onClick.Invoke();
             Host.RunFor(0.2f);
         }
     }
@@ -111,5 +115,43 @@ public class LobbyTutorialTests : LoggedInTest
         Assert.Equal((int)TutorialProgress.TutorialProgressTeamEdit, account.User.tutorial_progress);
         Assert.Contains(account.User.user_pet, p => p.pet_code == Player.Instance.m_TutorialGachaCharacter);
         Assert.Equal(GameServer.StartEmerald - 5, account.User.account_emerald);
+    }
+
+    // The team lesson: to the team editor, the arrows, the captain, a pet and the items explained, an item picked,
+    // back to the lobby. The account is as the gacha lesson leaves it (its drawn pet), with the four items the
+    // lesson explains.
+    [Fact]
+    public void TeamEditStepPlayedToTheCoinTreeStep()
+    {
+        GameServer.Account account = Login(TutorialProgress.TutorialProgressTeamEdit, a =>
+        {
+            a.User.first_gashapon_pet = IDConverter.GetNumericID("M00461001");
+            foreach (int code in new[] { 402001, 404001, 405001, 409001 })
+                a.User.user_item.Add(new Packet.UserItem { ComposeKey = "1_" + code, account_sid = 1, item_code = code, item_type = 4, item_amount = 3 });
+        });
+        PlayUntil(() => Player.Instance.m_TutorialProgress == TutorialProgress.TutorialProgressCoinTree);
+        Assert.Equal((int)TutorialProgress.TutorialProgressCoinTree, account.User.tutorial_progress);
+        Assert.Equal(402001, Player.Instance.m_LocalData.m_CurrentTeam.item_code);
+    }
+
+    // The coin tree lesson: the tree (ready, as a new account's is) harvested through the lesson's hole, then on
+    // to the versus lesson.
+    [Fact]
+    public void CoinTreeStepPlayedToTheVersusStep()
+    {
+        GameServer.Account account = Login(TutorialProgress.TutorialProgressCoinTree);
+        PlayUntil(() => Player.Instance.m_TutorialProgress == TutorialProgress.TutorialProgressVersus);
+        Assert.Equal((int)TutorialProgress.TutorialProgressVersus, account.User.tutorial_progress);
+        Assert.True(Host.RunUntil(() => account.User.account_gold == GameServer.StartGold + GameServer.TreeGold, 10f));
+    }
+
+    // The versus lesson: to the versus button, the team selection page's words, and the tutorial is complete.
+    [Fact]
+    public void VersusStepPlayedToComplete()
+    {
+        GameServer.Account account = Login(TutorialProgress.TutorialProgressVersus);
+        PlayUntil(() => Player.Instance.m_TutorialProgress == TutorialProgress.TutorialProgressComplete);
+        Assert.Equal(LobbyStage.PhaseList.SelectTeam, Lobby.m_CurrentPhase);
+        Assert.Equal((int)TutorialProgress.TutorialProgressComplete, account.User.tutorial_progress);
     }
 }
