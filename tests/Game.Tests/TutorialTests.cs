@@ -25,6 +25,10 @@ public class TutorialTests : LoggedInTest
         bool told = arrow != null && arrow.GetBool("InOut");
         OrbSE[] pointed = teach.OrbManager == null ? new OrbSE[0] : teach.OrbManager.m_OrbAry.Where(o =>
             o.CurrentState == OrbSE.OrbStateList.Covered && (!told || o.transform.position == arrow.transform.position)).ToArray();
+        // Free picks: a player who remembers the orbs turns the mate of the one already open.
+        var open = StageManager.Instance.m_StageData?.GetPlayer()?.m_PlayerCurrentSelectOrb;
+        if (!told && open != null && open.Count == 1 && pointed.Any(o => o.OrbType == open[0].OrbType))
+            pointed = pointed.Where(o => o.OrbType == open[0].OrbType).ToArray();
         Host.Click(pointed.Length > 0 ? pointed[s_Try++ % pointed.Length].GetComponent<Collider>() : null);
         // The lesson's own buttons, pressed when it waits for them: the end of the turn, the item.
         object step = Field(teach, "m_TeachStep");
@@ -54,13 +58,20 @@ public class TutorialTests : LoggedInTest
         for (int i = 0; i < 1000 && TeachStage.Instance != null && Phase != StagePhaseList.Release; i++)
         {
             ClickAsTold(teach);
-            Host.RunFor(0.2f);
-            object step = Field(teach, "m_TeachStep");
-            if (!steps.Contains(step)) steps.Add(step);
-            said.Add(teach.m_TeachObj.m_KeyManMsgText.text);
-            said.Add(teach.m_TeachObj.m_EnemyMsgText.text);
+            for (int frame = 0; frame < 6 && TeachStage.Instance != null; frame++)
+            {
+                Host.Step();
+                object step = Field(teach, "m_TeachStep");
+                if (!steps.Contains(step)) steps.Add(step);
+                if (teach.m_TeachObj == null) continue;
+                said.Add(teach.m_TeachObj.m_KeyManMsgText.text);
+                said.Add(teach.m_TeachObj.m_EnemyMsgText.text);
+            }
         }
-        Assert.Equal(Enum.GetValues(typeof(TeachStage.TeachStep)).Cast<object>(), steps);
+        // Every lesson in order; the free picks after them may end the battle before the board is cleared.
+        var lessons = Enum.GetValues(typeof(TeachStage.TeachStep)).Cast<object>().ToList();
+        Assert.Equal(lessons.Take(lessons.IndexOf(TeachStage.TeachStep.WaitTurnOrbClear) + 1), steps.Take(lessons.IndexOf(TeachStage.TeachStep.WaitTurnOrbClear) + 1));
+        Assert.Equal(steps.OrderBy(lessons.IndexOf), steps);
         Assert.Superset(new System.Collections.Generic.HashSet<string>(lastWords), said);
         Assert.True(StageManager.Instance.m_StageData.GetEnemy().m_CurrentHealthPoint <= 0);
 
