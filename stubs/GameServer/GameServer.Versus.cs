@@ -2,7 +2,10 @@
 // (2101: the first to ask waits in a room of its own, the next one asking is paired with it and both
 // get the start 2103; 2104 gives the waiting player an AI team instead; 2037 ends the wait), the bonus
 // stage (2301 start, 2303 clear) and the rooms found by location (2003 open, 2001 list, 2005 join,
-// 2007 leave, 2015 start). Each reply is computed from the request and the accounts' own state.
+// 2007 leave, 2015 start), the network battle between the two of a room (each side's phase 2023, flip 2017,
+// attack 2019, round end 2025 and item 2027 answered to the sender and passed on to the other side; dice
+// 2029 and ratios 2033 drawn here and given to both sides alike) and its result (1013). Each reply is
+// computed from the request and the accounts' own state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +34,7 @@ public partial class GameServer
     }
 
     class Waiting { public Client Client; public QuickBattle Ask; public int Room; }
-    class Room { public int Id; public Client Host, Guest; public RoomOpen Open; public RoomJoin Join; }
+    class Room { public int Id; public Client Host, Guest; public RoomOpen Open; public RoomJoin Join; public HashSet<Account> Reported = new HashSet<Account>(); }
 
     Waiting m_Waiting;
     readonly Dictionary<int, Room> m_Rooms = new Dictionary<int, Room>();
@@ -182,6 +185,34 @@ public partial class GameServer
                 if (other != null) Tell(other, 2007, ask);
                 return true;
             }
+            case 2023: Relay(c, id, ProtoLoader.deserializeProtoObject<SendStepNumber>(body), a => a.room_id, new SendStepNumberRes { status_code = (int)MsgCode.SUCCESS }); return true;
+            case 2017: Relay(c, id, ProtoLoader.deserializeProtoObject<BeadTurn>(body), a => a.room_id, new BeadTurnRes { status_code = (int)MsgCode.SUCCESS }); return true;
+            case 2019: Relay(c, id, ProtoLoader.deserializeProtoObject<Attack>(body), a => a.room_id, new AttackRes { status_code = (int)MsgCode.SUCCESS }); return true;
+            case 2025: Relay(c, id, ProtoLoader.deserializeProtoObject<RoundEnd>(body), a => a.room_id, new RoundEndRes { status_code = (int)MsgCode.SUCCESS }); return true;
+            case 2027:
+            {
+                UseItem ask = ProtoLoader.deserializeProtoObject<UseItem>(body);
+                // Only an item the player owns is used; the reply hands back the account's record of it.
+                UserItem owned = c.Account.User.user_item.FirstOrDefault(i => i.item_code == ask.item_data.item_code);
+                if (owned == null) c.Send(2028, new UseItemRes { status_code = 0, item_data = ask.item_data });
+                else Relay(c, id, ask, a => a.room_id, new UseItemRes { status_code = (int)MsgCode.SUCCESS, item_data = owned });
+                return true;
+            }
+            case 2029:
+            {
+                // One of the faces the sender lists, 1-based, for both sides (the host rolls for both).
+                UseDice ask = ProtoLoader.deserializeProtoObject<UseDice>(body);
+                List<int> faces = ask.dice_data.dice_value;
+                Both(c, ask.room_id, 2030, () => new UseDiceRes { status_code = faces.Count > 0 ? (int)MsgCode.SUCCESS : 0, dice_number = faces.Count > 0 ? faces[m_Random.Next(faces.Count)] : 0 });
+                return true;
+            }
+            case 2033:
+            {
+                UseRatio ask = ProtoLoader.deserializeProtoObject<UseRatio>(body);
+                Both(c, ask.room_id, 2034, () => new UseRatioRes { status_code = (int)MsgCode.SUCCESS, random_value = m_Random.Next(101) });
+                return true;
+            }
+            case 1013: BattleResult(c, ProtoLoader.deserializeProtoObject<UpdateUserWorldScore>(body)); return true;
             case 2015:
             {
                 GameStart ask = ProtoLoader.deserializeProtoObject<GameStart>(body);
@@ -244,6 +275,7 @@ public partial class GameServer
             c.Send(2102, new QuickBattleRes { status_code = (int)MsgCode.SUCCESS, room_id = w.Room, attribute_data = Attribute(c.Account) });
             return;
         }
+        lock (m_Rooms) m_Rooms[w.Room] = new Room { Id = w.Room, Host = w.Client, Guest = c };
         QuickStart(w.Client, 1, w.Room, ask, c.Account.User.account_country);
         QuickStart(c, 1, w.Room, w.Ask, w.Client.Account.User.account_country);
     }
@@ -264,5 +296,70 @@ public partial class GameServer
             sns_id = opponent.sns_id, country = country, team_data = opponent.team_data,
             attribute_data = Attribute(c.Account), standing_data = c.Account.User.standing_data,
         });
+    }
+
+    /// <summary>The other player of the sender's room (null when the sender plays in none).</summary>
+    Client Opponent(Client c, long roomId)
+    {
+        lock (m_Rooms)
+        {
+            if (!m_Rooms.TryGetValue((int)roomId, out Room room) || room.Guest == null) return null;
+            return room.Host == c ? room.Guest : room.Guest == c ? room.Host : null;
+        }
+    }
+
+    /// <summary>A move of one side: the sender gets the reply, the other side the move itself as it was sent.</summary>
+    void Relay<TAsk, TReply>(Client c, int id, TAsk ask, Func<TAsk, long> room, TReply reply)
+    {
+        Client other = Opponent(c, room(ask));
+        c.Send(id + 1, reply);
+        if (other != null) Tell(other, id, ask);
+    }
+
+    /// <summary>A draw both sides of a room share: drawn once and sent to both in the same order.</summary>
+    void Both<T>(Client c, long roomId, int id, Func<T> draw)
+    {
+        Client other = Opponent(c, roomId);
+        lock (m_Rooms)
+        {
+            T value;
+            lock (m_Random) value = draw();
+            Tell(c, id, value);
+            if (other != null) Tell(other, id, value);
+        }
+    }
+
+    /// <summary>
+    /// A quick match's result (1013), once per player of the room: a win (battle_status 2) brings back
+    /// twice the tickets paid and 10 battle experience, a loss nothing.
+    /// </summary>
+    void BattleResult(Client c, UpdateUserWorldScore ask)
+    {
+        UserData user = c.Account.User;
+        var reply = new UpdateUserWorldScoreRes { status_code = -1 };
+        bool played;
+        lock (m_Rooms) played = m_Rooms.TryGetValue(ask.room_id, out Room room) && (room.Host == c || room.Guest == c) && room.Reported.Add(c.Account);
+        if (played)
+        {
+            RankData rank = user.standing_data;
+            lock (m_Accounts)
+            {
+                rank.total_timers++;
+                if (ask.battle_status == 2)
+                {
+                    rank.win_timers++;
+                    rank.battle_experience += 10;
+                    user.account_gold += 2 * Tariff(c.Account).tickets;
+                    user.bonus_stage_opening_info.player_win_times++;
+                }
+            }
+            reply.status_code = (int)MsgCode.SUCCESS;
+            reply.rank_score = rank.battle_experience;
+        }
+        reply.rank_data = user.standing_data;
+        reply.bonus_stage_opening_info = user.bonus_stage_opening_info;
+        reply.attribute_data = Attribute(c.Account);
+        reply.attribute_data.battle_experience = user.standing_data.battle_experience;
+        c.Send(1014, reply);
     }
 }
