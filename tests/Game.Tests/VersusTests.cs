@@ -232,8 +232,83 @@ public class VersusTests : LoggedInTest
         Assert.Equal(GameServer.StartGold + 400, account.User.account_gold);
     }
 
+    static StageData Data { get { return StageManager.Instance.m_StageData; } }
+    static bool InBattle(StagePhaseList phase) { return StageManager.Instance.m_BattleStage != null && Data != null && Data.GetCurrentPhase() == phase; }
+
+    /// <summary>
+    /// Quick match: this client asks first (the host), the peer second; both in the versus stage. The peer
+    /// then plays the other side: the phases this client announces it announces too, the flips this client
+    /// makes it makes on its own board (sending them back), and in its turns it flips one matching pair and
+    /// ends its round. This client's own flips are matching pairs, as the player makes them.
+    /// </summary>
+    BattlePeer ToNetworkBattle(out GameServer.Account account)
+    {
+        account = ToMatchMode();
+        Click(UI.m_UINetworkMatchPanel, "QuickButton");
+        Assert.True(Host.RunUntil(() => SocketNetManager.Instance.IsGameHost, 10f));
+        var peer = new BattlePeer(m_Server);
+        var start = ProtoLoader.deserializeProtoObject<QuickBattleStart>(peer.Ask(2101, new QuickBattle { player_name = "Peer", sns_id = "-", team_data = Player.Instance.m_LocalData.m_CurrentTeam }).Item2);
+        peer.Room = start.room_id;
+        EndsIn(StageManager.StageList.VersusStage);
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_BattleStage != null && Data != null, 20f));
+        Assert.True(StageManager.Instance.m_BattleEventProc.IsUseNetwork());
+        return peer;
+    }
+
+    /// <summary>The player's flip as BattleStage's PlayerTurnStart takes a tap on a covered orb.</summary>
+    static float s_NextTap;
+    static void PlayerTaps()
+    {
+        StageData data = Data;
+        if (data == null || data.GetCurrentPhase() != StagePhaseList.PlayerTurnStart || !data.IsPlayerTurn() || !data.CanTurnOrbFlag()
+            || data.IsItemShow() || data.IsInPause() || data.GetPlayer().m_PlayerCurrentSelectOrb.Count >= 2 || Time.time < s_NextTap) return;
+        OrbSE orb = BattlePeer.Pick(data.GetPlayer().m_PlayerCurrentSelectOrb);
+        if (orb == null) return;
+        s_NextTap = Time.time + 0.2f;
+        data.GetPlayer().SelectOrb(orb);
+        data.AddSendOrb(orb.m_OrbID);
+    }
+
+    /// <summary>Runs the battle, this client's taps and the peer's answers, until the condition holds.</summary>
+    static bool Play(BattlePeer peer, Func<bool> until, float seconds)
+    {
+        return Host.RunUntil(() => { if (peer != null) peer.Play(); PlayerTaps(); return until(); }, seconds);
+    }
+
+    [Fact(Skip = "Not yet steady: some runs stall at the battle's Initial phase or in a turn (see issue 17 report)")]
+    public void NetworkBattleSyncsPhasesAndRelaysFlipsBothWays()
+    {
+        GameServer.Account account;
+        using (BattlePeer peer = ToNetworkBattle(out account))
+        {
+            // The phases are announced and answered up to the first turn; then this client's pairs hit the
+            // peer's side and the peer's pair, relayed, is flipped on this client's board and hits its side.
+            Assert.True(Play(peer, () => Data.GetPlayer() != null && Data.GetPlayer().m_CurrentHealthPoint < Data.GetPlayer().m_CalcPlayerInfo.maxHealthPoint, 300f), peer.Trace);
+            Assert.True(peer.Phases >= 8 && peer.Echoed >= 2 && peer.Flips >= 2, peer.Trace);
+            Assert.True(Data.GetEnemy().m_CurrentHealthPoint < Data.GetEnemy().m_CalcPlayerInfo.maxHealthPoint, peer.Trace);
+            Assert.True(StageManager.Instance.m_BattleEventProc.IsUseNetwork());
+        }
+        NoErrors();
+    }
+
+    [Fact(Skip = "Not yet steady: some runs stall at the battle's Initial phase or in a turn (see issue 17 report)")]
+    public void APeerLostMidBattleIsPlayedByTheAI()
+    {
+        GameServer.Account account;
+        BattlePeer peer = ToNetworkBattle(out account);
+        Assert.True(Play(peer, () => Data.IsEnemyTurn() && InBattle(StagePhaseList.PlayerTurnStart), 300f), peer.Trace);
+        // The other side is gone in its own turn: after the wait runs out the local AI plays the enemy.
+        peer.Dispose();
+        PlayerCharacter enemy = Data.GetEnemy();
+        int points = enemy.m_CurrentActionPoint;
+        Assert.True(Play(null, () => !StageManager.Instance.m_BattleEventProc.IsUseNetwork(), 60f));
+        Assert.True(StageManager.Instance.IsLostConnect());
+        Assert.True(Play(null, () => enemy.m_CurrentActionPoint < points || Data.IsPlayerTurn(), 60f));
+        Assert.True(enemy.m_CurrentActionPoint < points);
+    }
+
     /// <summary>A second player on the stand-in game server: its own connection, logged in, speaking frames.</summary>
-    sealed class VersusPeer : IDisposable
+    class VersusPeer : IDisposable
     {
         readonly System.Net.Sockets.TcpClient m_Tcp;
 
@@ -246,9 +321,13 @@ public class VersusTests : LoggedInTest
 
         public Tuple<int, byte[]> Ask<T>(int id, T message)
         {
-            m_Tcp.GetStream().Write(GameServer.Frame(id, message));
+            Send(id, message);
             return Next();
         }
+
+        public void Send<T>(int id, T message) { m_Tcp.GetStream().Write(GameServer.Frame(id, message)); }
+
+        public bool Available { get { return m_Tcp.Available >= 6; } }
 
         /// <summary>The next frame (its id and body), running the game's frames while it comes.</summary>
         public Tuple<int, byte[]> Next()
@@ -269,5 +348,86 @@ public class VersusTests : LoggedInTest
         }
 
         public void Dispose() { m_Tcp.Close(); }
+    }
+
+    /// <summary>The other side of a network battle, speaking the frames as the other client would.</summary>
+    sealed class BattlePeer : VersusPeer
+    {
+        public long Room;
+        public int Phases, Flips, Echoed;
+        public string Trace = "";
+        readonly List<int> m_Sent = new List<int>();
+        bool m_Ended;
+
+        public BattlePeer(GameServer server) : base(server, "peer") { }
+
+        /// <summary>A covered orb: one matching the first picked when one is picked.</summary>
+        public static OrbSE Pick(List<OrbSE> picked)
+        {
+            OrbSE[] orbs = Data.GetOrbManager().m_OrbAry;
+            return Array.Find(orbs, o => o.CurrentState == OrbSE.OrbStateList.Covered && !picked.Contains(o) && (picked.Count == 0 || o.OrbType == picked[0].OrbType));
+        }
+
+        /// <summary>One frame of the other side: answers what came, and plays its own turn.</summary>
+        public void Play()
+        {
+            while (Available)
+            {
+                Tuple<int, byte[]> f = Next();
+                if (f.Item1 == 2023)
+                {
+                    // The phase the other side announces is announced back once this side is there too.
+                    int step = ProtoLoader.deserializeProtoObject<SendStepNumber>(f.Item2).step_id;
+                    Send(2023, new SendStepNumber { room_id = Room, step_id = step });
+                    Phases++;
+                    Trace += " " + (StagePhaseList)step;
+                }
+                else if (f.Item1 == 2017)
+                {
+                    // A flip: this side's own coming back, or the other side's, made here and sent back.
+                    int orb = ProtoLoader.deserializeProtoObject<BeadTurn>(f.Item2).bead_id;
+                    if (!m_Sent.Remove(orb))
+                    {
+                        Send(2017, new BeadTurn { room_id = Room, bead_id = orb });
+                        Echoed++;
+                    }
+                    Trace += " flip" + orb;
+                }
+                else if (f.Item1 == 2025) Trace += " end";
+            }
+            StageData data = Data;
+            if (data == null || StageManager.Instance.m_BattleStage == null || data.GetEnemy() == null) return;
+            string now = data.GetCurrentPhase() + (data.IsPlayerTurn() ? "P" : "E") + data.GetActivePlayer().m_CurrentActionPoint + "[" + data.GetPlayer().m_CurrentHealthPoint + "," + data.GetEnemy().m_CurrentHealthPoint + "]";
+            if (now != m_Last) Trace += " |" + (m_Last = now);
+            if (data.IsPlayerTurn()) { m_Ended = m_Rolled = false; return; }
+            PlayerCharacter enemy = data.GetEnemy();
+            if (data.GetCurrentPhase() == StagePhaseList.WaitChangeTurn && !m_Rolled)
+            {
+                // Its turn's dice, as the side whose turn it is asks for them.
+                var dice = new dice();
+                dice.dice_value.AddRange(new[] { 1, 2, 3, 4, 5, 6 });
+                Send(2029, new UseDice { room_id = Room, dice_data = dice });
+                m_Rolled = true;
+            }
+            if (data.GetCurrentPhase() != StagePhaseList.PlayerTurnStart || !data.CanTurnOrbFlag() || m_Sent.Count > 0 || m_Ended) return;
+            // Its turn: one matching pair, then the round's end.
+            if (enemy.m_PlayerCurrentSelectOrb.Count < 2 && Flips % 2 == 1 || Flips % 2 == 0 && enemy.m_CurrentActionPoint > 1 && enemy.m_PlayerCurrentSelectOrb.Count == 0 && !m_Paired)
+            {
+                OrbSE orb = Pick(enemy.m_PlayerCurrentSelectOrb);
+                if (orb == null) return;
+                m_Sent.Add(orb.m_OrbID);
+                Send(2017, new BeadTurn { room_id = Room, bead_id = orb.m_OrbID });
+                Flips++;
+                m_Paired = Flips % 2 == 0;
+            }
+            else if (m_Paired && enemy.m_PlayerCurrentSelectOrb.Count == 0)
+            {
+                Send(2025, new RoundEnd { room_id = Room });
+                m_Ended = true;
+                m_Paired = false;
+            }
+        }
+        bool m_Paired, m_Rolled;
+        string m_Last;
     }
 }
