@@ -473,7 +473,11 @@ namespace UnityEngine
             }
             GameObject root;
             if (s_SceneDescriptions.TryGetValue(name, out JsonElement tree))
+            {
+                // A scene described by another scene's name is built as that one (the same objects, other art).
+                if (tree.ValueKind == JsonValueKind.String) tree = s_SceneDescriptions[tree.GetString()];
                 root = Serialization.BuildTree(tree, name);
+            }
             else
             {
                 root = new GameObject(name, true);
