@@ -132,14 +132,31 @@ namespace UnityEngine
         [NonSerialized] readonly Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
         public AnimationClip clip { get; set; }
         public List<AnimationEvent> events = new List<AnimationEvent>();
+        // The pose a clip leaves an object in ({ "state": "UpDown", "target": "#Case", "localEulerAngles":
+        // { "z": 180 } }; no target: this object), set as the clip is played, since it ends at once.
+        public List<AnimationPose> poses = new List<AnimationPose>();
         public bool isPlaying { get { return false; } }
         public bool Play() { return clip == null || Play(clip.name); }
-        public bool Play(string animation) { AnimationEvents.Played(this, events, animation); return true; }
-        public AnimationState PlayQueued(string animation, QueueMode queue) { AnimationEvents.Played(this, events, animation); return this[animation]; }
+        public bool Play(string animation) { Played(animation); return true; }
+        public AnimationState PlayQueued(string animation, QueueMode queue) { Played(animation); return this[animation]; }
+        void Played(string animation)
+        {
+            foreach (AnimationPose p in poses.FindAll(p => p.state == animation))
+                (Object.IsNull(p.target) ? transform : p.target).localEulerAngles = p.localEulerAngles;
+            AnimationEvents.Played(this, events, animation);
+        }
         public AnimationState this[string name]
         {
             get { if (!m_States.TryGetValue(name, out AnimationState s)) m_States[name] = s = new AnimationState(); return s; }
         }
+    }
+
+    [Serializable]
+    public sealed class AnimationPose
+    {
+        public string state;
+        public Transform target;
+        public Vector3 localEulerAngles;
     }
 
     public sealed class AudioSource : Behaviour
