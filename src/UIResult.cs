@@ -820,6 +820,7 @@ public class UIResult : MonoBehaviour
 
 		m_isWaitReceive = false;
 		m_WaitReceiveTime = 0.0f;
+		m_isPassStage = true;
 
 		int tStar = result.start_number;
 		m_Star1.SetActive(false);

@@ -83,11 +83,28 @@ public class BattleTests : LoggedInTest
     {
         BattleStage battle = StartStage();
         Assert.Equal("0101", Player.Instance.m_CurrentPlayingStage);
+        int gold = m_Account.User.account_gold;
         Assert.True(Host.RunUntil(() => StageManager.Instance.m_StageData != null && Phase == StagePhaseList.PlayerTurnStart, 60f), "phase " + Phase);
         // The side whose turn it is spends action points on its flips: the player's flips, or the AI's (AIProcess.Update).
-        // (Not yet reached: GameOver, the result and the map; an enemy turn stalls after its pairs.)
         PlayerCharacter side = StageManager.Instance.m_StageData.GetActivePlayer();
         int points = side.m_CurrentActionPoint;
         Assert.True(Play(() => side.m_CurrentActionPoint < points, 60f), s_Trace);
+        // The player always flips matching pairs: the rounds go on (orbs covered again, SetOrbs) until the enemy falls.
+        Assert.True(Play(() => Phase == StagePhaseList.GameOver, 900f), s_Trace);
+        StageData data = StageManager.Instance.m_StageData;
+        Assert.True(data.GetEnemy().m_CurrentHealthPoint - data.GetEnemy().m_NeedSubHealth <= 0 && data.GetPlayer().m_CurrentHealthPoint > 0, s_Trace);
+        // UIResult sends the final score (2211); the answer (2212) records the stage and its gold, and marks it passed.
+        UIResult result = UIManager.Instance.m_UIBattle.m_UIResult;
+        Assert.True(Host.RunUntil(() => result.IsResultPlayEnd(), 60f));
+        Assert.True(result.IsPassStage());
+        int score = StageManager.Instance.m_ScoreProcess.GetFinalScore();
+        Packet.MapStage cleared = m_Account.User.map_stage.Find(m => m.map_id == IDConverter.GetNumericID("0101"));
+        Assert.Equal(score, cleared.map_score);
+        Assert.True(score >= 5000, "score " + score);
+        Assert.Equal(gold + 110, m_Account.User.account_gold);  // S01 row 1: play 10 + pass 100
+        // A tap leaves the result; Release takes the player back to the lobby map, the next stage open.
+        Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 60f));
+        Assert.True(UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[2].m_ButtonComponent.interactable);
     }
 }
