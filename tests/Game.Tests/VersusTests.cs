@@ -275,23 +275,35 @@ public class VersusTests : LoggedInTest
         return Host.RunUntil(() => { if (peer != null) peer.Play(); PlayerTaps(); return until(); }, seconds);
     }
 
-    [Fact(Skip = "Not yet steady: some runs stall at the battle's Initial phase or in a turn (see issue 17 report)")]
-    public void NetworkBattleSyncsPhasesAndRelaysFlipsBothWays()
+    [Fact(Skip = "Not yet steady: some runs lose the connection (the enemy's first dice shake not ending in time, or the last enemy turn before GameOver); see issue 17 report")]
+    public void NetworkBattleSyncsPhasesAndRelaysFlipsBothWaysToItsResult()
     {
         GameServer.Account account;
         using (BattlePeer peer = ToNetworkBattle(out account))
         {
             // The phases are announced and answered up to the first turn; then this client's pairs hit the
-            // peer's side and the peer's pair, relayed, is flipped on this client's board and hits its side.
-            Assert.True(Play(peer, () => Data.GetPlayer() != null && Data.GetPlayer().m_CurrentHealthPoint < Data.GetPlayer().m_CalcPlayerInfo.maxHealthPoint, 300f), peer.Trace);
+            // peer's side and the peer's pairs, relayed, are flipped on this client's board and hit its side,
+            // until one side falls.
+            Assert.True(Play(peer, () => InBattle(StagePhaseList.GameOver), 600f), peer.Trace);
             Assert.True(peer.Phases >= 8 && peer.Echoed >= 2 && peer.Flips >= 2, peer.Trace);
-            Assert.True(Data.GetEnemy().m_CurrentHealthPoint < Data.GetEnemy().m_CalcPlayerInfo.maxHealthPoint, peer.Trace);
+            PlayerCharacter player = Data.GetPlayer(), enemy = Data.GetEnemy();
+            Assert.True(player.m_CurrentHealthPoint < player.m_CalcPlayerInfo.maxHealthPoint, peer.Trace);
+            Assert.True(enemy.m_CurrentHealthPoint < enemy.m_CalcPlayerInfo.maxHealthPoint, peer.Trace);
             Assert.True(StageManager.Instance.m_BattleEventProc.IsUseNetwork());
+            bool won = enemy.m_CurrentHealthPoint <= 0;
+            int gold = account.User.account_gold;
+
+            // The result board sends the result (1013); a tap on it leaves for the team select.
+            Assert.True(Host.RunUntil(() => { peer.Play(); Host.Click(); return At(LobbyStage.PhaseList.SelectTeam); }, 60f), peer.Trace);
+            Assert.Equal(1, account.User.standing_data.total_timers);
+            Assert.Equal(won ? 1 : 0, account.User.standing_data.win_timers);
+            Assert.Equal(won ? gold + 2 * GameServer.Tariffs[account.User.standing_data.battle_rank - 1].tickets : gold, account.User.account_gold);
+            Assert.Equal(account.User.account_gold, Player.Instance.m_RemoteAttData.account_gold);
         }
         NoErrors();
     }
 
-    [Fact(Skip = "Not yet steady: some runs stall at the battle's Initial phase or in a turn (see issue 17 report)")]
+    [Fact(Skip = "Not yet steady: see NetworkBattleSyncsPhasesAndRelaysFlipsBothWaysToItsResult")]
     public void APeerLostMidBattleIsPlayedByTheAI()
     {
         GameServer.Account account;
@@ -357,7 +369,6 @@ public class VersusTests : LoggedInTest
         public int Phases, Flips, Echoed;
         public string Trace = "";
         readonly List<int> m_Sent = new List<int>();
-        bool m_Ended;
 
         public BattlePeer(GameServer server) : base(server, "peer") { }
 
@@ -398,8 +409,10 @@ public class VersusTests : LoggedInTest
             StageData data = Data;
             if (data == null || StageManager.Instance.m_BattleStage == null || data.GetEnemy() == null) return;
             string now = data.GetCurrentPhase() + (data.IsPlayerTurn() ? "P" : "E") + data.GetActivePlayer().m_CurrentActionPoint + "[" + data.GetPlayer().m_CurrentHealthPoint + "," + data.GetEnemy().m_CurrentHealthPoint + "]";
+            if (StageManager.Instance.IsLostConnect()) now += " lost";
             if (now != m_Last) Trace += " |" + (m_Last = now);
-            if (data.IsPlayerTurn()) { m_Ended = m_Rolled = false; return; }
+            if (Trace.Length > 3000) Trace = Trace.Substring(Trace.Length - 2000);
+            if (data.IsPlayerTurn()) { m_Rolled = false; m_Turn = 0; return; }
             PlayerCharacter enemy = data.GetEnemy();
             if (data.GetCurrentPhase() == StagePhaseList.WaitChangeTurn && !m_Rolled)
             {
@@ -409,25 +422,30 @@ public class VersusTests : LoggedInTest
                 Send(2029, new UseDice { room_id = Room, dice_data = dice });
                 m_Rolled = true;
             }
-            if (data.GetCurrentPhase() != StagePhaseList.PlayerTurnStart || !data.CanTurnOrbFlag() || m_Sent.Count > 0 || m_Ended) return;
-            // Its turn: one matching pair, then the round's end.
-            if (enemy.m_PlayerCurrentSelectOrb.Count < 2 && Flips % 2 == 1 || Flips % 2 == 0 && enemy.m_CurrentActionPoint > 1 && enemy.m_PlayerCurrentSelectOrb.Count == 0 && !m_Paired)
+            if (data.GetCurrentPhase() != StagePhaseList.PlayerTurnStart || m_Sent.Count > 0 || m_Turn > 2) return;
+            // Its turn: one matching pair (when it has the points for one), then the round's end (also when
+            // the pair was the board's last, and flips are off).
+            int picked = enemy.m_PlayerCurrentSelectOrb.Count;
+            if (picked == m_Turn && (m_Turn == 1 || m_Turn == 0 && enemy.m_CurrentActionPoint > 1))
             {
+                if (!data.CanTurnOrbFlag()) return;
                 OrbSE orb = Pick(enemy.m_PlayerCurrentSelectOrb);
                 if (orb == null) return;
                 m_Sent.Add(orb.m_OrbID);
                 Send(2017, new BeadTurn { room_id = Room, bead_id = orb.m_OrbID });
                 Flips++;
-                m_Paired = Flips % 2 == 0;
+                m_Turn++;
             }
-            else if (m_Paired && enemy.m_PlayerCurrentSelectOrb.Count == 0)
+            else if (picked == 0 && m_Turn != 1)
             {
                 Send(2025, new RoundEnd { room_id = Room });
-                m_Ended = true;
-                m_Paired = false;
+                Trace += " END";
+                m_Turn = 3;
             }
         }
-        bool m_Paired, m_Rolled;
+        /// <summary>The peer's flips this turn (3: its round ended).</summary>
+        int m_Turn;
+        bool m_Rolled;
         string m_Last;
     }
 }
