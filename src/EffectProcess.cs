@@ -455,7 +455,7 @@ public class EffectProcess : MonoBehaviour
 			effectIdx = 6;
 		}
 		
-		if (m_EffectList.Count > 0 && m_EffectList[effectIdx].effectObj)
+		if (m_EffectList.Count > effectIdx && m_EffectList[effectIdx].effectObj)
 		{
 			m_EffectList [effectIdx].effectObj.SetActive (false);
 		}
@@ -478,7 +478,7 @@ public class EffectProcess : MonoBehaviour
 	public void StopSiteBurnEffct()
 	{
 		int effectIdx = 4;
-		if (m_EffectList.Count > 0 && m_EffectList[effectIdx].effectObj)
+		if (m_EffectList.Count > effectIdx && m_EffectList[effectIdx].effectObj)
 		{
 			m_EffectList [effectIdx].effectObj.SetActive (false);
 		}

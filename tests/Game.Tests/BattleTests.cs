@@ -218,4 +218,58 @@ public class BattleTests : LoggedInTest
         Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 30f), s_Trace);
         Assert.InRange(player.m_CurrentActionPoint, 3 + 3, 3 + 6);
     }
+
+    [Fact]
+    public void TheBonusEggStageIsPlayedToItsResultAndBackToTheTeams()
+    {
+        // As the lobby starts it: the versus page, the team's start, the bonus button (open after enough wins).
+        s_Trace = s_Last = "";
+        m_Account = Login(TutorialProgress.TutorialProgressComplete);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
+        Host.RunFor(0.5f);
+        foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
+            if (b.m_Page == UIMainPageButton.PageList.Versus)
+            {
+                var e = new PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
+                b.OnPointerDown(e);
+                b.OnPointerUp(e);
+            }
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 20f));
+        Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectMatchMode) && UI.m_UINetworkMatchPanel.gameObject.activeInHierarchy, 20f));
+        m_Account.User.bonus_stage_opening_info.isOpenBonusStage = true;
+        UI.m_UINetworkMatchPanel.gameObject.SetActive(false);
+        Player.Instance.m_isOpenBonusStage = true;
+        UI.m_UINetworkMatchPanel.gameObject.SetActive(true);
+        int gold = m_Account.User.account_gold;
+        Array.Find(UI.m_UINetworkMatchPanel.GetComponentsInChildren<Button>(), b => b.name == "BonusButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_BattleStage != null, 30f));
+        Assert.Equal("0002", Player.Instance.m_CurrentPlayingStage);
+        // The player opens eggs (PlayerCharacter.SelectBonusOrb, as the input handler calls it for Bonus2) until the stage ends.
+        float next = 0;
+        Assert.True(Host.RunUntil(() =>
+        {
+            Trace();
+            StageData d = StageManager.Instance.m_StageData;
+            if (d != null && d.GetPlayer() != null && Phase == StagePhaseList.PlayerTurnStart && d.CanTurnOrbFlag() && !d.IsInPause() && Time.time >= next)
+            {
+                OrbSE egg = Array.Find(d.GetOrbManager().m_OrbAry, o => o.CurrentState == OrbSE.OrbStateList.Covered);
+                if (egg != null)
+                {
+                    next = Time.time + 0.2f;
+                    d.GetPlayer().SelectBonusOrb(egg);
+                    d.AddSendOrb(egg.m_OrbID);
+                }
+            }
+            return Phase == StagePhaseList.GameOver;
+        }, 300f), "phase " + Phase + s_Trace);
+        // UIResult sends the clear (2303/2304) with the rewards collected; the stage is closed and its gold given.
+        UIResult result = UIManager.Instance.m_UIBattle.m_UIResult;
+        Assert.True(Host.RunUntil(() => result.IsResultPlayEnd(), 60f), s_Trace);
+        Assert.False(m_Account.User.bonus_stage_opening_info.isOpenBonusStage);
+        Assert.True(m_Account.User.account_gold > gold, "gold " + m_Account.User.account_gold);
+        // A tap leaves the result; Release goes back to the team select.
+        Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 60f));
+    }
 }
