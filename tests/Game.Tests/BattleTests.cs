@@ -272,4 +272,46 @@ public class BattleTests : LoggedInTest
         Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 60f));
     }
+
+    // One pair of the given orb type flipped by the player; returns the HP it takes from the enemy once its hit lands.
+    static int PairDamage(int type)
+    {
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
+        PlayerCharacter enemy = StageManager.Instance.m_StageData.GetEnemy();
+        int hp = enemy.m_CurrentHealthPoint;
+        OrbSE[] pair = Array.FindAll(StageManager.Instance.m_StageData.GetOrbManager().m_OrbAry, o => o.CurrentState == OrbSE.OrbStateList.Covered && (int)o.OrbType == type);
+        Flip(pair[0]);
+        Host.RunFor(0.2f);
+        Flip(pair[1]);
+        Assert.True(Host.RunUntil(() => { Trace(); return enemy.m_CurrentHealthPoint < hp && enemy.m_NeedSubHealth == 0; }, 20f), s_Trace);
+        return hp - enemy.m_CurrentHealthPoint;
+    }
+
+    [Fact]
+    public void TheLowHPAttackBuffRaisesItsPetsPairDamage()
+    {
+        StageData data = StartWithDice(new[] { 4, 4, 4, 4, 4, 4 }, new[] { 1, 1, 1, 1, 1, 3 });
+        // Before the battle starts, the pet of orb type 0 gets the skill, as StageData appends a stage's skill to a
+        // captain: +50% attack while its side's HP is below half (AddAtkAtLowHpBuff in ratio mode).
+        Character pet = data.GetPlayer().m_OwnedCharacter[1];
+        var skillObj = new GameObject("LowHpAtk");
+        skillObj.transform.SetParent(pet.transform);
+        var skill = skillObj.AddComponent<SkillSetting>();
+        skill.m_ID = SkillID.AddAtkAtLowHP;
+        skill.m_TriggerTiming = SkillTriggerTiming.BattleStart;
+        skill.m_ActiveTiming = SkillActiveTiming.Attacking;
+        skill.m_ValidRound = SKillValidRound.Round_Every;
+        skill.m_ActiveCountInRound = SkillActiveCount.Count_Unlimit;
+        var setting = (SkillBase.Setting)typeof(SkillBase).GetField("m_Setting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(skill);
+        setting.affectValuesIsRatio = true;
+        setting.affectValues.AddRange(new[] { 0.5f, 50f });
+        pet.m_NormalSkillAry = new SkillBase[] { skill };
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
+        Assert.Equal(pet.m_AttackPointValue, data.GetPlayer().m_OwnedCharacter[2].m_AttackPointValue);
+        // At a quarter of its HP, the player's pair of type 1 hits as before; type 0's pet hits half as hard again.
+        data.GetPlayer().m_CurrentHealthPoint = data.GetPlayer().m_GamePlayerInfo.maxHealthPoint / 4;
+        int plain = PairDamage(1);
+        int raised = PairDamage(0);
+        Assert.Equal((int)(plain * 1.5f), raised);
+    }
 }
