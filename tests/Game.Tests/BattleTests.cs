@@ -314,4 +314,38 @@ public class BattleTests : LoggedInTest
         int raised = PairDamage(0);
         Assert.Equal((int)(plain * 1.5f), raised);
     }
+
+    [Fact]
+    public void TheSleepDebuffKeepsASleepingPetsPairFromHitting()
+    {
+        StageData data = StartWithDice(new[] { 4, 4, 4, 4, 4, 4 }, new[] { 1, 1, 1, 1, 1, 3 });
+        // Before the battle starts, the enemy's captain gets a skill putting one of the other side's pets to sleep
+        // at the battle's start (SkillSetting Sleeping, SleepDebuff on the player).
+        Character captain = data.GetEnemy().m_OwnedCharacter[0];
+        var skillObj = new GameObject("Sleep");
+        skillObj.transform.SetParent(captain.transform);
+        var skill = skillObj.AddComponent<SkillSetting>();
+        skill.m_ID = SkillID.Sleeping;
+        skill.m_TriggerTiming = SkillTriggerTiming.BattleStart;
+        skill.m_ActiveTiming = SkillActiveTiming.TurnPair;
+        skill.m_ValidRound = SKillValidRound.Round_Every;
+        skill.m_ActiveCountInRound = SkillActiveCount.Count_Unlimit;
+        typeof(SkillBase).GetField("m_AffectSide", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(skill, SkillBase.SideID.OppositeSide);
+        captain.m_NormalSkillAry = new SkillBase[] { skill };
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
+        Character[] pets = data.GetPlayer().m_OwnedCharacter;
+        int asleep = Array.FindIndex(pets, c => c.isActionSealed);
+        Assert.Equal(1, Array.FindAll(pets, c => c.isActionSealed).Length);
+        Assert.True(asleep >= 1);
+        // The sleeping pet's pair is taken but does not hit; another pet's pair does.
+        PlayerCharacter enemy = data.GetEnemy();
+        int hp = enemy.m_CurrentHealthPoint;
+        OrbSE[] pair = Array.FindAll(data.GetOrbManager().m_OrbAry, o => (int)o.OrbType == asleep - 1);
+        Flip(pair[0]);
+        Host.RunFor(0.2f);
+        Flip(pair[1]);
+        Assert.True(Host.RunUntil(() => { Trace(); return pair[1].CurrentState == OrbSE.OrbStateList.Disabled && PlayerCanTap(); }, 20f), s_Trace);
+        Assert.Equal(hp, enemy.m_CurrentHealthPoint);
+        Assert.True(PairDamage(asleep % 4) > 0);
+    }
 }
