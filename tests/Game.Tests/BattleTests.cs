@@ -218,4 +218,134 @@ public class BattleTests : LoggedInTest
         Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 30f), s_Trace);
         Assert.InRange(player.m_CurrentActionPoint, 3 + 3, 3 + 6);
     }
+
+    [Fact]
+    public void TheBonusEggStageIsPlayedToItsResultAndBackToTheTeams()
+    {
+        // As the lobby starts it: the versus page, the team's start, the bonus button (open after enough wins).
+        s_Trace = s_Last = "";
+        m_Account = Login(TutorialProgress.TutorialProgressComplete);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
+        Host.RunFor(0.5f);
+        foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
+            if (b.m_Page == UIMainPageButton.PageList.Versus)
+            {
+                var e = new PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
+                b.OnPointerDown(e);
+                b.OnPointerUp(e);
+            }
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 20f));
+        Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectMatchMode) && UI.m_UINetworkMatchPanel.gameObject.activeInHierarchy, 20f));
+        m_Account.User.bonus_stage_opening_info.isOpenBonusStage = true;
+        UI.m_UINetworkMatchPanel.gameObject.SetActive(false);
+        Player.Instance.m_isOpenBonusStage = true;
+        UI.m_UINetworkMatchPanel.gameObject.SetActive(true);
+        int gold = m_Account.User.account_gold;
+        Array.Find(UI.m_UINetworkMatchPanel.GetComponentsInChildren<Button>(), b => b.name == "BonusButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_BattleStage != null, 30f));
+        Assert.Equal("0002", Player.Instance.m_CurrentPlayingStage);
+        // The player opens eggs (PlayerCharacter.SelectBonusOrb, as the input handler calls it for Bonus2) until the stage ends.
+        float next = 0;
+        Assert.True(Host.RunUntil(() =>
+        {
+            Trace();
+            StageData d = StageManager.Instance.m_StageData;
+            if (d != null && d.GetPlayer() != null && Phase == StagePhaseList.PlayerTurnStart && d.CanTurnOrbFlag() && !d.IsInPause() && Time.time >= next)
+            {
+                OrbSE egg = Array.Find(d.GetOrbManager().m_OrbAry, o => o.CurrentState == OrbSE.OrbStateList.Covered);
+                if (egg != null)
+                {
+                    next = Time.time + 0.2f;
+                    d.GetPlayer().SelectBonusOrb(egg);
+                    d.AddSendOrb(egg.m_OrbID);
+                }
+            }
+            return Phase == StagePhaseList.GameOver;
+        }, 300f), "phase " + Phase + s_Trace);
+        // UIResult sends the clear (2303/2304) with the rewards collected; the stage is closed and its gold given.
+        UIResult result = UIManager.Instance.m_UIBattle.m_UIResult;
+        Assert.True(Host.RunUntil(() => result.IsResultPlayEnd(), 60f), s_Trace);
+        Assert.False(m_Account.User.bonus_stage_opening_info.isOpenBonusStage);
+        Assert.True(m_Account.User.account_gold > gold, "gold " + m_Account.User.account_gold);
+        // A tap leaves the result; Release goes back to the team select.
+        Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 60f));
+    }
+
+    // One pair of the given orb type flipped by the player; returns the HP it takes from the enemy once its hit lands.
+    static int PairDamage(int type)
+    {
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
+        PlayerCharacter enemy = StageManager.Instance.m_StageData.GetEnemy();
+        int hp = enemy.m_CurrentHealthPoint;
+        OrbSE[] pair = Array.FindAll(StageManager.Instance.m_StageData.GetOrbManager().m_OrbAry, o => o.CurrentState == OrbSE.OrbStateList.Covered && (int)o.OrbType == type);
+        Flip(pair[0]);
+        Host.RunFor(0.2f);
+        Flip(pair[1]);
+        Assert.True(Host.RunUntil(() => { Trace(); return enemy.m_CurrentHealthPoint < hp && enemy.m_NeedSubHealth == 0; }, 20f), s_Trace);
+        return hp - enemy.m_CurrentHealthPoint;
+    }
+
+    [Fact]
+    public void TheLowHPAttackBuffRaisesItsPetsPairDamage()
+    {
+        StageData data = StartWithDice(new[] { 4, 4, 4, 4, 4, 4 }, new[] { 1, 1, 1, 1, 1, 3 });
+        // Before the battle starts, the pet of orb type 0 gets the skill, as StageData appends a stage's skill to a
+        // captain: +50% attack while its side's HP is below half (AddAtkAtLowHpBuff in ratio mode).
+        Character pet = data.GetPlayer().m_OwnedCharacter[1];
+        var skillObj = new GameObject("LowHpAtk");
+        skillObj.transform.SetParent(pet.transform);
+        var skill = skillObj.AddComponent<SkillSetting>();
+        skill.m_ID = SkillID.AddAtkAtLowHP;
+        skill.m_TriggerTiming = SkillTriggerTiming.BattleStart;
+        skill.m_ActiveTiming = SkillActiveTiming.Attacking;
+        skill.m_ValidRound = SKillValidRound.Round_Every;
+        skill.m_ActiveCountInRound = SkillActiveCount.Count_Unlimit;
+        var setting = (SkillBase.Setting)typeof(SkillBase).GetField("m_Setting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(skill);
+        setting.affectValuesIsRatio = true;
+        setting.affectValues.AddRange(new[] { 0.5f, 50f });
+        pet.m_NormalSkillAry = new SkillBase[] { skill };
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
+        Assert.Equal(pet.m_AttackPointValue, data.GetPlayer().m_OwnedCharacter[2].m_AttackPointValue);
+        // At a quarter of its HP, the player's pair of type 1 hits as before; type 0's pet hits half as hard again.
+        data.GetPlayer().m_CurrentHealthPoint = data.GetPlayer().m_GamePlayerInfo.maxHealthPoint / 4;
+        int plain = PairDamage(1);
+        int raised = PairDamage(0);
+        Assert.Equal((int)(plain * 1.5f), raised);
+    }
+
+    [Fact]
+    public void TheSleepDebuffKeepsASleepingPetsPairFromHitting()
+    {
+        StageData data = StartWithDice(new[] { 4, 4, 4, 4, 4, 4 }, new[] { 1, 1, 1, 1, 1, 3 });
+        // Before the battle starts, the enemy's captain gets a skill putting one of the other side's pets to sleep
+        // at the battle's start (SkillSetting Sleeping, SleepDebuff on the player).
+        Character captain = data.GetEnemy().m_OwnedCharacter[0];
+        var skillObj = new GameObject("Sleep");
+        skillObj.transform.SetParent(captain.transform);
+        var skill = skillObj.AddComponent<SkillSetting>();
+        skill.m_ID = SkillID.Sleeping;
+        skill.m_TriggerTiming = SkillTriggerTiming.BattleStart;
+        skill.m_ActiveTiming = SkillActiveTiming.TurnPair;
+        skill.m_ValidRound = SKillValidRound.Round_Every;
+        skill.m_ActiveCountInRound = SkillActiveCount.Count_Unlimit;
+        typeof(SkillBase).GetField("m_AffectSide", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(skill, SkillBase.SideID.OppositeSide);
+        captain.m_NormalSkillAry = new SkillBase[] { skill };
+        Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
+        Character[] pets = data.GetPlayer().m_OwnedCharacter;
+        int asleep = Array.FindIndex(pets, c => c.isActionSealed);
+        Assert.Equal(1, Array.FindAll(pets, c => c.isActionSealed).Length);
+        Assert.True(asleep >= 1);
+        // The sleeping pet's pair is taken but does not hit; another pet's pair does.
+        PlayerCharacter enemy = data.GetEnemy();
+        int hp = enemy.m_CurrentHealthPoint;
+        OrbSE[] pair = Array.FindAll(data.GetOrbManager().m_OrbAry, o => (int)o.OrbType == asleep - 1);
+        Flip(pair[0]);
+        Host.RunFor(0.2f);
+        Flip(pair[1]);
+        Assert.True(Host.RunUntil(() => { Trace(); return pair[1].CurrentState == OrbSE.OrbStateList.Disabled && PlayerCanTap(); }, 20f), s_Trace);
+        Assert.Equal(hp, enemy.m_CurrentHealthPoint);
+        Assert.True(PairDamage(asleep % 4) > 0);
+    }
 }
