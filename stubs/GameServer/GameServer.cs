@@ -18,6 +18,8 @@ public partial class GameServer : IDisposable
 {
     public const int StartGold = 3000;
     public const int StartEmerald = 50;
+    /// <summary>The items a new account holds, one each: the four the tutorial's team lesson shows and lets the player pick from (LobbyStage.3.cs).</summary>
+    public static readonly int[] StartItems = { 402001, 404001, 405001, 409001 };
 
     /// <summary>The oldest client version the server accepts ("a.b.c.d"); an older client gets the update prompt.</summary>
     public readonly string Version;
@@ -210,7 +212,7 @@ public partial class GameServer : IDisposable
         c.Send(1002, new UserLoginRes { status_code = (int)MsgCode.SUCCESS, user_data = account.User, attribute_data = Attribute(account) });
     }
 
-    /// <summary>A new account: the roles, pets and items of the starting teams, the starting gold and emerald, the first coin tree, the tutorial not begun.</summary>
+    /// <summary>A new account: the roles, pets and items of the starting teams, the starting items, the starting gold and emerald, the first coin tree, the tutorial not begun.</summary>
     Account NewAccount(int sid, string nickname)
     {
         long now = Now();
@@ -237,6 +239,8 @@ public partial class GameServer : IDisposable
                     user.user_item.Add(new UserItem { ComposeKey = sid + "_" + item, account_sid = sid, item_code = item, item_type = item / 100000, item_amount = 1, create_date = now });
             }
         }
+        foreach (int item in StartItems.Where(i => !user.user_item.Exists(u => u.item_code == i)))
+            user.user_item.Add(new UserItem { ComposeKey = sid + "_" + item, account_sid = sid, item_code = item, item_type = item / 100000, item_amount = 1, create_date = now });
         Account account = new Account { User = user, CreateDate = now };
         SetTree(account, UICoinTree.TreeID.one, DateTime.UtcNow); // the first coin tree, ready: the tutorial's coin tree lesson harvests it
         return account;

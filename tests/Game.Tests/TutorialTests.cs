@@ -129,17 +129,12 @@ public class LobbyTutorialTests : LoggedInTest
     }
 
     // The team lesson: to the team editor, the arrows, the captain, a pet and the items explained, an item picked,
-    // back to the lobby. The account is as the gacha lesson leaves it (its drawn pet), with the four items the
-    // lesson explains.
+    // back to the lobby. The account is as the gacha lesson leaves it (its drawn pet); the four items the lesson
+    // explains are a new account's own.
     [Fact]
     public void TeamEditStepPlayedToTheCoinTreeStep()
     {
-        GameServer.Account account = Login(TutorialProgress.TutorialProgressTeamEdit, a =>
-        {
-            a.User.first_gashapon_pet = IDConverter.GetNumericID("M00461001");
-            foreach (int code in new[] { 402001, 404001, 405001, 409001 })
-                a.User.user_item.Add(new Packet.UserItem { ComposeKey = "1_" + code, account_sid = 1, item_code = code, item_type = 4, item_amount = 3 });
-        });
+        GameServer.Account account = Login(TutorialProgress.TutorialProgressTeamEdit, a => a.User.first_gashapon_pet = IDConverter.GetNumericID("M00461001"));
         PlayUntil(() => Player.Instance.m_TutorialProgress == TutorialProgress.TutorialProgressCoinTree);
         Assert.Equal((int)TutorialProgress.TutorialProgressCoinTree, account.User.tutorial_progress);
         Assert.Equal(402001, Player.Instance.m_LocalData.m_CurrentTeam.item_code);
