@@ -202,12 +202,9 @@ public class BattleTests : LoggedInTest
     public void TheDiceItemIsUsedInThePlayersTurnAndAddsItsRoll()
     {
         int item = IDConverter.GetNumericID("I04001");
-        // The team carries the dice item, one held.
+        // The team carries the dice item, one held (a new account's own).
         StageData data = StartWithDice(new[] { 3, 3, 3, 3, 3, 3 }, new[] { 2, 2, 2, 2, 2, 2 }, () =>
-        {
-            Player.Instance.m_RemoteData.user_item.Add(new Packet.UserItem { item_code = item, item_type = item / 100000, item_amount = 1 });
-            Player.Instance.m_LocalData.m_CurrentTeam.item_code = item;
-        });
+            Player.Instance.m_LocalData.m_CurrentTeam.item_code = item);
         Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
         PlayerCharacter player = data.GetPlayer();
         Assert.Equal(3, player.m_CurrentActionPoint);
