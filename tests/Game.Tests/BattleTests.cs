@@ -83,7 +83,8 @@ public class BattleTests : LoggedInTest
     [Fact]
     public void StagePlayedToResultAndBackToMap()
     {
-        BattleStage battle = StartStage();
+        // The player's dice outroll the enemy's, so the race of hits ends with the player's win.
+        StartWithDice(new[] { 5, 5, 5, 5, 5, 5 }, new[] { 2, 2, 2, 2, 2, 2 });
         Assert.Equal("0101", Player.Instance.m_CurrentPlayingStage);
         int gold = m_Account.User.account_gold;
         Assert.True(Host.RunUntil(() => StageManager.Instance.m_StageData != null && Phase == StagePhaseList.PlayerTurnStart, 60f), "phase " + Phase);
