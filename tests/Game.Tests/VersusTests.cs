@@ -275,7 +275,7 @@ public class VersusTests : LoggedInTest
         return Host.RunUntil(() => { if (peer != null) peer.Play(); PlayerTaps(); return until(); }, seconds);
     }
 
-    [Fact(Skip = "Not yet steady: some runs lose the connection (the enemy's first dice shake not ending in time, or the last enemy turn before GameOver); see issue 17 report")]
+    [Fact]
     public void NetworkBattleSyncsPhasesAndRelaysFlipsBothWaysToItsResult()
     {
         GameServer.Account account;
@@ -289,7 +289,7 @@ public class VersusTests : LoggedInTest
             PlayerCharacter player = Data.GetPlayer(), enemy = Data.GetEnemy();
             Assert.True(player.m_CurrentHealthPoint < player.m_CalcPlayerInfo.maxHealthPoint, peer.Trace);
             Assert.True(enemy.m_CurrentHealthPoint < enemy.m_CalcPlayerInfo.maxHealthPoint, peer.Trace);
-            Assert.True(StageManager.Instance.m_BattleEventProc.IsUseNetwork());
+            Assert.True(StageManager.Instance.m_BattleEventProc.IsUseNetwork(), peer.Trace);
             bool won = player.m_CurrentHealthPoint > 0;  // as GameOverPhaseUpdate decides it
             int gold = account.User.account_gold;
 
@@ -303,7 +303,7 @@ public class VersusTests : LoggedInTest
         NoErrors();
     }
 
-    [Fact(Skip = "Not yet steady: see NetworkBattleSyncsPhasesAndRelaysFlipsBothWaysToItsResult")]
+    [Fact]
     public void APeerLostMidBattleIsPlayedByTheAI()
     {
         GameServer.Account account;
@@ -388,7 +388,9 @@ public class VersusTests : LoggedInTest
                 if (f.Item1 == 2023)
                 {
                     // The phase the other side announces is announced back once this side is there too.
+                    // The dice's throw (18) only while the turn is decided: in a turn only its side throws.
                     int step = ProtoLoader.deserializeProtoObject<SendStepNumber>(f.Item2).step_id;
+                    if (step == 18 && Data != null && Data.GetCurrentPhase() != StagePhaseList.WaitDecideTurn) continue;
                     Send(2023, new SendStepNumber { room_id = Room, step_id = step });
                     Phases++;
                     Trace += " " + (StagePhaseList)step;
@@ -420,8 +422,12 @@ public class VersusTests : LoggedInTest
                 var dice = new dice();
                 dice.dice_value.AddRange(new[] { 1, 2, 3, 4, 5, 6 });
                 Send(2029, new UseDice { room_id = Room, dice_data = dice });
+                // and its throw, as its dice shake sends it (18).
+                Send(2023, new SendStepNumber { room_id = Room, step_id = 18 });
                 m_Rolled = true;
             }
+            // A new board after its last pair: its turn goes on with the points left.
+            if (data.GetCurrentPhase() == StagePhaseList.SetOrbs) m_Turn = 0;
             if (data.GetCurrentPhase() != StagePhaseList.PlayerTurnStart || m_Sent.Count > 0 || m_Turn > 2) return;
             // Its turn: one matching pair (when it has the points for one), then the round's end (also when
             // the pair was the board's last, and flips are off).
