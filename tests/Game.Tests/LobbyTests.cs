@@ -177,7 +177,7 @@ public class LobbyTests : LoggedInTest
         // Logged in: the request logs in again on its way; the account is bound, and the lobby goes back to the start page.
         FB.LogInForTest("2001", new[] { "public_profile", "email", "user_friends" });
         Click(UI.m_UIOptionPanel, "Facebook");
-        Assert.True(Host.RunUntil(() => Player.Instance.m_LocalData.m_IsBind, 10f));
+        Assert.True(Host.RunUntil(() => { System.Threading.Thread.Sleep(5); return Player.Instance.m_LocalData.m_IsBind; }, 10f));
         Assert.Equal("2001", account.SnsId);
         Assert.Equal("2001", Player.Instance.m_LocalData.m_FacebookID);
         UIManager.Instance.m_UILoading.m_CheckOKButtonComponent.onClick.Invoke();

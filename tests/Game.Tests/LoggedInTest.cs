@@ -43,7 +43,8 @@ public abstract class LoggedInTest : HostTest
         if (setUp != null) setUp(account);
         UIStartPage page = (UIStartPage)UnityEngine.Object.FindObjectOfType(typeof(UIStartPage));
         SocketNetManager.Instance.ConnectToProxy(code => page.StartCoroutine("CheckServerService"));
-        Assert.True(Host.RunUntil(() => SocketNetManager.Instance.m_IsLoggedIn, 20f));
+        // The replies come in real time: the frames wait for them a little, as the start's frames do.
+        Assert.True(Host.RunUntil(() => { System.Threading.Thread.Sleep(5); return SocketNetManager.Instance.m_IsLoggedIn; }, 20f));
         return account;
     }
 }
