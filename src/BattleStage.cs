@@ -1813,7 +1813,9 @@ public class BattleStage : MonoBehaviour
             }
             else if (m_StageData.IsPlayBonusStage())
             {
-                if (m_EnemyCharacter.m_CurrentHealthPoint > 0)
+                // The boss's last hit may still be queued (it lands at the model's hit event), so it
+                // counts as CheckGameOver counts it.
+                if (!m_EnemyCharacter.IsDead)
                 {
                     m_isPlayerWin = false;
                 }

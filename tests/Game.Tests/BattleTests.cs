@@ -17,7 +17,7 @@ public class BattleTests : LoggedInTest
     static bool At(LobbyStage.PhaseList phase) { return Lobby != null && Lobby.m_CurrentPhase == phase; }
 
     // As the player starts a stage: the story page, the map's first stage (button 1), the team's start button.
-    BattleStage StartStage(Action atMainMenu = null)
+    BattleStage StartStage(Action atMainMenu = null, int button = 1)
     {
         s_Trace = s_Last = "";
         m_Account = Login(TutorialProgress.TutorialProgressComplete);
@@ -31,7 +31,7 @@ public class BattleTests : LoggedInTest
                 b.OnPointerUp(e);
             }
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap) && !UI.m_UIMapPanel.IsInStroyAnim(), 20f));
-        UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[1].m_ButtonComponent.onClick.Invoke();
+        UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[button].m_ButtonComponent.onClick.Invoke();
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeamStory), 20f));
         Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
         Assert.True(Host.RunUntil(() => StageManager.Instance.m_BattleStage != null, 20f));
@@ -269,6 +269,31 @@ public class BattleTests : LoggedInTest
         // A tap leaves the result; Release goes back to the team select.
         Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 60f));
+    }
+
+    [Fact]
+    public void TheTimedBossStageIsPlayedToItsResultAndBackToTheMap()
+    {
+        // Story stage 6 (S01 row 6, Bonus1), open once the five before it are cleared: the team's five against one boss.
+        StartStage(() => { for (int i = 1; i <= 5; i++) m_Account.User.map_stage.Add(new Packet.MapStage { map_id = 1101000 + i, map_score = GameServer.ClearScore }); }, 6);
+        Assert.Equal("0106", Player.Instance.m_CurrentPlayingStage);
+        int gold = m_Account.User.account_gold;
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_StageData != null && Phase == StagePhaseList.PlayerTurnStart, 60f), "phase " + Phase);
+        StageData data = StageManager.Instance.m_StageData;
+        Assert.Equal(StagePlayKind.Bonus1, data.GetStagePlayKind());
+        Assert.Equal(5, data.GetPlayer().m_OwnedCharacter.Length);
+        Assert.Single(data.GetEnemy().m_OwnedCharacter);
+        // The player flips matching pairs against the round's clock until the boss falls.
+        Assert.True(Play(() => Phase == StagePhaseList.GameOver, 300f), s_Trace);
+        // UIResult sends the score as a story stage's (2211); the answer records the stage and its gold.
+        UIResult result = UIManager.Instance.m_UIBattle.m_UIResult;
+        Assert.True(Host.RunUntil(() => result.IsResultPlayEnd(), 60f), s_Trace);
+        Assert.True(result.IsPassStage(), s_Trace);
+        Assert.True(m_Account.User.map_stage.Find(m => m.map_id == 1101006).map_score > 0);
+        Assert.Equal(gold + 110, m_Account.User.account_gold);  // S01 row 6: play 10 + pass 100
+        // A tap leaves the result; Release takes the player back to the lobby map.
+        Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap), 60f));
     }
 
     // One pair of the given orb type flipped by the player; returns the HP it takes from the enemy once its hit lands.
