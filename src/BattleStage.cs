@@ -1806,15 +1806,15 @@ public class BattleStage : MonoBehaviour
             //以血量認輸贏
             if (m_StageData.GetStagePlayKind() == StagePlayKind.TimeLimit)
             {
-                if (m_StageData.IsStageTimeEnd() || m_PlayerCharacter.m_CurrentHealthPoint <= 0)
+                if (m_StageData.IsStageTimeEnd() || m_PlayerCharacter.IsDead)
                 {
                     m_isPlayerWin = false;
                 }
             }
             else if (m_StageData.IsPlayBonusStage())
             {
-                // The boss's last hit may still be queued (it lands at the model's hit event), so it
-                // counts as CheckGameOver counts it.
+                // A last hit may still be queued (it lands at the model's hit event), so it counts
+                // as CheckGameOver counts it, here and below.
                 if (!m_EnemyCharacter.IsDead)
                 {
                     m_isPlayerWin = false;
@@ -1822,7 +1822,7 @@ public class BattleStage : MonoBehaviour
             }
             else
             {
-                if (m_PlayerCharacter.m_CurrentHealthPoint <= 0)
+                if (m_PlayerCharacter.IsDead)
                 {
                     m_isPlayerWin = false;
                 }

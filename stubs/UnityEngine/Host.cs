@@ -97,10 +97,12 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { Input.s_Pressed = key; }
         public static void Click(Collider target = null) { Input.s_Pressed = KeyCode.Mouse0; Input.s_PointedPressed = target; }
 
+        // Frames run by a test: each lasts at least 2 ms of the wall clock, so replies that come over
+        // the network in real time can arrive within a wait counted in game seconds.
         public static void RunFor(float seconds, float deltaTime = 1f / 30)
         {
             int frames = (int)Math.Ceiling(seconds / deltaTime - 1e-4);
-            for (int i = 0; i < frames; i++) { Step(deltaTime); Thread.Sleep(1); }
+            for (int i = 0; i < frames; i++) { Step(deltaTime); Thread.Sleep(2); }
         }
 
         public static bool RunUntil(Func<bool> condition, float timeoutSeconds, float deltaTime = 1f / 30)
@@ -110,7 +112,7 @@ namespace UnityEngine
                 if (condition()) return true;
                 if (t >= timeoutSeconds) return false;
                 Step(deltaTime);
-                Thread.Sleep(1);
+                Thread.Sleep(2);
             }
         }
 

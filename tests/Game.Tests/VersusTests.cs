@@ -290,7 +290,7 @@ public class VersusTests : LoggedInTest
             Assert.True(player.m_CurrentHealthPoint < player.m_CalcPlayerInfo.maxHealthPoint, peer.Trace);
             Assert.True(enemy.m_CurrentHealthPoint < enemy.m_CalcPlayerInfo.maxHealthPoint, peer.Trace);
             Assert.True(StageManager.Instance.m_BattleEventProc.IsUseNetwork(), peer.Trace);
-            bool won = player.m_CurrentHealthPoint > 0;  // as GameOverPhaseUpdate decides it
+            bool won = !player.IsDead;  // as GameOverPhaseUpdate decides it
             int gold = account.User.account_gold;
 
             // The result board sends the result (1013); a tap on it leaves for the team select.
