@@ -26,8 +26,9 @@ public class RoleCheckEvent : MonoBehaviour
 
     public void SetAtkFlag()
     {
-        if (m_Key >= 0)
-            MonoSingleton<ModelManager>.Instance.m_RoleCheckList[m_Key].isAtkFlag = true;
+        int key = m_Key;
+        if (key >= 0)
+            MonoSingleton<ModelManager>.Instance.m_RoleCheckList[key].isAtkFlag = true;
     }
 
     public void SetHitFlag()
@@ -45,7 +46,8 @@ public class RoleCheckEvent : MonoBehaviour
 
     public void SetExitFlag()
     {
-        if (m_Key >= 0)
-            MonoSingleton<ModelManager>.Instance.m_RoleCheckList[m_Key].isExitFlag = true;
+        int key = m_Key;
+        if (key >= 0)
+            MonoSingleton<ModelManager>.Instance.m_RoleCheckList[key].isExitFlag = true;
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -23,13 +22,7 @@ public class BattleTests : LoggedInTest
         m_Account = Login(TutorialProgress.TutorialProgressComplete);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
         if (atMainMenu != null) atMainMenu();
-        foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
-            if (b.m_Page == UIMainPageButton.PageList.Story)
-            {
-                var e = new PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
-                b.OnPointerDown(e);
-                b.OnPointerUp(e);
-            }
+        LobbyTests.Tap(UIMainPageButton.PageList.Story);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap) && !UI.m_UIMapPanel.IsInStroyAnim(), 20f));
         UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[button].m_ButtonComponent.onClick.Invoke();
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeamStory), 20f));
@@ -225,13 +218,7 @@ public class BattleTests : LoggedInTest
         m_Account = Login(TutorialProgress.TutorialProgressComplete);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
         Host.RunFor(0.5f);
-        foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
-            if (b.m_Page == UIMainPageButton.PageList.Versus)
-            {
-                var e = new PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
-                b.OnPointerDown(e);
-                b.OnPointerUp(e);
-            }
+        LobbyTests.Tap(UIMainPageButton.PageList.Versus);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 20f));
         Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectMatchMode) && UI.m_UINetworkMatchPanel.gameObject.activeInHierarchy, 20f));

@@ -34,21 +34,9 @@ public class ShopTests : LoggedInTest
 
     void NoErrors() { Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors)); }
 
-    /// <summary>A tap on one of the main page's buttons: pressed and released at one point.</summary>
-    static void Tap(UIMainPageButton.PageList page)
-    {
-        foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
-            if (b.m_Page == page)
-            {
-                var e = new PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
-                b.OnPointerDown(e);
-                b.OnPointerUp(e);
-            }
-    }
-
     UIProductButton OpenShopAt(int sid)
     {
-        Tap(UIMainPageButton.PageList.Shop);
+        LobbyTests.Tap(UIMainPageButton.PageList.Shop);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Shop), 20f));
         UIProductButton button = null;
         Assert.True(Host.RunUntil(() => (button = UI.m_UIShopPanel.GetComponentsInChildren<UIProductButton>(true)
@@ -110,7 +98,7 @@ public class ShopTests : LoggedInTest
 
     UIGacha OpenGacha(int machine)
     {
-        Tap(UIMainPageButton.PageList.Gacha);
+        LobbyTests.Tap(UIMainPageButton.PageList.Gacha);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Gacha), 20f));
         return UI.m_UIGachaPanel.GetComponentsInChildren<UIGacha>(true).First(g => g.m_GachaData.machine_code == machine);
     }
@@ -167,7 +155,7 @@ public class ShopTests : LoggedInTest
     {
         GameServer.Account account = null;
         account = ToMainMenu(a => m_Server.SendMail(a, " ", (int)ItemType.Gold, 200));
-        Tap(UIMainPageButton.PageList.Mail);
+        LobbyTests.Tap(UIMainPageButton.PageList.Mail);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Mail), 20f));
         UIMail mail = Assert.Single(UI.m_UIMailWindow.GetComponentsInChildren<UIMail>(true));
         mail.GetMailAttchment();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Packet;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -39,13 +38,7 @@ public class VersusTests : LoggedInTest
         GameServer.Account account = Login(TutorialProgress.TutorialProgressComplete);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
         Host.RunFor(0.5f);
-        foreach (UIMainPageButton b in UI.m_UIMainPanel.GetComponentsInChildren<UIMainPageButton>())
-            if (b.m_Page == UIMainPageButton.PageList.Versus)
-            {
-                var e = new PointerEventData { pressPosition = Vector2.zero, position = Vector2.zero };
-                b.OnPointerDown(e);
-                b.OnPointerUp(e);
-            }
+        LobbyTests.Tap(UIMainPageButton.PageList.Versus);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 20f));
         Click(UI.m_UISelectTeamPanel, "StartButton");
         Assert.True(Host.RunUntil(AtMatchMode, 20f));
