@@ -90,6 +90,24 @@ public class LobbyTests : LoggedInTest
         NoErrors();
     }
 
+    [Fact]
+    public void MissionTextsShowInBothLanguages()
+    {
+        ToMainMenu();
+        Click(UI.m_UIMainPanel, "PlayerButton");
+        Transform grid = UI.m_UIPlayerDataWindow.m_MissionGrid.transform;
+        Assert.True(Host.RunUntil(() => grid.GetComponentsInChildren<UIMissionBar>().Length == 2, 10f));
+        Assert.DoesNotContain(grid.GetComponentsInChildren<Text>(true), t => t.text.StartsWith("#"));
+        // The language picked in the options is the bars' too.
+        UI.m_UIPlayerDataWindow.HideWindow();
+        Tap(UIMainPageButton.PageList.Option);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Option), 10f));
+        Click(UI.m_UIOptionPanel, "ChineseTraditional");
+        Assert.Contains(grid.GetComponentsInChildren<Text>(true), t => t.text == LanguageParser.GetText("AchievementTask002"));
+        Assert.DoesNotContain(grid.GetComponentsInChildren<Text>(true), t => t.text.StartsWith("#"));
+        NoErrors();
+    }
+
     /// <summary>A tap on one of the main page's buttons: pressed and released at one point.</summary>
     internal static void Tap(UIMainPageButton.PageList page)
     {

@@ -169,6 +169,43 @@ public class ShopTests : LoggedInTest
         NoErrors();
     }
 
+    [Fact]
+    public void EverythingTheServerHandsOutHasItsClientData()
+    {
+        // The account owns, beside a new account's own, what the catalogue sells and the machines draw.
+        List<int> codes = m_Server.Products.Select(p => p.item_code).Concat(m_Server.Machines.SelectMany(m => new[] { m.pet_code_one, m.pet_code_two, m.pet_code_three }).Select(IDConverter.GetNumericID)).Distinct().ToList();
+        ToMainMenu(a =>
+        {
+            foreach (int code in codes.Where(c => c / 100000 == 2 && !a.User.user_pet.Exists(p => p.pet_code == c)))
+                a.User.user_pet.Add(new UserPet { ComposeKey = a.User.account_sid + "_" + code, account_sid = a.User.account_sid, pet_code = code, pet_level = 1 });
+            foreach (int code in codes.Where(c => c / 100000 >= 3 && c / 100000 <= 5 && !a.User.user_item.Exists(i => i.item_code == c)))
+                a.User.user_item.Add(new UserItem { ComposeKey = a.User.account_sid + "_" + code, account_sid = a.User.account_sid, item_code = code, item_type = code / 100000, item_amount = 1 });
+        });
+        // The team editor loads an icon for each owned item; the shop's dice opens its preview in the window layer.
+        LobbyTests.Tap(UIMainPageButton.PageList.Team);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.TeamEdit), 20f));
+        Array.Find(UI.m_UITeamEditPanel.GetComponentsInChildren<UnityEngine.UI.Button>(), b => b.name == "QuitButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
+        OpenShopAt(2).CheckPurchaseProduct();
+        Assert.Equal(LanguageParser.GetDiceData("D00002")[0], UI.windowTransform.GetComponentInChildren<UIProductPreviewWindow>().productNameTextComponent.text);
+        // Each role, pet and item the client was given has its language entry, icon and models, in both languages.
+        foreach (SystemLanguage language in new[] { SystemLanguage.English, SystemLanguage.ChineseTraditional })
+        {
+            UIManager.Instance.m_CurrentLanguage = language;
+            foreach (int code in Player.Instance.m_RemoteData.user_role.Select(r => r.role_code).Concat(Player.Instance.m_RemoteData.user_pet.Select(p => p.pet_code)).Concat(Player.Instance.m_RemoteData.user_item.Select(i => i.item_code)))
+            {
+                string id = IDConverter.GetStringID(code);
+                int kind = code / 100000;
+                Assert.NotNull(kind <= 2 ? LanguageParser.GetCharacterData(id) : kind == 3 ? LanguageParser.GetDiceData(id) : kind == 4 ? LanguageParser.GetItemInfo(id) : LanguageParser.GetOrbData(id));
+                string[] paths = kind <= 2 ? new[] { "UI/Character/Icon/" + (kind == 1 ? "Hero" : "Monster") + "/Icon_" + id, "Character/" + id, "CharacterModel/" + id + "/" + id }
+                    : new[] { "UI/" + new[] { "Dice", "Item", "Orb" }[kind - 3] + "/Icon_" + id, "Prefab/" + new[] { "Dice/", "Item/", "Orb/" + id + "/" }[kind - 3] + id };
+                foreach (string path in paths) Assert.True(ResourceManager.Instance.LoadAsset(path) != null, path);
+            }
+        }
+        Assert.Subset(Player.Instance.m_RemoteData.user_item.Select(i => i.item_code).Concat(Player.Instance.m_RemoteData.user_pet.Select(p => p.pet_code)).ToHashSet(), codes.Where(c => c / 100000 >= 2 && c / 100000 <= 5).ToHashSet());
+        NoErrors();
+    }
+
     static void TapTree(FingerTouchPlane tree)
     {
         var e = new PointerEventData();
