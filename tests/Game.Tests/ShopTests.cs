@@ -188,7 +188,7 @@ public class ShopTests : LoggedInTest
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
         OpenShopAt(2).CheckPurchaseProduct();
         Assert.Equal(LanguageParser.GetDiceData("D00002")[0], UI.windowTransform.GetComponentInChildren<UIProductPreviewWindow>().productNameTextComponent.text);
-        // Each role, pet and item the client was given has its language entry, icon and models, in both languages.
+        // Each role, pet and item the client was given has its language entry, icon, models and battle data, in both languages.
         foreach (SystemLanguage language in new[] { SystemLanguage.English, SystemLanguage.ChineseTraditional })
         {
             UIManager.Instance.m_CurrentLanguage = language;
@@ -198,7 +198,7 @@ public class ShopTests : LoggedInTest
                 int kind = code / 100000;
                 Assert.NotNull(kind <= 2 ? LanguageParser.GetCharacterData(id) : kind == 3 ? LanguageParser.GetDiceData(id) : kind == 4 ? LanguageParser.GetItemInfo(id) : LanguageParser.GetOrbData(id));
                 string[] paths = kind <= 2 ? new[] { "UI/Character/Icon/" + (kind == 1 ? "Hero" : "Monster") + "/Icon_" + id, "Character/" + id, "CharacterModel/" + id + "/" + id }
-                    : new[] { "UI/" + new[] { "Dice", "Item", "Orb" }[kind - 3] + "/Icon_" + id, "Prefab/" + new[] { "Dice/", "Item/", "Orb/" + id + "/" }[kind - 3] + id };
+                    : new[] { "UI/" + new[] { "Dice", "Item", "Orb" }[kind - 3] + "/Icon_" + id, "Prefab/" + new[] { "Dice/", "Item/", "Orb/" + id + "/" }[kind - 3] + id }.Concat(kind == 4 ? new[] { "Item/" + id } : new string[0]).ToArray();
                 foreach (string path in paths) Assert.True(ResourceManager.Instance.LoadAsset(path) != null, path);
             }
         }
