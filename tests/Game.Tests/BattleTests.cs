@@ -104,6 +104,21 @@ public class BattleTests : LoggedInTest
         Assert.True(UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[2].m_ButtonComponent.interactable);
     }
 
+    [Fact]
+    public void StoryStage0103IsPlayedToItsEnd()
+    {
+        // Story stage 3, open once the two before it are cleared: the AI reads its stage's row of AISingleSetting.
+        StartWithDice(new[] { 5, 5, 5, 5, 5, 5 }, new[] { 2, 2, 2, 2, 2, 2 }, () =>
+        {
+            for (int i = 1; i <= 2; i++) m_Account.User.map_stage.Add(new Packet.MapStage { map_id = 1101000 + i, map_score = GameServer.ClearScore });
+        }, 3);
+        Assert.Equal("0103", Player.Instance.m_CurrentPlayingStage);
+        Assert.True(Play(() => Phase == StagePhaseList.GameOver, 900f), s_Trace);
+        UIResult result = UIManager.Instance.m_UIBattle.m_UIResult;
+        Assert.True(Host.RunUntil(() => result.IsResultPlayEnd(), 60f), s_Trace);
+        Assert.True(m_Account.User.map_stage.Find(m => m.map_id == 1101003).map_score > 0);
+    }
+
     // True when the player's turn would take a tap (as PlayerTaps checks), without tapping.
     static bool PlayerCanTap()
     {
@@ -167,9 +182,9 @@ public class BattleTests : LoggedInTest
     }
 
     // The stage started with the dice faces set after Initial (which fills them from the teams), before the first roll.
-    StageData StartWithDice(int[] playerFaces, int[] enemyFaces, Action atMainMenu = null)
+    StageData StartWithDice(int[] playerFaces, int[] enemyFaces, Action atMainMenu = null, int button = 1)
     {
-        StartStage(atMainMenu);
+        StartStage(atMainMenu, button);
         StageData data = null;
         Assert.True(Host.RunUntil(() => (data = StageManager.Instance.m_StageData) != null && Phase == StagePhaseList.CameraZoomIn, 60f), "phase " + Phase);
         data.GetPlayer().m_DicePoint = playerFaces;
