@@ -94,6 +94,9 @@ public partial class GameServer
                     reply.status_code = (int)MsgCode.SUCCESS;
                     reply.bonus_stage_id = reply.stage_info.bonus_stage_id = c.Account.BonusStage = Interlocked.Increment(ref m_LastRoom);
                     reply.stage_info.rewards_list.AddRange(BonusRewards);
+                    // The stage is handed out once: it closes until enough wins open it again, and the reply tells the client so.
+                    user.bonus_stage_opening_info.isOpenBonusStage = false;
+                    user.bonus_stage_opening_info.player_win_times = 0;
                 }
                 c.Send(2302, reply);
                 return true;
@@ -105,7 +108,7 @@ public partial class GameServer
                 var reply = new ClearBonusStageRes { status_code = 0, bonus_stage_id = ask.bonus_stage_id };
                 if (c.Account.BonusStage != 0 && ask.bonus_stage_id == c.Account.BonusStage)
                 {
-                    // Only rewards the stage offered count; the stage closes until enough wins open it again.
+                    // Only rewards the stage offered count.
                     foreach (UserReward r in ask.rewards_list.Where(r => BonusRewards.Any(b => b.reward_type == r.reward_type && b.reward_code == r.reward_code && b.reward_amount == r.reward_amount)))
                     {
                         if (r.reward_type == 2) user.account_gold += r.reward_amount;
@@ -113,8 +116,6 @@ public partial class GameServer
                         reply.rewards_list.Add(r);
                     }
                     c.Account.BonusStage = 0;
-                    user.bonus_stage_opening_info.isOpenBonusStage = false;
-                    user.bonus_stage_opening_info.player_win_times = 0;
                     reply.status_code = (int)MsgCode.SUCCESS;
                 }
                 reply.new_attribute_data = Attribute(c.Account);

@@ -271,6 +271,10 @@ public class BattleTests : LoggedInTest
         // A tap leaves the result; Release goes back to the team select.
         Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 60f));
+        // The start's reply (2302) told the client the stage closed: the match page offers the versus modes again.
+        Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectMatchMode) && UI.m_UINetworkMatchPanel.gameObject.activeInHierarchy, 20f));
+        Assert.False(UI.m_UINetworkMatchPanel.m_BonusButtonObj.activeSelf);
     }
 
     [Fact]
