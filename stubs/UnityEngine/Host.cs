@@ -60,6 +60,7 @@ namespace UnityEngine
         {
             s_MainThread = Environment.CurrentManagedThreadId;
             s_Frame++;
+            Input.s_Up = Input.s_Down;
             Input.s_Down = Input.s_Pressed;
             Input.s_Pressed = KeyCode.None;
             Input.s_Pointed = Input.s_PointedPressed;
@@ -95,7 +96,7 @@ namespace UnityEngine
 
         // A key press of the input device: the key is down in the next frame.
         public static void PressKey(KeyCode key) { Input.s_Pressed = key; }
-        public static void Click(Collider target = null) { Input.s_Pressed = KeyCode.Mouse0; Input.s_PointedPressed = target; }
+        public static void Click(Collider target = null, Vector3 position = default) { Input.s_Pressed = KeyCode.Mouse0; Input.s_PointedPressed = target; Input.s_Position = position; }
 
         // Frames run by a test: each lasts at least 2 ms of the wall clock, so replies that come over
         // the network in real time can arrive within a wait counted in game seconds.
@@ -152,8 +153,9 @@ namespace UnityEngine
             Time.s_DeltaTime = Time.s_UnscaledDeltaTime = 0f;
             QuitRequested = false;
             s_QuitCalled = false;
-            Input.s_Pressed = Input.s_Down = KeyCode.None;
+            Input.s_Pressed = Input.s_Down = Input.s_Up = KeyCode.None;
             Input.s_PointedPressed = Input.s_Pointed = null;
+            Input.s_Position = Vector3.zero;
         }
 
         // ---- lifecycle ----

@@ -94,17 +94,19 @@ namespace UnityEngine
     public enum KeyCode { None = 0, Escape = 27, Space = 32, Mouse0 = 323 }
 
     // The key a press of Host.PressKey makes down: for the one frame after the press. A click of Host.Click is
-    // the left mouse button down, with the pointer over the clicked collider, for that one frame.
+    // the left mouse button down, with the pointer over the clicked collider, for that one frame, and up in the
+    // next, as a tap; the pointer stays at the screen position the click gives.
     public sealed class Input
     {
-        internal static KeyCode s_Pressed, s_Down;
+        internal static KeyCode s_Pressed, s_Down, s_Up;
         internal static Collider s_PointedPressed, s_Pointed;
+        internal static Vector3 s_Position;
         public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == s_Down; }
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && s_Down == KeyCode.Mouse0; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 && s_Up == KeyCode.Mouse0; }
         public static bool anyKeyDown { get { return s_Down != KeyCode.None; } }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return s_Position; } }
         public static bool multiTouchEnabled { get; set; }
         public static LocationService location { get; } = new LocationService();
     }

@@ -119,6 +119,20 @@ public class BattleTests : LoggedInTest
         Assert.True(m_Account.User.map_stage.Find(m => m.map_id == 1101003).map_score > 0);
     }
 
+    [Fact]
+    public void ThePlayerThrowsTheDiceByATapBeforeItsTimeout()
+    {
+        StartStage();
+        // The throw's prompt shows once the player's die turns (UIDiceShake, 3 s before it throws on its own);
+        // a tap in the middle of the screen, released in the next frame, throws it and the prompt goes.
+        Animator prompt = null;
+        Assert.True(Host.RunUntil(() => UIManager.Instance.m_UIBattle != null && (prompt = UIManager.Instance.m_UIBattle.m_LeftDiceMsg.m_Animator).GetBool("Msg"), 60f));
+        float shown = Time.time;
+        Host.Click(position: new Vector3(Screen.width / 2, Screen.height / 2, 0));
+        Assert.True(Host.RunUntil(() => !prompt.GetBool("Msg"), 5f));
+        Assert.True(Time.time - shown < 0.5f, "thrown after " + (Time.time - shown));
+    }
+
     // True when the player's turn would take a tap (as PlayerTaps checks), without tapping.
     static bool PlayerCanTap()
     {
