@@ -104,6 +104,35 @@ public class BattleTests : LoggedInTest
         Assert.True(UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[2].m_ButtonComponent.interactable);
     }
 
+    [Fact]
+    public void StoryStage0103IsPlayedToItsEnd()
+    {
+        // Story stage 3, open once the two before it are cleared: the AI reads its stage's row of AISingleSetting.
+        StartWithDice(new[] { 5, 5, 5, 5, 5, 5 }, new[] { 2, 2, 2, 2, 2, 2 }, () =>
+        {
+            for (int i = 1; i <= 2; i++) m_Account.User.map_stage.Add(new Packet.MapStage { map_id = 1101000 + i, map_score = GameServer.ClearScore });
+        }, 3);
+        Assert.Equal("0103", Player.Instance.m_CurrentPlayingStage);
+        Assert.True(Play(() => Phase == StagePhaseList.GameOver, 900f), s_Trace);
+        UIResult result = UIManager.Instance.m_UIBattle.m_UIResult;
+        Assert.True(Host.RunUntil(() => result.IsResultPlayEnd(), 60f), s_Trace);
+        Assert.True(m_Account.User.map_stage.Find(m => m.map_id == 1101003).map_score > 0);
+    }
+
+    [Fact]
+    public void ThePlayerThrowsTheDiceByATapBeforeItsTimeout()
+    {
+        StartStage();
+        // The throw's prompt shows once the player's die turns (UIDiceShake, 3 s before it throws on its own);
+        // a tap in the middle of the screen, released in the next frame, throws it and the prompt goes.
+        Animator prompt = null;
+        Assert.True(Host.RunUntil(() => UIManager.Instance.m_UIBattle != null && (prompt = UIManager.Instance.m_UIBattle.m_LeftDiceMsg.m_Animator).GetBool("Msg"), 60f));
+        float shown = Time.time;
+        Host.Click(position: new Vector3(Screen.width / 2, Screen.height / 2, 0));
+        Assert.True(Host.RunUntil(() => !prompt.GetBool("Msg"), 5f));
+        Assert.True(Time.time - shown < 0.5f, "thrown after " + (Time.time - shown));
+    }
+
     // True when the player's turn would take a tap (as PlayerTaps checks), without tapping.
     static bool PlayerCanTap()
     {
@@ -167,9 +196,9 @@ public class BattleTests : LoggedInTest
     }
 
     // The stage started with the dice faces set after Initial (which fills them from the teams), before the first roll.
-    StageData StartWithDice(int[] playerFaces, int[] enemyFaces, Action atMainMenu = null)
+    StageData StartWithDice(int[] playerFaces, int[] enemyFaces, Action atMainMenu = null, int button = 1)
     {
-        StartStage(atMainMenu);
+        StartStage(atMainMenu, button);
         StageData data = null;
         Assert.True(Host.RunUntil(() => (data = StageManager.Instance.m_StageData) != null && Phase == StagePhaseList.CameraZoomIn, 60f), "phase " + Phase);
         data.GetPlayer().m_DicePoint = playerFaces;
@@ -256,6 +285,10 @@ public class BattleTests : LoggedInTest
         // A tap leaves the result; Release goes back to the team select.
         Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 60f));
+        // The start's reply (2302) told the client the stage closed: the match page offers the versus modes again.
+        Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectMatchMode) && UI.m_UINetworkMatchPanel.gameObject.activeInHierarchy, 20f));
+        Assert.False(UI.m_UINetworkMatchPanel.m_BonusButtonObj.activeSelf);
     }
 
     [Fact]
