@@ -36,6 +36,13 @@ public class FarmResultPanel : MonoBehaviour {
                     case 'I':
                         target = "UI/Item/Icon_" + id;
                         break;
+                    // Gold and emerald, which a harvest gives, have the icons the missions show.
+                    case 'G':
+                        target = "UI/Other/Icon_Other_Coin";
+                        break;
+                    case 'E':
+                        target = "UI/Other/Icon_Other_Emerald";
+                        break;
                     default:
                         Debug.LogWarning("Reward type error , id : " + id);
                         // continue moves on to the next inactive slot, so a bad id logs once per

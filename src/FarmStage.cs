@@ -1,5 +1,7 @@
 using Packet;
+using System;
 using System.Collections;
+using System.Globalization;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -186,10 +188,29 @@ public class FarmStage : MonoBehaviour
             bool isReset = false;
             foreach (var data in response.farming_responses)
             {
+                // Each field's next date, and the gold or emerald it gave, are taken in as the lobby's
+                // coin tree takes them in (the server time is UTC+8); the next date even when refused.
+                // The panel lists the gold (600000) or emerald (700000).
+                DateTime next;
+                DataCenter.FarmTreeData.TreeData tree = MonoSingleton<DataCenter>.Instance.m_Data.m_FarmData[(UICoinTree.TreeID)data.field_code];
+                tree.targetDate = DateTime.TryParseExact(data.next_end_date.ToString(), "yyyyMMddHHmmss", null, DateTimeStyles.None, out next) ? next.AddHours(-8) : DateTime.MaxValue;
                 if (data.status_code != 1)
                 {
                     isReset = true;
-                    break;
+                    continue;
+                }
+                if (tree.treeType == UICoinTree.TreeType.Coin)
+                {
+                    _UIFarmInstance.AddRewardToResultUI(IDConverter.GetStringID(600000), data.attribute_data.account_gold - MonoSingleton<Player>.Instance.gold);
+                    MonoSingleton<Player>.Instance.gold = data.attribute_data.account_gold;
+                }
+                else if (tree.treeType == UICoinTree.TreeType.Diamond)
+                {
+                    _UIFarmInstance.AddRewardToResultUI(IDConverter.GetStringID(700000), data.attribute_data.account_emerald + data.attribute_data.official_emerald - MonoSingleton<Player>.Instance.emerald);
+                    MonoSingleton<Player>.Instance.m_RemoteData.account_emerald = data.attribute_data.account_emerald;
+                    MonoSingleton<Player>.Instance.m_RemoteAttData = data.attribute_data;
+                    MonoSingleton<Player>.Instance.m_RemoteData.official_emerald = data.attribute_data.official_emerald;
+                    MonoSingleton<Player>.Instance.emerald = data.attribute_data.account_emerald + data.attribute_data.official_emerald;
                 }
             }
             if (isReset == true)

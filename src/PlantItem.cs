@@ -120,6 +120,15 @@ public class PlantItem : MonoBehaviour {
         RemoveSeed();
     }
     /// <summary>
+    /// Hands a restored planting the list entry of its pet (made after OnEnable), which
+    /// RemovePet shows again after the harvest.
+    /// </summary>
+    public void RestorePetInList(GameObject entry) {
+        if (_treeSaveData != null && _treeSaveData.petID == entry.name) {
+            _petInList = entry;
+        }
+    }
+    /// <summary>
     /// Remove seed back
     /// </summary>
     public void RemoveSeed() {
@@ -298,7 +307,9 @@ public class PlantItem : MonoBehaviour {
             // Fixed 60 second grow time.
             float secondTest = 1f * 60;
             _targetTree.AssignGrowUpTime(secondTest, 1, true);
-            _treeTimer.targetTime = DateTime.UtcNow.AddSeconds(secondTest);
+            // Its start and end are saved too, as OnEnable restores them.
+            _farmSaveData[(UICoinTree.TreeID)_id].plantDate = DateTime.UtcNow;
+            _treeTimer.targetTime = _farmSaveData[(UICoinTree.TreeID)_id].targetDate = _targetTree.targetDateTime;
             ResetInvokeUpdate();
         }
         else {
@@ -306,6 +317,8 @@ public class PlantItem : MonoBehaviour {
                 _treeSaveData.petID = _treeSaveData.seedID = null;
                 _treeSaveDataCache = null;
             }
+            // A tree with no planting has nothing to update.
+            CancelInvoke("InvokeUpdate");
             // Ratio 0 with growing false sinks the tree back over 1 second without ever reaching
             // GrowingFinish.
             _targetTree.AssignGrowUpTime(1, 0, false);

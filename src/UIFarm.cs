@@ -194,6 +194,9 @@ public class UIFarm : MonoBehaviour
                 iconObj.SetActive(
                 !MonoSingleton<DataCenter>.Instance.m_Data.m_FarmData.PetIsWorking(id)
                     );
+                // A working pet's entry goes to the restored planting it works on.
+                foreach (var plantItem in _plantItemList)
+                    plantItem.RestorePetInList(iconObj);
             }
 
             RefreshPetList();
@@ -300,8 +303,8 @@ public class UIFarm : MonoBehaviour
     /// </summary>
     public void TriggerRewardUI( System.Action finishEvent )
     {
-        // The finishEvent passed in is not stored; CloseRewardUIEvent uses _rewardUIFinishEvent
-        // instead.
+        // Kept for CloseRewardUIEvent, which runs it when the panel is closed.
+        _rewardUIFinishEvent = finishEvent;
         _rewardAnimator.Play("In", 0);
 
         // The result panel opens 0.1 s after the reward animation starts.
@@ -321,7 +324,8 @@ public class UIFarm : MonoBehaviour
     /// </summary>
     public void CloseRewardUIEvent()
     {
-        // Nothing happens until _rewardUIFinishEvent has been set.
+        _resultPanel.EnablePanel(false);
+
         if (_rewardUIFinishEvent == null)
             return;
 

@@ -6,33 +6,43 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The farm (FarmStage), entered by StageManager.ChangeStage after login, against the stand-in game
-/// server: a pet and a seed dropped on a tree and planted, the tree growing to its harvest, friends'
-/// watering cutting the time, and a locked tree refusing the drop.
+/// The farm (FarmStage), entered by the main page's Farm button after login, against the stand-in game
+/// server: a pet and a seed dropped on a tree and planted, the planting restored on entering again, the
+/// harvest taken in and listed on the reward panel, friends' watering cutting the time, and a locked tree
+/// refusing the drop.
 /// </summary>
 public class FarmTests : LoggedInTest
 {
     const string Pet = "M00011001", Seed = "C00001";
+    /// <summary>The pets and seeds of the two trees a returning player has planted.</summary>
+    static readonly string[] Pets = { "M00361001", "M00411001" }, Seeds = { "C00002", "C00003" };
 
-    /// <summary>Logs in an account whose first field is unlocked (a coin field, as the login data says) and ends at the given UTC time; it owns the test's pet and one seed.</summary>
-    GameServer.Account LoginWithFarm(DateTime fieldOneEnd)
+    /// <summary>Logs in an account whose first field is unlocked (a coin field, as the login data says) and ends at the given UTC time,
+    /// and with <paramref name="fieldTwo"/> its second (an emerald field) too; it owns the test's pets (those of its teams among them) and a seed of each kind.</summary>
+    GameServer.Account LoginWithFarm(DateTime fieldOneEnd, bool fieldTwo = false)
     {
         GameServer.Account account = m_Server.Create(Player.Instance.GetLoginToken());
         account.User.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
         account.User.farming_data.field_status = 1;
         account.User.farming_data.one_fruit_status = (int)UICoinTree.TreeType.Coin;
         account.User.farming_data.one_end_date = long.Parse(fieldOneEnd.AddHours(8).ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
-        account.User.user_pet.Add(new UserPet { ComposeKey = "1_200011", account_sid = 1, pet_code = IDConverter.GetNumericID(Pet), pet_level = 1 });
-        account.User.user_item.Add(new UserItem { ComposeKey = "1_800001", account_sid = 1, item_code = IDConverter.GetNumericID(Seed), item_type = 8, item_amount = 1 });
+        if (fieldTwo) GameServer.SetTree(account, UICoinTree.TreeID.two, fieldOneEnd);
+        foreach (string pet in new[] { Pet, Pets[0], Pets[1] })
+            if (!account.User.user_pet.Exists(p => p.pet_code == IDConverter.GetNumericID(pet)))
+                account.User.user_pet.Add(new UserPet { ComposeKey = "1_" + IDConverter.GetNumericID(pet), account_sid = 1, pet_code = IDConverter.GetNumericID(pet), pet_level = 1 });
+        foreach (string seed in new[] { Seed, Seeds[0], Seeds[1] })
+            account.User.user_item.Add(new UserItem { ComposeKey = "1_" + IDConverter.GetNumericID(seed), account_sid = 1, item_code = IDConverter.GetNumericID(seed), item_type = 8, item_amount = 1 });
         UIStartPage page = (UIStartPage)UnityEngine.Object.FindObjectOfType(typeof(UIStartPage));
         SocketNetManager.Instance.ConnectToProxy(code => page.StartCoroutine("CheckServerService"));
         Assert.True(Host.RunUntil(() => SocketNetManager.Instance.m_IsLoggedIn && StageManager.Instance.m_IsChangeStageComplete, 20f));
         return account;
     }
 
+    /// <summary>Enters the farm by the main page's Farm button, as a player does.</summary>
     static FarmStage EnterFarm()
     {
-        StageManager.Instance.ChangeStage(StageManager.StageList.FarmStage);
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_LobbyStage.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 30f));
+        LobbyTests.Tap(UIMainPageButton.PageList.Farm);
         Assert.True(Host.RunUntil(() => StageManager.Instance.m_IsChangeStageComplete && StageManager.Instance.m_FarmStage != null, 10f));
         Host.RunFor(0.2f);
         return StageManager.Instance.m_FarmStage;
@@ -48,10 +58,16 @@ public class FarmTests : LoggedInTest
     static T Find<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
 
     /// <summary>Drags the pet and the seed from the farm's lists onto the tree's panel, as a drop there does.</summary>
-    static void Drop(string plant)
+    static void Drop(string plant, string pet = Pet, string seed = Seed)
     {
-        Find<DropDetect>(plant).OnDrop(Find<UIDragAndDrop>(Pet));
-        Find<DropDetect>(plant).OnDrop(Find<UIDragAndDrop>(Seed));
+        Find<DropDetect>(plant).OnDrop(Find<UIDragAndDrop>(pet));
+        Find<DropDetect>(plant).OnDrop(Find<UIDragAndDrop>(seed));
+    }
+
+    /// <summary>Runs frames at the start's pace (30 a second of the wall clock), as the trees grow and sink by the wall clock.</summary>
+    static bool AtPace(Func<bool> condition, float timeoutSeconds)
+    {
+        return Host.RunUntil(() => { System.Threading.Thread.Sleep(33); return condition(); }, timeoutSeconds);
     }
 
     [Fact]
@@ -69,32 +85,78 @@ public class FarmTests : LoggedInTest
     }
 
     [Fact]
-    public void PlantedTreeGrowsAndIsHarvestedToTheRewardPanel()
+    public void PlantingRestoredOnReentryKeepsItsEnd()
     {
-        GameServer.Account account = LoginWithFarm(DateTime.UtcNow);
+        LoginWithFarm(DateTime.UtcNow);
         EnterFarm();
         Drop("UIFarm/Plant1");
         Find<Button>("UIFarm/Plant1/OK").onClick.Invoke();
         FarmTree tree = Find<FarmTree>("Farm/Tree1");
-        Assert.Equal(FarmTree.State.Growing, tree.state);
-        Assert.Equal(Pet, DataCenter.Instance.m_Data.m_FarmData[UICoinTree.TreeID.one].petID);
+        DateTime end = tree.targetDateTime;
         Assert.True(Host.RunUntil(() => tree.petSeat.transform.childCount == 1, 2f));
 
-        // Back on the farm once the field's end date has come: the planting is restored, grown.
+        // Back on the farm a few seconds later: the planting is restored with the end it was given, still growing.
         LeaveFarm();
+        AtPace(() => false, 3f);
         EnterFarm();
         tree = Find<FarmTree>("Farm/Tree1");
         Assert.Equal(Seed, tree.seedID);
-        Assert.True(Host.RunUntil(() => GameObject.Find("UIFarm/HarvestButton") != null, 15f));
-        Assert.Equal(FarmTree.State.GrowingFinish, tree.state);
+        Assert.Equal(FarmTree.State.Growing, tree.state);
+        Assert.InRange((tree.targetDateTime - end).TotalSeconds, -1, 1);
+    }
+
+    [Fact]
+    public void HarvestIsTakenInListedOnThePanelAndClosed()
+    {
+        GameServer.Account account = LoginWithFarm(DateTime.UtcNow, true);
+        EnterFarm();
+        var exceptions = new System.Collections.Generic.List<string>();
+        Application.logMessageReceived += (text, stack, type) => { if (type == LogType.Exception) exceptions.Add(text + "\n" + stack); };
+        Drop("UIFarm/Plant1", Pets[0], Seeds[0]);
+        Find<Button>("UIFarm/Plant1/OK").onClick.Invoke();
+        Drop("UIFarm/Plant2", Pets[1], Seeds[1]);
+        Find<Button>("UIFarm/Plant2/OK").onClick.Invoke();
+        FarmTree one = Find<FarmTree>("Farm/Tree1"), two = Find<FarmTree>("Farm/Tree2");
+        Assert.True(Host.RunUntil(() => one.petSeat.transform.childCount == 1 && two.petSeat.transform.childCount == 1, 2f));
+
+        // Six friends have watered since: entered again, the two restored plantings are cut by their 60 s and ripe.
+        LeaveFarm();
+        DataCenter.Instance.m_Data.m_WateringCount = 6;
+        EnterFarm();
+        Assert.True(Host.RunUntil(() => UIManager.Instance.m_UILoading.m_MsgCheckedAction != null, 5f));
+        UIManager.Instance.m_UILoading.CloseMsgWindow();
+        Assert.True(AtPace(() => GameObject.Find("UIFarm/HarvestButton") != null, 15f));
+        one = Find<FarmTree>("Farm/Tree1");
+        two = Find<FarmTree>("Farm/Tree2");
 
         Find<Button>("UIFarm/HarvestButton").onClick.Invoke();
-        Animator panel = Find<FarmResultPanel>("UIFarm/ResultPanel").GetComponentInChildren<Animator>();
-        Assert.True(Host.RunUntil(() => panel.GetBool("InOut"), 30f));
-        Assert.True(account.User.farming_data.one_end_date > long.Parse(DateTime.UtcNow.AddHours(8).ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)));
-        // The tree sinks back over a second of the clock, and the pet is free again.
-        Assert.True(Host.RunUntil(() => tree.state == FarmTree.State.None, 60f));
-        Assert.False(DataCenter.Instance.m_Data.m_FarmData.PetIsWorking(Pet));
+        FarmResultPanel panel = Find<FarmResultPanel>("UIFarm/ResultPanel");
+        Animator animator = panel.GetComponentInChildren<Animator>();
+        Assert.True(AtPace(() => animator.GetBool("InOut"), 30f));
+        Assert.Equal(GameServer.StartGold + GameServer.TreeGold, account.User.account_gold);
+        Assert.Equal(GameServer.StartEmerald + GameServer.TreeEmerald, account.User.account_emerald);
+        Assert.Equal(account.User.account_gold, Player.Instance.gold);
+        Assert.Equal(account.User.account_emerald + account.User.official_emerald, Player.Instance.emerald);
+        // The panel lists the gold and the emerald; its close button closes it.
+        Assert.True(panel.transform.GetChild(0).childCount == 1 && panel.transform.GetChild(1).childCount == 1);
+        Find<Button>("UIFarm/ResultPanel/CloseButton").onClick.Invoke();
+        Assert.False(animator.GetBool("InOut"));
+
+        // The trees sink back, their pets come back to the list, and nothing throws afterwards.
+        Assert.True(AtPace(() => one.state == FarmTree.State.None && two.state == FarmTree.State.None, 10f));
+        Host.RunFor(11f); // a tree's update, were it left running, comes every 10 s with its next date 8 h away
+        Assert.True(GameObject.Find(Pets[0]) != null && GameObject.Find(Pets[1]) != null);
+        Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+
+        // Home: the main page shows the server's gold and emerald, and the coin trees wait for its next dates.
+        LeaveFarm();
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_LobbyStage.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 30f));
+        Host.RunFor(1f);
+        UIMainPage main = UIManager.Instance.m_UILobby.m_UIMainPanel;
+        Assert.Equal(account.User.account_gold.ToString(), main.m_GoldTextComponent.text);
+        Assert.Equal((account.User.account_emerald + account.User.official_emerald).ToString(), main.m_EmeraldTextComponent.text);
+        foreach (UICoinTree coinTree in StageManager.Instance.m_LobbyStage.m_LobbySceneRoot.coinTreeAry)
+            Assert.False(coinTree.awardTime);
     }
 
     [Fact]
