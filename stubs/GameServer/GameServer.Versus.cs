@@ -66,6 +66,8 @@ public partial class GameServer
                     w = m_Waiting;
                     if (w == null || w.Client != c || w.Room != ask.room_id) return true;
                     m_Waiting = null;
+                    // The room is held, never listed, with no second player: its result (1013) is taken as any other.
+                    m_Rooms[w.Room] = new Room { Id = w.Room, Host = c };
                 }
                 // The AI plays one of the starting teams under a name of its own.
                 PlayerInitialData.PlayerIniTeam t = m_Start.IniTeamList[w.Room % m_Start.IniTeamList.Count];
@@ -134,7 +136,7 @@ public partial class GameServer
                 RoomList ask = ProtoLoader.deserializeProtoObject<RoomList>(body);
                 var reply = new RoomListRes();
                 lock (m_Rooms)
-                    foreach (Room r in m_Rooms.Values.Where(r => r.Guest == null && r.Host != c && Connected(r.Host)))
+                    foreach (Room r in m_Rooms.Values.Where(r => r.Open != null && r.Guest == null && r.Host != c && Connected(r.Host)))
                     {
                         var listed = new room
                         {
@@ -359,7 +361,6 @@ public partial class GameServer
         reply.rank_data = user.standing_data;
         reply.bonus_stage_opening_info = user.bonus_stage_opening_info;
         reply.attribute_data = Attribute(c.Account);
-        reply.attribute_data.battle_experience = user.standing_data.battle_experience;
         c.Send(1014, reply);
     }
 }

@@ -258,6 +258,7 @@ public partial class GameServer : IDisposable
             // The story opens once the tutorial is done.
             is_open_story_mode = u.tutorial_progress == (int)TutorialProgress.TutorialProgressComplete ? 1 : 0,
             present_limit = u.present_limit, present_amount = u.present_amount, battle_rank = u.standing_data.battle_rank,
+            battle_experience = u.standing_data.battle_experience,
             entertain_days = FreeDrawDays(account),
         };
     }
