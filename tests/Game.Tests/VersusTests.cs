@@ -36,6 +36,7 @@ public class VersusTests : LoggedInTest
             if (type == LogType.Exception || type == LogType.Error) m_Errors.Add(condition + "\n" + stack);
         };
         GameServer.Account account = Login(TutorialProgress.TutorialProgressComplete);
+        s_NextTap = 0;  // the clock starts again with each test
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
         Host.RunFor(0.5f);
         LobbyTests.Tap(UIMainPageButton.PageList.Versus);
@@ -56,11 +57,14 @@ public class VersusTests : LoggedInTest
     }
 
     [Fact]
-    public void QuickMatchWithNobodyElsePlaysTheAI()
+    public void QuickMatchWithNobodyElsePlaysTheAIToAPaidResult()
     {
         GameServer.Account account = ToMatchMode();
         int rank = account.User.standing_data.battle_rank;
         Assert.Equal(GameServer.Tariffs[rank - 1].tickets.ToString(), UI.m_UINetworkMatchPanel.m_BetCountTextComponent.text);
+        // A player of rank 2 with 140 points (40 of the rank's 100).
+        account.User.standing_data.battle_rank = rank = 2;
+        account.User.standing_data.battle_experience = 140;
 
         Click(UI.m_UINetworkMatchPanel, "QuickButton");
         Assert.True(Host.RunUntil(() => SocketNetManager.Instance.IsGameHost, 10f));
@@ -74,6 +78,20 @@ public class VersusTests : LoggedInTest
         Assert.Equal(GameServer.StartGold - GameServer.Tariffs[rank - 1].tickets, account.User.account_gold);
         Assert.Equal(account.User.account_gold, Player.Instance.m_RemoteData.account_gold);
         EndsIn(StageManager.StageList.VersusStage);
+
+        // The player's dice outroll the AI's: the match is won, its result (1013) recorded and paid.
+        Assert.True(Host.RunUntil(() => InBattle(StagePhaseList.CameraZoomIn), 60f));
+        Data.GetPlayer().m_DicePoint = new[] { 5, 5, 5, 5, 5, 5 };
+        Data.GetEnemy().m_DicePoint = new[] { 2, 2, 2, 2, 2, 2 };
+        Assert.True(Play(null, () => InBattle(StagePhaseList.GameOver), 900f));
+        int gold = account.User.account_gold;
+        UIResult result = UIManager.Instance.m_UIBattle.m_UIResult;
+        Assert.True(Host.RunUntil(() => result.IsResultPlayEnd(), 60f));
+        Assert.Equal(1, account.User.standing_data.win_timers);
+        Assert.Equal(gold + 2 * GameServer.Tariffs[rank - 1].tickets, account.User.account_gold);
+        Assert.Equal("+10", result.m_VersusAddPointText.text);
+        Assert.Equal("50/100", result.m_VersusPointText.text);
+        Assert.True(Host.RunUntil(() => { Host.Click(); return At(LobbyStage.PhaseList.SelectTeam); }, 60f));
         NoErrors();
     }
 
@@ -292,6 +310,24 @@ public class VersusTests : LoggedInTest
             Assert.Equal(won ? 1 : 0, account.User.standing_data.win_timers);
             Assert.Equal(won ? gold + 2 * GameServer.Tariffs[account.User.standing_data.battle_rank - 1].tickets : gold, account.User.account_gold);
             Assert.Equal(account.User.account_gold, Player.Instance.m_RemoteAttData.account_gold);
+        }
+        NoErrors();
+    }
+
+    [Fact]
+    public void ALostNetworkMatchWithNothingGainedGoesBackToTheTeamSelect()
+    {
+        GameServer.Account account;
+        using (BattlePeer peer = ToNetworkBattle(out account))
+        {
+            // A player with no experience, at its last health point: the peer's first pair ends the match.
+            Assert.True(Play(peer, () => InBattle(StagePhaseList.PlayerTurnStart), 300f), peer.Trace);
+            Data.GetPlayer().m_CurrentHealthPoint = 1;
+            Assert.True(Play(peer, () => InBattle(StagePhaseList.GameOver), 600f), peer.Trace);
+            Assert.True(Data.GetPlayer().IsDead, peer.Trace);
+            Assert.True(Host.RunUntil(() => { peer.Play(); Host.Click(); return At(LobbyStage.PhaseList.SelectTeam); }, 60f), peer.Trace);
+            Assert.Equal(0, account.User.standing_data.battle_experience);
+            Assert.Equal(1, account.User.standing_data.total_timers);
         }
         NoErrors();
     }
