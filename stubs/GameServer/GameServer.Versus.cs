@@ -19,6 +19,8 @@ public partial class GameServer
     {
         rank = r, bead_size = 16, tickets = 100 * r, lower_limit = (r - 1) * 100, upper_limit = r * 100 - 1,
     }).ToArray();
+    /// <summary>The versus wins that open the bonus stage.</summary>
+    public const int BonusWins = 3;
     /// <summary>The bonus stage's rewards: gold (type 2) and emerald (type 16).</summary>
     static readonly UserReward[] BonusRewards =
     {
@@ -353,7 +355,7 @@ public partial class GameServer
                     rank.win_timers++;
                     rank.battle_experience += 10;
                     user.account_gold += 2 * Tariff(c.Account).tickets;
-                    user.bonus_stage_opening_info.player_win_times++;
+                    if (++user.bonus_stage_opening_info.player_win_times >= BonusWins) user.bonus_stage_opening_info.isOpenBonusStage = true;
                 }
             }
             reply.status_code = (int)MsgCode.SUCCESS;

@@ -222,7 +222,7 @@ public partial class GameServer : IDisposable
             account_gold = StartGold, account_emerald = StartEmerald, tutorial_progress = 0, present_limit = PresentLimit,
             standing_data = new RankData { access_sid = sid, battle_rank = 1, country = "TW", sns_access_id = "", account_nickname = nickname },
             farming_data = new UserFarming { account_sid = sid },
-            bonus_stage_opening_info = new BonusStageOpeningInfo { bonus_stage_id = "" },
+            bonus_stage_opening_info = new BonusStageOpeningInfo { bonus_stage_id = "", required_win_times = BonusWins },
         };
         foreach (PlayerInitialData.PlayerIniTeam team in m_Start.IniTeamList)
         {

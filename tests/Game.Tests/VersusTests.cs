@@ -65,6 +65,8 @@ public class VersusTests : LoggedInTest
         // A player of rank 2 with 140 points (40 of the rank's 100).
         account.User.standing_data.battle_rank = rank = 2;
         account.User.standing_data.battle_experience = 140;
+        // Its last win before the bonus stage opens.
+        account.User.bonus_stage_opening_info.player_win_times = GameServer.BonusWins - 1;
 
         Click(UI.m_UINetworkMatchPanel, "QuickButton");
         Assert.True(Host.RunUntil(() => SocketNetManager.Instance.IsGameHost, 10f));
@@ -92,6 +94,7 @@ public class VersusTests : LoggedInTest
         Assert.Equal("+10", result.m_VersusAddPointText.text);
         Assert.Equal("50/100", result.m_VersusPointText.text);
         Assert.True(Host.RunUntil(() => { Host.Click(); return At(LobbyStage.PhaseList.SelectTeam); }, 60f));
+        Assert.True(account.User.bonus_stage_opening_info.isOpenBonusStage && Player.Instance.m_isOpenBonusStage);
         NoErrors();
     }
 
