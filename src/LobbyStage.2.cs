@@ -434,7 +434,9 @@ public partial class LobbyStage : MonoBehaviour {
         if (m_Player.m_LocalData.m_OpenedWorldList.Contains(_WorldNumID) && !m_UILobby.m_UIMapPanel.IsInStroyAnim())
         {
             yield return new WaitForSeconds(0.7f);
-            UIManager.Instance.m_UILoading.LoadingScreenFadeOut();
+            // A fade-in begun in the meantime (leaving the map, a stage start) is not cut off.
+            if (m_UILoading.IsLoadingScreenFadeInComplete())
+                UIManager.Instance.m_UILoading.LoadingScreenFadeOut();
         }
 
         while (!m_UILoading.IsLoadingScreenFadeOutComplete())

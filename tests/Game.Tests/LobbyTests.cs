@@ -138,6 +138,29 @@ public class LobbyTests : LoggedInTest
         Assert.Equal(account.User.user_role[0].role_code, Player.Instance.m_LocalData.m_CurrentTeam.captain);
     }
 
+    [Fact]
+    public void AFadeBegunJustAfterTheMapOpensIsKept()
+    {
+        ToMainMenu();
+        // The map settles (its story over, its scroll done); it fades its loading screen out 0.7 s later.
+        Func<bool> settled = () => At(LobbyStage.PhaseList.BrowseMap) && !UI.m_UIMapPanel.IsInStroyAnim() && UI.m_UIMapPanel.IsMoveScrollComplete();
+        Tap(UIMainPageButton.PageList.Story);
+        Assert.True(Host.RunUntil(settled, 20f));
+        Host.RunFor(0.3f);
+        Host.PressKey(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
+
+        // A stage started 0.3 s after the map settles again, its replies coming within a frame as at the start's pace.
+        Tap(UIMainPageButton.PageList.Story);
+        Assert.True(Host.RunUntil(settled, 20f));
+        Host.RunFor(0.3f);
+        UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[1].m_ButtonComponent.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => { System.Threading.Thread.Sleep(33); return At(LobbyStage.PhaseList.SelectTeamStory); }, 20f));
+        Click(UI.m_UISelectTeamPanel, "StartButton");
+        Assert.True(Host.RunUntil(() => { System.Threading.Thread.Sleep(33); return StageManager.Instance.m_LobbyStage == null; }, 20f));
+        NoErrors();
+    }
+
     static void Click(Component panel, string name)
     {
         Array.Find(panel.GetComponentsInChildren<Button>(), b => b.name == name).onClick.Invoke();
