@@ -167,13 +167,19 @@ public partial class LobbyStage : MonoBehaviour
     /// Only records the request and sets IsFirstTime; the actual transition happens elsewhere,
     /// based on these fields.
     /// </summary>
-    public void ChangePhase(PhaseList _TgtPhase, bool _ChangeUI = false, bool _ChangeScene = false)
+    public void ChangePhase(PhaseList _TgtPhase, bool _ChangeUI, bool _ChangeScene)
     {
         m_PrePhase = m_CurrentPhase;
         m_ChangeUI = _ChangeUI;
         m_ChangeScene = _ChangeScene;
         m_CurrentPhase = _TgtPhase;
         IsFirstTime = true;
+    }
+
+    // The one-argument form keeps the current UI and scene change flags.
+    public void ChangePhase(PhaseList _TgtPhase)
+    {
+        ChangePhase(_TgtPhase, m_ChangeUI, m_ChangeScene);
     }
 
     void CheckIsForcedToStartPage()

@@ -119,6 +119,29 @@ public class ShopTests : LoggedInTest
     }
 
     [Fact]
+    public void TheBackKeyLeavesTheGachaPageBeforeAndAfterADraw()
+    {
+        ToMainMenu();
+        Action back = () =>
+        {
+            Host.RunFor(1f);
+            Host.PressKey(KeyCode.Escape);
+            Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
+            Host.RunFor(0.5f);
+        };
+        OpenGacha(200001);
+        back();
+        OpenGacha(200001).StartGacha(1);
+        UIManager.Instance.m_UILoading.m_PurchaseMsgGoldButtonComponent.onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.GachaShowEndA), 20f));
+        // The result window's close ends the show and brings the gacha page back.
+        Array.Find(UI.m_UIGetMultipleCharacterWindow.GetComponentsInChildren<UnityEngine.UI.Button>(), b => b.name == "Close").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Gacha), 20f));
+        back();
+        NoErrors();
+    }
+
+    [Fact]
     public void RepeatDrawOnTheFreeMachine()
     {
         GameServer.Account account = ToMainMenu(a => a.FreeDraws = 2);
@@ -166,6 +189,41 @@ public class ShopTests : LoggedInTest
         Assert.Empty(DataCenter.Instance.m_Data.m_MailDataList);
         // The claimed mail plays its effect and goes.
         Assert.True(Host.RunUntil(() => mail == null, 10f));
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheMailGachaAndProductButtonsRunTheirHandlers()
+    {
+        GameServer.Account account = ToMainMenu(a => m_Server.SendMail(a, " ", (int)ItemType.Gold, 200));
+        UILoading loading = UIManager.Instance.m_UILoading;
+        Func<Component, string, UnityEngine.UI.Button> button = (c, name) => Array.Find(c.GetComponentsInChildren<UnityEngine.UI.Button>(), b => b.name == name);
+        // A mail row's receive button claims it.
+        LobbyTests.Tap(UIMainPageButton.PageList.Mail);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Mail), 20f));
+        button(UI.m_UIMailWindow, "Receive").onClick.Invoke();
+        Assert.True(Host.RunUntil(() => account.Mail.Count == 0, 10f));
+        UI.m_UIMailWindow.GoToMainMenu();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
+        Host.RunFor(0.5f);
+
+        // A machine's one and ten draw buttons ask for their price; its info button opens the info window.
+        UIGacha gacha = OpenGacha(200001);
+        button(gacha, "One").onClick.Invoke();
+        Assert.Equal("300", loading.m_PurchaseMsgGoldButtonTextComponent.text);
+        loading.HidePurchaseMsg();
+        button(gacha, "Ten").onClick.Invoke();
+        Assert.Equal("3000", loading.m_PurchaseMsgGoldButtonTextComponent.text);
+        loading.HidePurchaseMsg();
+        button(gacha, "Info").onClick.Invoke();
+        Assert.NotNull(UI.windowTransform.GetComponentInChildren<UINoticeWindow>());
+        UI.m_UIGachaPanel.GachaPanelEnd();
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
+        Host.RunFor(0.5f);
+
+        // A product tile is its button: it asks for the price.
+        OpenShopAt(1).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(loading.IsShowPurchaseWindow);
         NoErrors();
     }
 
