@@ -4,7 +4,8 @@ using UnityEngine;
 /// The battle model's animation events. The swing, the hit and the end of an attack raise the
 /// model's cues in ModelManager.m_RoleCheckList, which the Attack-, Hit- and Exit-timed effects
 /// wait for (EffectProcess). At the hit, the damage that this character's pairs queued on the
-/// other side (m_NeedSubHealthAry) is taken from that side's health.
+/// other side (m_NeedSubHealthAry) is taken from that side's health. Outside a battle, in the
+/// check mode, the swing and the hit raise EffectCheckMode's triggers instead.
 /// </summary>
 public class RoleCheckEvent : MonoBehaviour
 {
@@ -24,18 +25,32 @@ public class RoleCheckEvent : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The check mode's effect player, or null in a battle.
+    /// </summary>
+    private EffectCheckMode m_Check
+    {
+        get { return FindObjectOfType(typeof(EffectCheckMode)) as EffectCheckMode; }
+    }
+
     public void SetAtkFlag()
     {
         int key = m_Key;
         if (key >= 0)
             MonoSingleton<ModelManager>.Instance.m_RoleCheckList[key].isAtkFlag = true;
+        else if (m_Check)
+            m_Check.m_isAtkTrigger = true;
     }
 
     public void SetHitFlag()
     {
         int key = m_Key;
         if (key < 0)
+        {
+            if (m_Check)
+                m_Check.m_isHitTrigger = true;
             return;
+        }
         MonoSingleton<ModelManager>.Instance.m_RoleCheckList[key].isHitFlag = true;
 
         StageData stageData = MonoSingleton<StageManager>.Instance.m_StageData;

@@ -88,6 +88,10 @@ namespace UnityEngine
             Invokes.Run();
             Coroutines.Run(false);
             Each(l => l.LateUpdate);
+            // Unity's player calls OnGUI after LateUpdate; a click pressed for this frame answers in it.
+            GUI.s_Clicked = GUI.s_Pressed;
+            GUI.s_Pressed = null;
+            Each(l => l.OnGUI);
             Coroutines.Run(true);
             FlushDestroys();
             if (QuitRequested && !s_QuitCalled) CallQuit();
@@ -116,6 +120,9 @@ namespace UnityEngine
             }
         }
 
+        // A click of the immediate-mode control (GUI, GUILayout) with this text: it answers in the next frame's OnGUI.
+        public static void ClickGUI(string text) { GUI.s_Pressed = text; }
+
         public static void LoadSceneDescriptions(string jsonFilePath)
         {
             JsonElement root = Serialization.Parse(File.ReadAllText(jsonFilePath));
@@ -139,6 +146,7 @@ namespace UnityEngine
             s_SceneDescriptions.Clear();
             Coroutines.Clear();
             Invokes.Clear();
+            GUI.s_Pressed = GUI.s_Clicked = null;
             AnimationEvents.Clear();
             WWW.s_Pending.Clear();
             AsyncOperation.s_Pending.Clear();
@@ -502,7 +510,7 @@ namespace UnityEngine
     // The lifecycle methods a MonoBehaviour subclass declares (any access, inherited), by name.
     internal sealed class Life
     {
-        public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationQuit;
+        public MethodInfo Awake, OnEnable, Start, Update, LateUpdate, FixedUpdate, OnDisable, OnDestroy, OnApplicationQuit, OnGUI;
         static readonly Dictionary<Type, Life> s_Cache = new Dictionary<Type, Life>();
 
         public static Life Of(MonoBehaviour mb)
@@ -514,6 +522,7 @@ namespace UnityEngine
                 Awake = Find(t, "Awake", 0), OnEnable = Find(t, "OnEnable", 0), Start = Find(t, "Start", 0),
                 Update = Find(t, "Update", 0), LateUpdate = Find(t, "LateUpdate", 0), FixedUpdate = Find(t, "FixedUpdate", 0),
                 OnDisable = Find(t, "OnDisable", 0), OnDestroy = Find(t, "OnDestroy", 0), OnApplicationQuit = Find(t, "OnApplicationQuit", 0),
+                OnGUI = Find(t, "OnGUI", 0),
             };
             s_Cache[t] = life;
             return life;

@@ -231,7 +231,7 @@ namespace UnityEngine
 
     public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 
-    // ---- GUI (immediate-mode; nothing is drawn, no button is pressed) ----
+    // ---- GUI (immediate-mode; nothing is drawn or laid out; a control answers the click of its text, Host.ClickGUI) ----
 
     public sealed class GUIStyle
     {
@@ -245,7 +245,17 @@ namespace UnityEngine
 
     public class GUI
     {
-        public static bool Button(Rect position, string text) { return false; }
+        internal static string s_Pressed, s_Clicked;
+
+        // The first control of the clicked text in the frame takes the click.
+        internal static bool Clicked(string text)
+        {
+            if (s_Clicked == null || s_Clicked != text) return false;
+            s_Clicked = null;
+            return true;
+        }
+
+        public static bool Button(Rect position, string text) { return Clicked(text); }
         public static void Label(Rect position, string text, GUIStyle style) { }
     }
 
@@ -259,9 +269,9 @@ namespace UnityEngine
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
-        public static bool Button(string text, params GUILayoutOption[] options) { return false; }
+        public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
         public static string TextField(string text, params GUILayoutOption[] options) { return text; }
-        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return value; }
+        public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(text) ? !value : value; }
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
         public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
     }

@@ -62,6 +62,10 @@ public class RankTests : LoggedInTest
         Host.RunFor(0.2f);
         Assert.Equal(new[] { "P3", "P4", "P5", "P6", "", "P7", "P8", "P9" }, Rows(panel.leaderboard));
         panel.leaderboard.OnEndDrag(new PointerEventData());
+        // A scroll button's move (setMoveOffset) is played over the next second, to the last places.
+        panel.leaderboard.setMoveOffset(50f);
+        Host.RunFor(1.1f);
+        Assert.Equal(new[] { "P6", "", "P7", "P8", "P9", "P10", "P11", "P12" }, Rows(panel.leaderboard));
 
         panel.clickOnWorldIntegralRankTab(true);
         Assert.Equal(new[] { "P12", "P11", "P10", "P9", "P8", "P7", "P6", "P5" }, Rows(panel.leaderboard));

@@ -81,7 +81,7 @@ public class SmallJobsTests : HostTest
     }
 
     [Fact]
-    public void CheckModeSceneOpensTheSoundCheckOnScene03WithItsIds()
+    public void CheckModeSceneOpensTheSoundCheckOnScene03AndItsButtonsLoadARoleAndPlayItsAttack()
     {
         // The start with the check scene first, as a player built with it would.
         Host.LoadScene("CheckMode");
@@ -101,5 +101,20 @@ public class SmallJobsTests : HostTest
         Assert.False(UIManager.Instance.isActiveAndEnabled);
         // With no GameInitializer in the scene, the network manager keeps its default server.
         Assert.Equal(SocketNetManager.ServerEnum.GoogleCloud2, SocketNetManager.Instance.m_CurrentSelectServer);
+
+        // Its OnGUI: the dropdown, a role in it, Load: the role's model twice, its effects in the pool.
+        foreach (string text in new[] { ">>", "H00011001", "Load" }) { Host.ClickGUI(text); Host.Step(); }
+        EffectCheckMode check = GameObject.Find("EffectCheckMode").GetComponent<EffectCheckMode>();
+        // The seven in-and-out effects, then the role's attack effect.
+        Assert.True(Host.RunUntil(() => check.m_EffectList.Count == 8, 2f));
+        Assert.NotNull(GameObject.Find("PlayerModel"));
+        Assert.NotNull(GameObject.Find("EnemyModel"));
+        GameObject fx = check.m_EffectList.Find(e => e.effectObj.name.StartsWith("FX_H00011001_Attack01")).effectObj;
+        Assert.False(fx.activeSelf);
+        // Attack01: the model's hit shows the attack's effect and wounds the other model.
+        Host.ClickGUI("Attack01");
+        Assert.True(Host.RunUntil(() => fx.activeSelf, 1f));
+        Animator enemy = GameObject.Find("EnemyModel").GetComponent<Animator>();
+        Assert.True(Host.RunUntil(() => enemy.GetBool("Wound") || enemy.GetBool("WoundBig"), 1f));
     }
 }
