@@ -89,6 +89,8 @@ namespace UnityEngine
             Invokes.Run();
             Coroutines.Run(false);
             Each(l => l.LateUpdate);
+            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+                if (mb is UI.VerticalLayoutGroup group && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) group.Layout();
             // Unity's player calls OnGUI after LateUpdate; a click pressed for this frame answers in it.
             GUI.s_Clicked = GUI.s_Pressed;
             GUI.s_Pressed = null;

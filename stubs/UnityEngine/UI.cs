@@ -104,8 +104,22 @@ namespace UnityEngine.UI
     {
     }
 
+    // Lays its active children out from the top down in sibling order, each as high as its LayoutElement's
+    // minHeight, with the spacing between them (centred pivots), after the frame's updates as Unity's layout does.
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
+        internal void Layout()
+        {
+            float top = 0f;
+            foreach (Transform child in transform)
+            {
+                if (!child.gameObject.activeSelf) continue;
+                LayoutElement element = child.GetComponent<LayoutElement>();
+                float height = element != null ? Math.Max(element.minHeight, 0f) : 0f;
+                child.localPosition = new Vector3(child.localPosition.x, top - height / 2, child.localPosition.z);
+                top -= height + spacing;
+            }
+        }
     }
 
     public class LayoutElement : MonoBehaviour

@@ -66,6 +66,10 @@ public class RankTests : LoggedInTest
         panel.leaderboard.setMoveOffset(50f);
         Host.RunFor(1.1f);
         Assert.Equal(new[] { "P6", "", "P7", "P8", "P9", "P10", "P11", "P12" }, Rows(panel.leaderboard));
+        // And back: the bottom rows go to the top with the places before, in order.
+        panel.leaderboard.setMoveOffset(-50f);
+        Host.RunFor(1.1f);
+        Assert.Equal(new[] { "P5", "P6", "", "P7", "P8", "P9", "P10", "P11" }, Rows(panel.leaderboard));
 
         panel.clickOnWorldIntegralRankTab(true);
         Assert.Equal(new[] { "P12", "P11", "P10", "P9", "P8", "P7", "P6", "P5" }, Rows(panel.leaderboard));
