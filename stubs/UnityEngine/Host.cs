@@ -89,7 +89,7 @@ namespace UnityEngine
             Invokes.Run();
             Coroutines.Run(false);
             Each(l => l.LateUpdate);
-            foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+            foreach (MonoBehaviour mb in s_Behaviours)
                 if (mb is UI.VerticalLayoutGroup group && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) group.Layout();
             // Unity's player calls OnGUI after LateUpdate; a click pressed for this frame answers in it.
             GUI.s_Clicked = GUI.s_Pressed;

@@ -330,6 +330,21 @@ public class BattleTests : LoggedInTest
         return hp - enemy.m_CurrentHealthPoint;
     }
 
+    /// <summary>A skill set on a character before the battle starts, as StageData appends a stage's skill: at the battle's start, every round.</summary>
+    static SkillSetting GiveSkill(Character owner, SkillID id, SkillActiveTiming timing)
+    {
+        var skillObj = new GameObject(id.ToString());
+        skillObj.transform.SetParent(owner.transform);
+        var skill = skillObj.AddComponent<SkillSetting>();
+        skill.m_ID = id;
+        skill.m_TriggerTiming = SkillTriggerTiming.BattleStart;
+        skill.m_ActiveTiming = timing;
+        skill.m_ValidRound = SKillValidRound.Round_Every;
+        skill.m_ActiveCountInRound = SkillActiveCount.Count_Unlimit;
+        owner.m_NormalSkillAry = new SkillBase[] { skill };
+        return skill;
+    }
+
     [Fact]
     public void TheLowHPAttackBuffRaisesItsPetsPairDamage()
     {
@@ -337,18 +352,10 @@ public class BattleTests : LoggedInTest
         // Before the battle starts, the pet of orb type 0 gets the skill, as StageData appends a stage's skill to a
         // captain: +50% attack while its side's HP is below half (AddAtkAtLowHpBuff in ratio mode).
         Character pet = data.GetPlayer().m_OwnedCharacter[1];
-        var skillObj = new GameObject("LowHpAtk");
-        skillObj.transform.SetParent(pet.transform);
-        var skill = skillObj.AddComponent<SkillSetting>();
-        skill.m_ID = SkillID.AddAtkAtLowHP;
-        skill.m_TriggerTiming = SkillTriggerTiming.BattleStart;
-        skill.m_ActiveTiming = SkillActiveTiming.Attacking;
-        skill.m_ValidRound = SKillValidRound.Round_Every;
-        skill.m_ActiveCountInRound = SkillActiveCount.Count_Unlimit;
+        SkillSetting skill = GiveSkill(pet, SkillID.AddAtkAtLowHP, SkillActiveTiming.Attacking);
         var setting = (SkillBase.Setting)typeof(SkillBase).GetField("m_Setting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(skill);
         setting.affectValuesIsRatio = true;
         setting.affectValues.AddRange(new[] { 0.5f, 50f });
-        pet.m_NormalSkillAry = new SkillBase[] { skill };
         Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
         Assert.Equal(pet.m_AttackPointValue, data.GetPlayer().m_OwnedCharacter[2].m_AttackPointValue);
         // At a quarter of its HP, the player's pair of type 1 hits as before; type 0's pet hits half as hard again.
@@ -364,17 +371,8 @@ public class BattleTests : LoggedInTest
         StageData data = StartWithDice(new[] { 4, 4, 4, 4, 4, 4 }, new[] { 1, 1, 1, 1, 1, 3 });
         // Before the battle starts, the enemy's captain gets a skill putting one of the other side's pets to sleep
         // at the battle's start (SkillSetting Sleeping, SleepDebuff on the player).
-        Character captain = data.GetEnemy().m_OwnedCharacter[0];
-        var skillObj = new GameObject("Sleep");
-        skillObj.transform.SetParent(captain.transform);
-        var skill = skillObj.AddComponent<SkillSetting>();
-        skill.m_ID = SkillID.Sleeping;
-        skill.m_TriggerTiming = SkillTriggerTiming.BattleStart;
-        skill.m_ActiveTiming = SkillActiveTiming.TurnPair;
-        skill.m_ValidRound = SKillValidRound.Round_Every;
-        skill.m_ActiveCountInRound = SkillActiveCount.Count_Unlimit;
+        SkillSetting skill = GiveSkill(data.GetEnemy().m_OwnedCharacter[0], SkillID.Sleeping, SkillActiveTiming.TurnPair);
         typeof(SkillBase).GetField("m_AffectSide", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(skill, SkillBase.SideID.OppositeSide);
-        captain.m_NormalSkillAry = new SkillBase[] { skill };
         Assert.True(Host.RunUntil(() => { Trace(); return PlayerCanTap(); }, 120f), s_Trace);
         Character[] pets = data.GetPlayer().m_OwnedCharacter;
         int asleep = Array.FindIndex(pets, c => c.isActionSealed);

@@ -64,12 +64,6 @@ public class FarmTests : LoggedInTest
         Find<DropDetect>(plant).OnDrop(Find<UIDragAndDrop>(seed));
     }
 
-    /// <summary>Runs frames at the start's pace (30 a second of the wall clock), as the trees grow and sink by the wall clock.</summary>
-    static bool AtPace(Func<bool> condition, float timeoutSeconds)
-    {
-        return Host.RunUntil(() => { System.Threading.Thread.Sleep(33); return condition(); }, timeoutSeconds);
-    }
-
     [Fact]
     public void TheMainPagesFarmButtonLeadsToTheFarm()
     {

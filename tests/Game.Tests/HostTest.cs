@@ -19,6 +19,12 @@ public abstract class HostTest : IDisposable
         Host.PersistentDataPath = m_DataPath;
     }
 
+    /// <summary>Runs frames at the start's pace (30 a second of the wall clock), where a job races the wall clock or the network.</summary>
+    protected static bool AtPace(Func<bool> condition, float timeoutSeconds)
+    {
+        return Host.RunUntil(() => { System.Threading.Thread.Sleep(33); return condition(); }, timeoutSeconds);
+    }
+
     public virtual void Dispose()
     {
         Host.Reset();

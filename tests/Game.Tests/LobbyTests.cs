@@ -173,9 +173,9 @@ public class LobbyTests : LoggedInTest
         Assert.True(Host.RunUntil(settled, 20f));
         Host.RunFor(0.3f);
         UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[1].m_ButtonComponent.onClick.Invoke();
-        Assert.True(Host.RunUntil(() => { System.Threading.Thread.Sleep(33); return At(LobbyStage.PhaseList.SelectTeamStory); }, 20f));
+        Assert.True(AtPace(() => At(LobbyStage.PhaseList.SelectTeamStory), 20f));
         Click(UI.m_UISelectTeamPanel, "StartButton");
-        Assert.True(Host.RunUntil(() => { System.Threading.Thread.Sleep(33); return StageManager.Instance.m_LobbyStage == null; }, 20f));
+        Assert.True(AtPace(() => StageManager.Instance.m_LobbyStage == null, 20f));
         NoErrors();
     }
 

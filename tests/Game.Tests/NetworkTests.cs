@@ -140,7 +140,7 @@ public class NetworkTests : HostTest
 
         // Proxy, version check, game server, login, then the parked request; the frames come at the
         // start's pace (30 a second of the wall clock), as the race with the receive thread runs there.
-        Assert.True(Host.RunUntil(() => { Thread.Sleep(33); return reply != null; }, 10f));
+        Assert.True(AtPace(() => reply != null, 10f));
         Assert.True(net.m_IsLoggedIn);
         Assert.Equal(m_Server.Find(Player.Instance.GetLoginToken()).User.account_sid, reply.user_attribute.account_sid);
         Assert.Equal(GameServer.StartGold, Player.Instance.gold);
@@ -162,7 +162,7 @@ public class NetworkTests : HostTest
                 {
                     // No answer: after the check's 20 seconds (of the wall clock) the timeout message;
                     // closing it goes back.
-                    Assert.True(Host.RunUntil(() => { Thread.Sleep(33); return Loading.m_MsgTextComponent.text == LanguageParser.GetText("ConnectFail01"); }, 30f));
+                    Assert.True(AtPace(() => Loading.m_MsgTextComponent.text == LanguageParser.GetText("ConnectFail01"), 30f));
                     Loading.HideMsg();
                 }
                 Assert.True(Host.RunUntil(() => Page != page, 5f));
