@@ -524,9 +524,13 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
         }
 
         // Only one packet is decoded per frame. A burst of N frames takes N frames to process.
-        if (m_PacketByteQueue.Count > 0)
+        // The receive thread fills the queue, so each side takes it under its lock.
+        lock (m_PacketByteQueue)
         {
-            m_DecodeInstance.SetupPacket(m_PacketByteQueue.Dequeue());
+            if (m_PacketByteQueue.Count > 0)
+            {
+                m_DecodeInstance.SetupPacket(m_PacketByteQueue.Dequeue());
+            }
         }
 		
         // Runs every frame once a stage change is complete, whether or not a packet arrived.
@@ -947,7 +951,7 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
                         // is. Anything else goes through the reassembly buffer.
                         if (_InData.Length - 2 == _ReceiveLen)
                         {
-                            m_PacketByteQueue.Enqueue(_InData);
+                            lock (m_PacketByteQueue) m_PacketByteQueue.Enqueue(_InData);
                         }
                         else
                         {
@@ -1007,7 +1011,7 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
                 byte[] _InData = new byte[_NowLen + 2];
                 Array.Copy(m_ByteBufferList.ToArray(), 0, _InData, 0, _NowLen + 2);
 
-                m_PacketByteQueue.Enqueue(_InData);
+                lock (m_PacketByteQueue) m_PacketByteQueue.Enqueue(_InData);
 
                 // The frame is copied out before the bytes are removed, so the queued array does
                 // not share storage with the buffer.
