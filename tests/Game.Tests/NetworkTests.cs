@@ -124,7 +124,8 @@ public class NetworkTests : HostTest
             Point(newer.Port);
             UIStartPage page = Page;
             SocketNetManager.Instance.ConnectToProxy(code => page.StartCoroutine("CheckVersion"));
-            Assert.True(Host.RunUntil(() => Loading.m_CheckMsgTextComponent.text == LanguageParser.GetText("ConnectFail03"), 5f));
+            // The proxy and the version check answer in real time, so the frames come at the start's pace.
+            Assert.True(AtPace(() => Loading.m_CheckMsgTextComponent.text == LanguageParser.GetText("ConnectFail03"), 5f));
             Host.RunFor(1f);
             Assert.False(SocketNetManager.Instance.connectToGameServer);
         }
