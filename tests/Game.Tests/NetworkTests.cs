@@ -52,10 +52,10 @@ public class NetworkTests : HostTest
             Point(((IPEndPoint)m_Listener.LocalEndpoint).Port);
         }
 
-        /// <summary>Runs frames until the client's next frame has come, and gives its packet id.</summary>
+        /// <summary>Runs frames at the start's pace until the client's next frame has come, and gives its packet id.</summary>
         public int Read()
         {
-            Assert.True(Host.RunUntil(() => m_Client.IsCompleted && m_Client.Result.Available >= 6, 5f));
+            Assert.True(AtPace(() => m_Client.IsCompleted && m_Client.Result.Available >= 6, 5f));
             byte[] head = new byte[6];
             m_Client.Result.GetStream().ReadExactly(head);
             m_Client.Result.GetStream().ReadExactly(new byte[(head[0] << 8 | head[1]) - 4]);
