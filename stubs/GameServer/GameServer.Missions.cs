@@ -1,7 +1,8 @@
 // The stand-in game server's missions: the mission list (3017, answered by 3018) and a claim (3019,
 // answered by 3020). Each account's missions follow from its own state: the daily login mission is
 // reached by the login of the day, the story mission by the stages the account has cleared. A claimed
-// mission leaves the list and its gold or emerald goes to the account.
+// mission leaves the list and its gold or emerald goes to the account, which the server then tells the
+// client of with the attribute update (1101), as no reply of the claim carries the attributes.
 using System.Collections.Generic;
 using System.Linq;
 using Packet;
@@ -54,6 +55,7 @@ public partial class GameServer
             {
                 MissionExecution ask = ProtoLoader.deserializeProtoObject<MissionExecution>(body);
                 var reply = new MissionExecutionRes { mission_id = ask.mission_id };
+                AttributeUnit changed = null;
                 lock (a)
                 {
                     mission m = Missions(a).FirstOrDefault(x => x.mission_id == ask.mission_id);
@@ -63,9 +65,11 @@ public partial class GameServer
                         if (m.mission_reward.reward_type == RewardGold) a.User.account_gold += m.mission_reward.reward_amount;
                         if (m.mission_reward.reward_type == RewardEmerald) a.User.account_emerald += m.mission_reward.reward_amount;
                         reply.status_code = (int)MsgCode.SUCCESS;
+                        changed = Attribute(a);
                     }
                 }
                 c.Send(3020, reply);
+                if (changed != null) c.Send(1101, new UpdateAttributeUnit { attribute_data = changed });
                 return true;
             }
         }

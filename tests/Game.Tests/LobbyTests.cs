@@ -87,6 +87,9 @@ public class LobbyTests : LoggedInTest
         Assert.True(Host.RunUntil(() => DataCenter.Instance.m_MissionList.Count == 1 && !claim.interactable, 10f));
         Assert.Equal(GameServer.StartGold + 100, account.User.account_gold);
         Assert.True(Host.RunUntil(() => Player.Instance.m_RemoteAttData.account_gold == GameServer.StartGold + 100, 10f));
+        // The server's attribute update (1101) brings the new gold to the main page's header.
+        Assert.True(Host.RunUntil(() => UI.m_UIMainPanel.m_GoldTextComponent.text == (GameServer.StartGold + 100).ToString(), 10f));
+        Assert.Equal(GameServer.StartEmerald.ToString(), UI.m_UIMainPanel.m_EmeraldTextComponent.text);
         NoErrors();
     }
 
