@@ -10,7 +10,7 @@ using Packet;
 public partial class GameServer
 {
     public const int ShopVersion = 1;
-    /// <summary>Hours a coin tree takes to bear again; gold of tree one and emerald of tree two per harvest.</summary>
+    /// <summary>Hours a coin tree takes to bear again; gold of tree one at rank 1 (each rank's own in Tariffs) and emerald of tree two per harvest.</summary>
     public const int TreeHours = 8, TreeGold = 500, TreeEmerald = 1;
     /// <summary>The status the client shows as a refusal (its text "StatusCode" + code).</summary>
     public const int Refused = 0;
@@ -258,7 +258,7 @@ public partial class GameServer
         long end = TreeEnd(a.User.farming_data, tree);
         if (end == 0 || end > TreeDate(DateTime.UtcNow.AddHours(8)))
             return new FarmingRes { status_code = Refused, field_code = field, next_end_date = end, attribute_data = Attribute(a) };
-        if (tree == UICoinTree.TreeID.one) a.User.account_gold += TreeGold;
+        if (tree == UICoinTree.TreeID.one) a.User.account_gold += Tariff(a).gold_farm;
         else a.User.account_emerald += TreeEmerald;
         SetTree(a, tree, DateTime.UtcNow.AddHours(TreeHours));
         return new FarmingRes { status_code = (int)MsgCode.SUCCESS, field_code = field, next_end_date = TreeEnd(a.User.farming_data, tree), attribute_data = Attribute(a) };

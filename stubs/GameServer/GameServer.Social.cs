@@ -9,7 +9,7 @@ using Packet;
 
 public partial class GameServer
 {
-    /// <summary>Gold gifts an account may send a day.</summary>
+    /// <summary>Gold gifts an account of rank 1 may send a day (each rank's own in Tariffs).</summary>
     public const int PresentLimit = 5;
     /// <summary>Friends whose invite an account may claim, and the emeralds each claim gives.</summary>
     public const int InviteLimit = 10;

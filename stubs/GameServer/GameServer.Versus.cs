@@ -4,8 +4,8 @@
 // stage (2301 start, 2303 clear) and the rooms found by location (2003 open, 2001 list, 2005 join,
 // 2007 leave, 2015 start), the network battle between the two of a room (each side's phase 2023, flip 2017,
 // attack 2019, round end 2025 and item 2027 answered to the sender and passed on to the other side; dice
-// 2029 and ratios 2033 drawn here and given to both sides alike) and its result (1013). Each reply is
-// computed from the request and the accounts' own state.
+// 2029 and ratios 2033 drawn here and given to both sides alike) and its result (1013, moving the rank
+// that a win's experience passes). Each reply is computed from the request and the accounts' own state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,10 +14,15 @@ using Packet;
 
 public partial class GameServer
 {
-    /// <summary>The quick-match ranks: rank r pays 100*r gold in tickets and plays 16 orbs.</summary>
+    /// <summary>
+    /// The quick-match ranks: rank r pays 100*r gold in tickets, plays 16 orbs, holds the battle experience
+    /// from (r-1)*100 to r*100-1, and lets the account send PresentLimit+r-1 gifts a day and harvest
+    /// TreeGold+100*(r-1) gold from its coin tree.
+    /// </summary>
     public static readonly TariffUnit[] Tariffs = Enumerable.Range(1, 5).Select(r => new TariffUnit
     {
         rank = r, bead_size = 16, tickets = 100 * r, lower_limit = (r - 1) * 100, upper_limit = r * 100 - 1,
+        friend_present = PresentLimit + r - 1, gold_farm = TreeGold + 100 * (r - 1),
     }).ToArray();
     /// <summary>The versus wins that open the bonus stage.</summary>
     public const int BonusWins = 3;
@@ -336,7 +341,8 @@ public partial class GameServer
 
     /// <summary>
     /// A quick match's result (1013), once per player of the room: a win (battle_status 2) brings back
-    /// twice the tickets paid and 10 battle experience, a loss nothing.
+    /// twice the tickets paid and 10 battle experience, a loss nothing. Experience past the rank's row moves
+    /// the account to the row that holds it (the last row keeps all above it), told in one rank-up message.
     /// </summary>
     void BattleResult(Client c, UpdateUserWorldScore ask)
     {
@@ -352,10 +358,24 @@ public partial class GameServer
                 rank.total_timers++;
                 if (ask.battle_status == 2)
                 {
+                    TariffUnit from = Tariff(c.Account);
                     rank.win_timers++;
                     rank.battle_experience += 10;
-                    user.account_gold += 2 * Tariff(c.Account).tickets;
+                    user.account_gold += 2 * from.tickets;
                     if (++user.bonus_stage_opening_info.player_win_times >= BonusWins) user.bonus_stage_opening_info.isOpenBonusStage = true;
+                    TariffUnit to = Tariffs.FirstOrDefault(t => rank.battle_experience <= t.upper_limit) ?? Tariffs[Tariffs.Length - 1];
+                    if (to.rank > from.rank)
+                    {
+                        rank.battle_rank = to.rank;
+                        user.present_limit = to.friend_present;
+                        // Type 1: more gifts a day and more gold from the coin tree, as UIRankUp reads it.
+                        reply.rank_up_message.Add(new RankUpMessage
+                        {
+                            status_code = (int)MsgCode.SUCCESS, origin_rank = from.rank, rank = to.rank, type = 1,
+                            oringin_friend_present = from.friend_present, friend_present = to.friend_present,
+                            origin_gold_tree_harvest_amount = from.gold_farm, gold_tree_harvest_amount = to.gold_farm, message_list = "",
+                        });
+                    }
                 }
             }
             reply.status_code = (int)MsgCode.SUCCESS;
