@@ -39,11 +39,16 @@ public class VersusTests : LoggedInTest
         s_NextTap = 0;  // the clock starts again with each test
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
         Host.RunFor(0.5f);
+        VersusFromMainPage();
+        return account;
+    }
+
+    static void VersusFromMainPage()
+    {
         LobbyTests.Tap(UIMainPageButton.PageList.Versus);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 20f));
         Click(UI.m_UISelectTeamPanel, "StartButton");
         Assert.True(Host.RunUntil(AtMatchMode, 20f));
-        return account;
     }
 
     void NoErrors() { Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors)); }
@@ -54,6 +59,39 @@ public class VersusTests : LoggedInTest
         LobbyStage lobby = Lobby;
         Assert.True(Host.RunUntil(() => StageManager.Instance.m_LobbyStage == null, 30f));
         Assert.Equal(stage, lobby.m_NextStage);
+    }
+
+    /// <summary>
+    /// From the match-mode page: a quick match that nobody else asks for, its tickets paid, played against
+    /// the AI to its end; the player's dice outroll the AI's for a win, and for a loss the AI's outroll the
+    /// player's, whose last health point is left. Then the result board has played its result (1013).
+    /// </summary>
+    UIResult PlayTheAI(GameServer.Account account, bool win)
+    {
+        int rank = account.User.standing_data.battle_rank, gold = account.User.account_gold;
+        Click(UI.m_UINetworkMatchPanel, "QuickButton");
+        Assert.True(Host.RunUntil(() => SocketNetManager.Instance.IsGameHost, 10f));
+        // Nobody else asks: after the search time the AI's team is asked for, and the match starts.
+        Assert.True(Host.RunUntil(InRoom, 40f));
+        SocketNetManager net = SocketNetManager.Instance;
+        Assert.True(net.m_EnemyIsAI);
+        Assert.True(net.IsQuickBattle);
+        Assert.Equal(1, net.m_StartOrder);
+        Assert.NotEqual(0, net.m_EnemyTeam.captain);
+        Assert.Equal(gold - GameServer.Tariffs[rank - 1].tickets, account.User.account_gold);
+        Assert.Equal(account.User.account_gold, Player.Instance.m_RemoteData.account_gold);
+        EndsIn(StageManager.StageList.VersusStage);
+
+        Assert.True(Host.RunUntil(() => InBattle(StagePhaseList.CameraZoomIn), 60f));
+        int[] high = { 5, 5, 5, 5, 5, 5 }, low = { 2, 2, 2, 2, 2, 2 };
+        Data.GetPlayer().m_DicePoint = win ? high : low;
+        Data.GetEnemy().m_DicePoint = win ? low : high;
+        if (!win) Data.GetPlayer().m_CurrentHealthPoint = 1;
+        Assert.True(Play(null, () => InBattle(StagePhaseList.GameOver), 900f));
+        Assert.Equal(win, !Data.GetPlayer().IsDead);
+        UIResult result = UIManager.Instance.m_UIBattle.m_UIResult;
+        Assert.True(Host.RunUntil(() => result.IsResultPlayEnd() || result.m_RankUp.m_WindowAnimator.GetBool("InOut"), 60f));
+        return result;
     }
 
     [Fact]
@@ -68,33 +106,76 @@ public class VersusTests : LoggedInTest
         // Its last win before the bonus stage opens.
         account.User.bonus_stage_opening_info.player_win_times = GameServer.BonusWins - 1;
 
-        Click(UI.m_UINetworkMatchPanel, "QuickButton");
-        Assert.True(Host.RunUntil(() => SocketNetManager.Instance.IsGameHost, 10f));
-        // Nobody else asks: after the search time the AI's team is asked for, and the match starts.
-        Assert.True(Host.RunUntil(InRoom, 40f));
-        SocketNetManager net = SocketNetManager.Instance;
-        Assert.True(net.m_EnemyIsAI);
-        Assert.True(net.IsQuickBattle);
-        Assert.Equal(1, net.m_StartOrder);
-        Assert.NotEqual(0, net.m_EnemyTeam.captain);
-        Assert.Equal(GameServer.StartGold - GameServer.Tariffs[rank - 1].tickets, account.User.account_gold);
-        Assert.Equal(account.User.account_gold, Player.Instance.m_RemoteData.account_gold);
-        EndsIn(StageManager.StageList.VersusStage);
-
-        // The player's dice outroll the AI's: the match is won, its result (1013) recorded and paid.
-        Assert.True(Host.RunUntil(() => InBattle(StagePhaseList.CameraZoomIn), 60f));
-        Data.GetPlayer().m_DicePoint = new[] { 5, 5, 5, 5, 5, 5 };
-        Data.GetEnemy().m_DicePoint = new[] { 2, 2, 2, 2, 2, 2 };
-        Assert.True(Play(null, () => InBattle(StagePhaseList.GameOver), 900f));
-        int gold = account.User.account_gold;
-        UIResult result = UIManager.Instance.m_UIBattle.m_UIResult;
-        Assert.True(Host.RunUntil(() => result.IsResultPlayEnd(), 60f));
+        // The match is won, its result (1013) recorded and paid.
+        int gold = account.User.account_gold - GameServer.Tariffs[rank - 1].tickets;
+        UIResult result = PlayTheAI(account, true);
+        Assert.True(result.IsResultPlayEnd());
         Assert.Equal(1, account.User.standing_data.win_timers);
         Assert.Equal(gold + 2 * GameServer.Tariffs[rank - 1].tickets, account.User.account_gold);
         Assert.Equal("+10", result.m_VersusAddPointText.text);
         Assert.Equal("50/100", result.m_VersusPointText.text);
         Assert.True(Host.RunUntil(() => { Host.Click(); return At(LobbyStage.PhaseList.SelectTeam); }, 60f));
         Assert.True(account.User.bonus_stage_opening_info.isOpenBonusStage && Player.Instance.m_isOpenBonusStage);
+        NoErrors();
+    }
+
+    [Fact]
+    public void AWinPastTheRanksEndOpensTheRankUpWindowAndMovesTheRank()
+    {
+        GameServer.Account account = ToMatchMode();
+        // A player of rank 1, 5 points below the 100 where rank 2 begins.
+        account.User.standing_data.battle_experience = 95;
+        UIResult result = PlayTheAI(account, true);
+
+        // The board waits on the rank-up window: 1 -> 2, a rank more, more gifts a day and more gold from the coin tree.
+        UIRankUp window = result.m_RankUp;
+        Assert.False(result.IsResultPlayEnd());
+        Assert.True(window.m_WindowAnimator.GetBool("InOut"));
+        Assert.Equal("1", window.m_OldRankText.text);
+        Assert.Equal("2", window.m_NewRankText.text);
+        Dictionary<string, string> texts = LanguageParser.LoadLangXML("/Other/X00003.xml");
+        UIRankUpMessageBar[] bars = window.m_MessageGridTransform.GetComponentsInChildren<UIRankUpMessageBar>();
+        Assert.Equal(new[] { texts["Message_1300007"] + "1", texts["Message_1300004"], texts["Message_1300003"] }, bars.Select(b => b.m_MessageText.text));
+        TariffUnit one = GameServer.Tariffs[0], two = GameServer.Tariffs[1];
+        Assert.Equal(new[] { one.friend_present.ToString(), two.friend_present.ToString() }, new[] { bars[1].m_OldValueText.text, bars[1].m_NewValueText.text });
+        Assert.Equal(new[] { one.gold_farm.ToString(), two.gold_farm.ToString() }, new[] { bars[2].m_OldValueText.text, bars[2].m_NewValueText.text });
+
+        // A tap closes it: the board reads rank 2 with the 5 points above its 100, and goes on to the team select.
+        Host.Click();
+        Assert.True(Host.RunUntil(() => result.IsResultPlayEnd(), 60f));
+        Assert.False(window.m_WindowAnimator.GetBool("InOut"));
+        Assert.Equal("2", result.m_VersusRankText.text);
+        Assert.Equal("5/100", result.m_VersusPointText.text);
+        Assert.True(Host.RunUntil(() => { Host.Click(); return At(LobbyStage.PhaseList.SelectTeam); }, 60f));
+        Assert.Equal(2, account.User.standing_data.battle_rank);
+        Assert.Equal(two.friend_present, account.User.present_limit);
+        Assert.Equal(2, Player.Instance.m_RemoteAttData.battle_rank);
+        Assert.Equal(two.friend_present, Player.Instance.m_RemoteAttData.present_limit);
+
+        // The main page reads rank 2, and the next match asks rank 2's tickets.
+        Host.RunFor(1f);
+        Host.PressKey(KeyCode.Escape);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
+        Assert.Equal("2", UI.m_UIMainPanel.m_PlayerRankTextComponent.text);
+        VersusFromMainPage();
+        Assert.Equal(two.tickets.ToString(), UI.m_UINetworkMatchPanel.m_BetCountTextComponent.text);
+        NoErrors();
+    }
+
+    [Fact]
+    public void ALossAtTheRanksEndMovesNothing()
+    {
+        GameServer.Account account = ToMatchMode();
+        account.User.standing_data.battle_experience = 95;
+        UIResult result = PlayTheAI(account, false);
+        Assert.True(result.IsResultPlayEnd());
+        Assert.Empty(result.m_RankUp.m_MessageGridTransform.GetComponentsInChildren<UIRankUpMessageBar>());
+        Assert.True(Host.RunUntil(() => { Host.Click(); return At(LobbyStage.PhaseList.SelectTeam); }, 60f));
+        Assert.Equal(1, account.User.standing_data.total_timers);
+        Assert.Equal(95, account.User.standing_data.battle_experience);
+        Assert.Equal(1, account.User.standing_data.battle_rank);
+        Assert.Equal(GameServer.PresentLimit, account.User.present_limit);
+        Assert.Equal(1, Player.Instance.m_RemoteAttData.battle_rank);
         NoErrors();
     }
 
