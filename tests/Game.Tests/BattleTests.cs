@@ -26,7 +26,7 @@ public class BattleTests : LoggedInTest
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.BrowseMap) && !UI.m_UIMapPanel.IsInStroyAnim(), 20f));
         UI.m_UIMapPanel.m_UIWorldRoot.m_StageButtonAry[button].m_ButtonComponent.onClick.Invoke();
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeamStory), 20f));
-        Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
+        LobbyTests.Click(UI.m_UISelectTeamPanel, "StartButton");
         Assert.True(Host.RunUntil(() => StageManager.Instance.m_BattleStage != null, 20f));
         return StageManager.Instance.m_BattleStage;
     }
@@ -249,7 +249,7 @@ public class BattleTests : LoggedInTest
         Host.RunFor(0.5f);
         LobbyTests.Tap(UIMainPageButton.PageList.Versus);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 20f));
-        Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
+        LobbyTests.Click(UI.m_UISelectTeamPanel, "StartButton");
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectMatchMode) && UI.m_UINetworkMatchPanel.gameObject.activeInHierarchy, 20f));
         m_Account.User.bonus_stage_opening_info.isOpenBonusStage = true;
         UI.m_UINetworkMatchPanel.gameObject.SetActive(false);
@@ -286,7 +286,7 @@ public class BattleTests : LoggedInTest
         Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectTeam), 60f));
         // The start's reply (2302) told the client the stage closed: the match page offers the versus modes again.
-        Array.Find(UI.m_UISelectTeamPanel.GetComponentsInChildren<Button>(), b => b.name == "StartButton").onClick.Invoke();
+        LobbyTests.Click(UI.m_UISelectTeamPanel, "StartButton");
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.SelectMatchMode) && UI.m_UINetworkMatchPanel.gameObject.activeInHierarchy, 20f));
         Assert.False(UI.m_UINetworkMatchPanel.m_BonusButtonObj.activeSelf);
     }

@@ -182,7 +182,8 @@ public class LobbyTests : LoggedInTest
         NoErrors();
     }
 
-    static void Click(Component panel, string name)
+    /// <summary>A click of the panel's button of that name.</summary>
+    internal static void Click(Component panel, string name)
     {
         Array.Find(panel.GetComponentsInChildren<Button>(), b => b.name == name).onClick.Invoke();
     }

@@ -135,7 +135,7 @@ public class ShopTests : LoggedInTest
         UIManager.Instance.m_UILoading.m_PurchaseMsgGoldButtonComponent.onClick.Invoke();
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.GachaShowEndA), 20f));
         // The result window's close ends the show and brings the gacha page back.
-        Array.Find(UI.m_UIGetMultipleCharacterWindow.GetComponentsInChildren<UnityEngine.UI.Button>(), b => b.name == "Close").onClick.Invoke();
+        LobbyTests.Click(UI.m_UIGetMultipleCharacterWindow, "Close");
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Gacha), 20f));
         back();
         NoErrors();
@@ -207,7 +207,7 @@ public class ShopTests : LoggedInTest
         // The team editor loads an icon for each owned item; the shop's dice opens its preview in the window layer.
         LobbyTests.Tap(UIMainPageButton.PageList.Team);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.TeamEdit), 20f));
-        Array.Find(UI.m_UITeamEditPanel.GetComponentsInChildren<UnityEngine.UI.Button>(), b => b.name == "QuitButton").onClick.Invoke();
+        LobbyTests.Click(UI.m_UITeamEditPanel, "QuitButton");
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
         OpenShopAt(2).CheckPurchaseProduct();
         Assert.Equal(LanguageParser.GetDiceData("D00002")[0], UI.windowTransform.GetComponentInChildren<UIProductPreviewWindow>().productNameTextComponent.text);
@@ -234,11 +234,10 @@ public class ShopTests : LoggedInTest
     {
         GameServer.Account account = ToMainMenu(a => m_Server.SendMail(a, " ", (int)ItemType.Gold, 200));
         UILoading loading = UIManager.Instance.m_UILoading;
-        Func<Component, string, UnityEngine.UI.Button> button = (c, name) => Array.Find(c.GetComponentsInChildren<UnityEngine.UI.Button>(), b => b.name == name);
         // A mail row's receive button claims it.
         LobbyTests.Tap(UIMainPageButton.PageList.Mail);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Mail), 20f));
-        button(UI.m_UIMailWindow, "Receive").onClick.Invoke();
+        LobbyTests.Click(UI.m_UIMailWindow, "Receive");
         Assert.True(Host.RunUntil(() => account.Mail.Count == 0, 10f));
         UI.m_UIMailWindow.GoToMainMenu();
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
@@ -246,13 +245,13 @@ public class ShopTests : LoggedInTest
 
         // A machine's one and ten draw buttons ask for their price; its info button opens the info window.
         UIGacha gacha = OpenGacha(200001);
-        button(gacha, "One").onClick.Invoke();
+        LobbyTests.Click(gacha, "One");
         Assert.Equal("300", loading.m_PurchaseMsgGoldButtonTextComponent.text);
         loading.HidePurchaseMsg();
-        button(gacha, "Ten").onClick.Invoke();
+        LobbyTests.Click(gacha, "Ten");
         Assert.Equal("3000", loading.m_PurchaseMsgGoldButtonTextComponent.text);
         loading.HidePurchaseMsg();
-        button(gacha, "Info").onClick.Invoke();
+        LobbyTests.Click(gacha, "Info");
         Assert.NotNull(UI.windowTransform.GetComponentInChildren<UINoticeWindow>());
         UI.m_UIGachaPanel.GachaPanelEnd();
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 20f));
