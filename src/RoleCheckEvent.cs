@@ -38,8 +38,12 @@ public class RoleCheckEvent : MonoBehaviour
         int key = m_Key;
         if (key >= 0)
             MonoSingleton<ModelManager>.Instance.m_RoleCheckList[key].isAtkFlag = true;
-        else if (m_Check)
-            m_Check.m_isAtkTrigger = true;
+        else
+        {
+            EffectCheckMode check = m_Check;
+            if (check)
+                check.m_isAtkTrigger = true;
+        }
     }
 
     public void SetHitFlag()
@@ -47,8 +51,9 @@ public class RoleCheckEvent : MonoBehaviour
         int key = m_Key;
         if (key < 0)
         {
-            if (m_Check)
-                m_Check.m_isHitTrigger = true;
+            EffectCheckMode check = m_Check;
+            if (check)
+                check.m_isHitTrigger = true;
             return;
         }
         MonoSingleton<ModelManager>.Instance.m_RoleCheckList[key].isHitFlag = true;
