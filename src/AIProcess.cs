@@ -192,7 +192,10 @@ public class AIProcess : MonoBehaviour {
 		case ItemKind.Dice:
 			// For example, 7 covered orbs and 4 AP leaves a gap of 3, so the dice is used. Dice
 			// are never used with 8 or more covered orbs.
-			if ( !player_1p.m_isItemUsed && coverCnt < 8 && coverCnt > enemyAP && (coverCnt - enemyAP) <= 4 && !m_isUseItem)
+			if ( !player_1p.m_isItemUsed && coverCnt < 8 && coverCnt > enemyAP && (coverCnt - enemyAP) <= 4 && !m_isUseItem
+				 && !( m_StageManager.m_StageData.GetStagePlayKind() == StagePlayKind.ExtremePower
+					 || (m_StageManager.m_isVersus && m_StageManager.IsLostConnect() && !MonoSingleton<SocketNetManager>.Instance.m_EnemyIsAI)
+					 || m_isVeryEasy ) )
 			{
 				// 残りオーブとAPの差が小さい時にサイコロを使う★
 				RequestDice();
