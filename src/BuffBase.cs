@@ -163,6 +163,11 @@ public class BuffBase : MonoBehaviour
 
         CancelInvoke("DelayDisable");
 
+        if (_buffEffectCache != null)
+        {
+            GameObject.Destroy(_buffEffectCache);
+        }
+
         foreach (GameObject effect in _effectDict.Values)
         {
             GameObject.Destroy(effect);
@@ -217,6 +222,10 @@ public class BuffBase : MonoBehaviour
     {
         Deactive(skill);
         _dataDict.Remove(skill);
+        if (_setting != null && _setting.skill == skill && _dataDict.Count > 0)
+        {
+            _setting = _dataDict.Values.Last();
+        }
 
         // Disables the buff once its last setting has been removed.
         DelayEnableCheck();
