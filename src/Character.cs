@@ -356,9 +356,9 @@ public class Character : MonoBehaviour
     {
         foreach (SkillBase Q in m_LastSkillAry)
         {
-            // The type match is exact, so subclasses are not reset. Slots are not tested here, so
-            // every slot must hold a skill.
-            if (Q.GetType() == typeof(SkillLandmine))
+            // The type match is exact, so subclasses are not reset. The bool test skips empty
+            // slots.
+            if ((bool)Q && Q.GetType() == typeof(SkillLandmine))
             {
                 Q.Reset();
             }
