@@ -13,6 +13,8 @@ public class CheckPatchStage : MonoBehaviour
 
     private void OnEnable()
     {
+        if (_loadingPage == null)
+            _loadingPage = (LoadingPage)FindObjectOfType(typeof(LoadingPage));
         Animator anim = _loadingPage.GetComponent<Animator>();
         anim.SetBool("InOut", true);
         StartCoroutine(CheckPatch(() => {
