@@ -11,7 +11,7 @@ public class DebugTool
 
     /// <summary>
     /// Runs fun directly unless enableTryCatch is set. With it set, an exception is caught, its
-    /// frames are read and finishEvent is invoked. A null fun does nothing.
+    /// message and frames are logged as an error and finishEvent is invoked. A null fun does nothing.
     /// </summary>
     public static void TryCatch(Action fun, Action finishEvent = null)
     {
@@ -42,6 +42,8 @@ public class DebugTool
                     LogData.AppendFormat(" File={0} , Line={1} , Method={2}\n",
                         frame.GetFileName(), frame.GetFileLineNumber(), frame.GetMethod());
                 }
+
+                Debug.LogError(LogData.ToString());
 
                 if (finishEvent != null)
                     finishEvent();
