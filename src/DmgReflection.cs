@@ -19,7 +19,7 @@ public class DmgReflection : BuffBase
             {
                 _reflectEffectCache = GameObject.Instantiate(_setting.effects[1]);
                 _reflectEffectCache.gameObject.transform.SetParent(_modelCache.transform);
-                _reflectEffectCache.gameObject.transform.position = Vector3.zero;
+                _reflectEffectCache.gameObject.transform.localPosition = Vector3.zero;
                 _reflectEffectCache.gameObject.transform.localRotation = Quaternion.AngleAxis(-90, Vector3.up);
             }
 
