@@ -304,11 +304,13 @@ public class EffectProcess : MonoBehaviour
 	public void ReleaseAllEffecct()
 	{
 		m_LoadCompleteCount = 0;
+		m_LoadCount = 0;
 		foreach(EffectContain effcontain in m_EffectList)
 		{
 			Destroy(effcontain.effectObj);
 		}
 		m_EffectList.Clear ();
+		m_EffectCheckList.Clear ();
 
 		Destroy (m_EffectPool);
 	}
