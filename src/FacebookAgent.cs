@@ -104,13 +104,12 @@ public class FacebookAgent : MonoBehaviour
 		{ InitialFacebook( LoginIniReaction ) ; }
 	}
 	/// <summary>
-	/// Retries only when a callback is waiting; with no callback a successful init does not start
-	/// the login.
+	/// Retries the login after a successful init, with or without a waiting callback.
 	/// </summary>
 	private void LoginIniReaction( bool _IsSuccess )
 	{
 		if ( _IsSuccess == true )
-		{ if ( LoginReaction != null ){ LoginFacebook( LoginReaction ) ; } }
+		{ LoginFacebook( LoginReaction ) ; }
 		else
 		{ if ( LoginReaction != null ){ LoginReaction.Invoke( false ); LoginReaction = null ; } }
 	}
