@@ -43,8 +43,9 @@ public class GameObjectPool : MonoBehaviour
         // queue is never left empty.
         if (isGrow && pooledObjects.Count == 0)
         {
-            // The spare is not deactivated here, unlike the initial objects.
+            // The spare starts inactive, like the initial objects.
             GameObject newObj = Instantiate(pooledObject);
+            newObj.SetActive(false);
             pooledObjects.Enqueue(newObj);
             Debug.Log("add new gameobject for gameObject pool, size:" + pooledObjects.Count);
         }
