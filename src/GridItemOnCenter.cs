@@ -50,7 +50,7 @@ public class GridItemOnCenter : MonoBehaviour, IEventSystemHandler, IBeginDragHa
             // Children are collected once; items added later are not snapped to.
             for (int i = 0; i < _grid.transform.childCount; i++)
             {
-                if (!_grid.activeSelf)
+                if (!_grid.transform.GetChild(i).gameObject.activeSelf)
                     continue;
 
                 _gridItems.Add( _grid.transform.GetChild(i).transform as RectTransform );
