@@ -85,7 +85,7 @@ public class IDConverter
             case 'R':
                 return 0;
             case 'S':
-                return GetStageNumericID(_StringID);
+                return GetStageNumericID(_StringID.Substring(1));
             case 'T':
                 return 0;
             default:
