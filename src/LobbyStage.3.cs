@@ -20,7 +20,7 @@ public partial class LobbyStage : MonoBehaviour
 
         // The cover starts at the world origin and the transparent cover is turned on so that taps
         // on the lobby are blocked until the tutorial reaches its first step; it is switched off
-        // again only at the very end.
+        // again at the very end, or at the early exit when no monster fits.
         m_UILobby.m_UITeachPanel.m_CoverObject.transform.position = Vector3.zero;
         m_UILobby.m_UITeachPanel.m_CoverTransparentObject.SetActive(true);
 
@@ -98,8 +98,13 @@ public partial class LobbyStage : MonoBehaviour
             }
         }
 
-        // If no monster fits, m_TutorialGachaCharacter stays 0 and the GetCharacterParam call at
-        // line 192 returns null, so the tutorial depends on at least one fitting monster existing.
+        // If no monster fits, m_TutorialGachaCharacter stays 0 and the tutorial cannot run, so the
+        // transparent cover is turned off and the coroutine ends here.
+        if (Player.Instance.m_TutorialGachaCharacter == 0)
+        {
+            m_UILobby.m_UITeachPanel.m_CoverTransparentObject.SetActive(false);
+            yield break;
+        }
         yield return new WaitForSeconds(1f);
 
         // Side cover over the left part of the panel for the intro message; scale 2.2 by 3 widens
@@ -838,8 +843,8 @@ public partial class LobbyStage : MonoBehaviour
         m_UILobby.m_UITeachPanel.m_CoverAnimator.SetBool("CoverAll", false);
         m_UILobby.m_UITeachPanel.m_KeyManSkipAnimator.SetBool("InOut", false);
         m_UILobby.m_UITeachPanel.m_KeyManInOutAnimator.SetBool("InOut", false);
-        // Turning off the transparent cover gives lobby input back to the player; no earlier step
-        // turns it off, so leaving the coroutine early would keep the lobby blocked.
+        // Turning off the transparent cover gives lobby input back to the player; only the early
+        // exit taken when no monster fits also turns it off.
         m_UILobby.m_UITeachPanel.m_CoverTransparentObject.SetActive(false);
     }
     #endregion TEACH
