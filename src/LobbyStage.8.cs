@@ -129,10 +129,15 @@ public partial class LobbyStage : MonoBehaviour
                 if (IsInvoking("RequestRankTimeoutAction"))
                 {
                     CancelInvoke("RequestRankTimeoutAction");
-                    // Only status 1 retries; any other status leaves the loading mask until the
-                    // timer, already cancelled here, no longer hides it.
+                    // Only status 1 retries; any other status hides the loading mask and shows
+                    // the failure message.
                     if (res.status_code == 1)
                         ChangePhaseToRankFromMainMenu();
+                    else
+                    {
+                        m_UILoading.HideSmallLoading();
+                        m_UILoading.ShowMsg(LanguageParser.GetText("ConnectFail01"), false);
+                    }
                 }
             });
         }
