@@ -16,7 +16,7 @@ public class Mist : MonoBehaviour
     private List<PlayerCharacter> _actors = new List<PlayerCharacter>();
 
     /// <summary>
-    /// The instance is not parented, so localPosition zero is a world position.
+    /// The instance is not parented, so it is placed at the mist's world position.
     /// </summary>
     private GameObject _effectMist
     {
@@ -33,7 +33,7 @@ public class Mist : MonoBehaviour
             }
 
             _effectMistCache = GameObject.Instantiate(_effectMistPrefab) as GameObject;
-            _effectMistCache.transform.localPosition = Vector3.zero;
+            _effectMistCache.transform.position = transform.position;
             _effectMistCache.transform.rotation = Quaternion.identity;
             return _effectMistCache;
         }
@@ -54,7 +54,7 @@ public class Mist : MonoBehaviour
             }
 
             _effectFadeMistCache = GameObject.Instantiate(_effectFadeMistPrefab) as GameObject;
-            _effectFadeMistCache.transform.localPosition = Vector3.zero;
+            _effectFadeMistCache.transform.position = transform.position;
             _effectFadeMistCache.transform.rotation = Quaternion.identity;
             return _effectFadeMistCache;
         }
