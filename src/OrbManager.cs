@@ -110,16 +110,24 @@ public class OrbManager : MonoBehaviour
         StageBonus stageBonusData = st.StageList[stagenum - 1].PlayBonus;
 
 
+        int orbIdx = 0;
         for (int i = 0; i < StData.m_GetBonusInfo.Length; i++)
         {
-            m_OrbAry[i * 2].m_BonusID = i;
-            m_OrbAry[i * 2 + 1].m_BonusID = i;
-
-            if (StData.m_GetBonusInfo[i].type == BonusType.Dead)
+            CBonusStageInfo bonus = StData.m_GetBonusInfo[i];
+            string code = bonus.type == BonusType.Item ? bonus.content.Substring(1, 2) : "";
+            bool created = bonus.type == BonusType.MoneyBig || bonus.type == BonusType.Diamond
+                || code == "02" || code == "04" || code == "05" || code == "09";
+            if (!created)
             {
-                m_OrbAry[i * 2].m_BonusID = -1;
-                m_OrbAry[i * 2 + 1].m_BonusID = -1;
+                continue;
             }
+            m_OrbAry[orbIdx].m_BonusID = i;
+            m_OrbAry[orbIdx + 1].m_BonusID = i;
+            orbIdx += 2;
+        }
+        for (int i = orbIdx; i < m_OrbAry.Length; i++)
+        {
+            m_OrbAry[i].m_BonusID = -1;
         }       
 
         for (int i = 0; i < m_OrbAry.Length; i++)
