@@ -7,6 +7,7 @@ public class OutLog : MonoBehaviour
     StreamWriter _debugWriter;
     List<string> _lines = new List<string>();
     bool _receiveMessage;
+    bool _handlingLog;
     public string assignFileName = string.Empty;
     public bool display;
     public bool enableTryCatch;
@@ -60,12 +61,19 @@ public class OutLog : MonoBehaviour
 
     void HandleLog(string logString, string stackTrace, LogType type)
     {
-        Log(logString, 0, true);
-        // Errors and exceptions also forward their stack trace as a warning.
-        if (type == LogType.Error)
-            Log(stackTrace, 1, true);
-        else if (type == LogType.Exception)
-            Log(stackTrace, 2, true);
+        if (_handlingLog)
+            return;
+        _handlingLog = true;
+        try {
+            Log(logString, 0, true);
+            // Errors and exceptions also forward their stack trace as a warning.
+            if (type == LogType.Error)
+                Log(stackTrace, 1, true);
+            else if (type == LogType.Exception)
+                Log(stackTrace, 2, true);
+        } finally {
+            _handlingLog = false;
+        }
     }
 
     /// <param name="fun">Fun.</param>
