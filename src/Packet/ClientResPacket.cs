@@ -163,8 +163,6 @@ namespace Packet
             if (resultEvent != null)
             {
                 AskServerMaintenanceRespons.resultEvent -= resultEvent;
-                // The handler stays on the static event after the reply arrives, so it also runs
-                // for later replies until Reset is called.
                 AskServerMaintenanceRespons.resultEvent += resultEvent;
             }
 
@@ -187,8 +185,8 @@ namespace Packet
         private readonly global::System.Collections.Generic.List<MaintenanceShutdow> _maintenance_shutdow = new global::System.Collections.Generic.List<MaintenanceShutdow>();
 
         /// <summary>
-        /// The event is static and shared across all instances. Unlike the login reply, this class
-        /// has no one-shot event.
+        /// The event is static and shared across all instances. Its handlers are taken off when a
+        /// reply arrives, so each runs for one reply only.
         /// </summary>
         public static event Action<AskServerMaintenanceRespons> resultEvent;
 
@@ -222,9 +220,11 @@ namespace Packet
         /// </summary>
         public void Exec()
         {
-            if (resultEvent != null)
+            Action<AskServerMaintenanceRespons> handlers = resultEvent;
+            resultEvent = null;
+            if (handlers != null)
             {
-                resultEvent(this);
+                handlers(this);
             }
         }
 
