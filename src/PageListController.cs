@@ -41,10 +41,12 @@ public class PageListController : MonoBehaviour {
             formerPos = pos;
             return;
         }
+        float deltaY = formerPos.y - pos.y;
+        formerPos = pos;
         // Near the bottom (y below 0.1) a downward scroll shows the page; elsewhere an upward
         // scroll hides it.
         if (pos.y < 0.1f) {
-            if (formerPos.y - pos.y > 0) {
+            if (deltaY > 0) {
                 // The flag stops a new slide starting each frame while already moving the same
                 // way.
                 if (isShowingUp)
@@ -54,7 +56,7 @@ public class PageListController : MonoBehaviour {
             }
         }
         else {
-            if (formerPos.y - pos.y < 0) {
+            if (deltaY < 0) {
                 if (!isShowingUp)
                     return;
                 isShowingUp = false;
