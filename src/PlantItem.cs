@@ -372,9 +372,10 @@ public class PlantItem : MonoBehaviour {
     }
 
     public void RefreshPos(Vector2 pos) {
-        // The point is taken into camera space, not screen space, and placed directly as a world
-        // position; the parent's Z keeps it on the UI layer.
-        Vector3 rPos = _camera.worldToCameraMatrix.MultiplyPoint(_targetTree.seedSeat.gameObject.transform.position);
+        // The point is taken into screen space, then back into world space through the UI camera;
+        // the parent's Z keeps it on the UI layer.
+        Vector3 screenPos = _camera.WorldToScreenPoint(_targetTree.seedSeat.gameObject.transform.position);
+        Vector3 rPos = _UICamera.ScreenToWorldPoint(screenPos);
         transform.position = new Vector3(rPos.x, rPos.y, transform.parent.position.z);
     }
 
