@@ -16,9 +16,9 @@ public class ProjectPosFrom3D : MonoBehaviour {
 	}
     
     public void RefreshPos(Vector2 pos) {
-        // Uses the camera's view matrix, so the result is in camera space, not pixels; the own Z
+        // Projects through the camera, so the result is in screen pixels; the own Z
         // is kept for draw order.
-        Vector3 rPos = _camera.worldToCameraMatrix.MultiplyPoint(_targetTransform.position);
+        Vector3 rPos = _camera.WorldToScreenPoint(_targetTransform.position);
         _transform.position = new Vector3(rPos.x, rPos.y, _transform.position.z);
     }
 }
