@@ -16,8 +16,7 @@ public class RankStage : MonoBehaviour
     public Animator m_UIChangePageAnimator;
 
     /// <summary>
-    /// Awake sets this to false, so the trigger block in Update never runs unless something else
-    /// sets it to true.
+    /// Awake sets this to true, and Update clears it once the enter triggers have been set.
     /// </summary>
     bool IsFirstTime = true;
     private void Awake()
@@ -31,7 +30,7 @@ public class RankStage : MonoBehaviour
         m_DataCenter = DataCenter.Instance;
         m_SocketNetManager = SocketNetManager.Instance;
 
-        IsFirstTime = false;
+        IsFirstTime = true;
     }
 
     private void Start()
@@ -51,10 +50,11 @@ public class RankStage : MonoBehaviour
             Debug.LogError("loading finished");
             if (IsFirstTime)
             {
-                // If the flag were true, these triggers would be set every frame while loading
+                // The flag is cleared here so these triggers are set only once while loading
                 // stays complete.
                 m_UIChangePageAnimator.SetTrigger("In_Ranking");
                 m_SceneChangePageAnimator.SetTrigger("In_Rank");
+                IsFirstTime = false;
             }
         }
     }
