@@ -466,9 +466,10 @@ public class ResourceManager : MonoSingleton<ResourceManager>
                 return null;
             }
 
-            if (type != null)
+            GameObject assetObj = asset as GameObject;
+            if (type != null && assetObj != null && (typeof(Component).IsAssignableFrom(type) || type.IsInterface))
             {
-                return (asset as GameObject).GetComponent(type);
+                return assetObj.GetComponent(type);
             }
 
             return asset;
@@ -749,7 +750,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 
             Object asset = req.asset;
 
-            if (assetType != null && obj != null)
+            if (assetType != null && obj != null && (typeof(Component).IsAssignableFrom(assetType) || assetType.IsInterface))
             {
                 asset = obj.GetComponent(assetType);
             }
@@ -801,7 +802,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 
             Object asset = req.asset;
 
-            if (assetType != null && obj != null)
+            if (assetType != null && obj != null && (typeof(Component).IsAssignableFrom(assetType) || assetType.IsInterface))
             {
                 asset = obj.GetComponent(assetType);
             }
@@ -1154,6 +1155,11 @@ public class ResourceManager : MonoSingleton<ResourceManager>
         if (!System.IO.File.Exists(file))
         {
             Log("無法讀取AssetBundle , 路徑不存在! " + file, 1);
+            _state |= STATE.Failed;
+            if (finish != null)
+            {
+                finish(_state);
+            }
             return;
         }
 
