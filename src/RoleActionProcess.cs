@@ -29,8 +29,8 @@ public class RoleActionProcess : MonoBehaviour
 
 	public Vector3 GetRolePosition(int idx)
 	{
-		// Models are indexed with player characters first, then enemy characters. The enemy's
-		// first model sits at the player's OwnedCharacter count.
+		// Models are keyed with player characters first, from 0, then enemy characters, from 5
+		// (ModelManager).
 		Vector3 attackerPos = MonoSingleton<ModelManager>.Instance.m_CharacterModelList[idx].transform.position;
 		return attackerPos;
 	}
@@ -49,8 +49,7 @@ public class RoleActionProcess : MonoBehaviour
 
 	public Vector3 GetEnemyPosition(PlayerCharacter player)
 	{
-		// Model 5 is used as the enemy lead, so this assumes the player side holds five
-		// characters.
+		// Model 5 is the enemy lead: enemy models are keyed 5+order (ModelManager).
 		int idx = 5;
 		Vector3 attackerPos = MonoSingleton<ModelManager>.Instance.m_CharacterModelList[idx].transform.position;
 		if (player.m_isEnemy)
@@ -118,8 +117,11 @@ public class RoleActionProcess : MonoBehaviour
 			idx = 5;
 		}
 
-		MonoSingleton<AudioManager>.Instance.BGMBattleVolumeSub ();
-		MonoSingleton<AudioManager>.Instance.PlayLastMusic (3);
+		if(MonoSingleton<StageManager>.Instance.m_StageData.GetStagePlayKind () != StagePlayKind.Bonus2)
+		{
+			MonoSingleton<AudioManager>.Instance.BGMBattleVolumeSub ();
+			MonoSingleton<AudioManager>.Instance.PlayLastMusic (3);
+		}
 		
 		StageData stageData = MonoSingleton<StageManager>.Instance.m_StageData;
 		if (stageData.IsPoisonEffectShow (stageData.GetPlayer()))
@@ -320,9 +322,9 @@ public class RoleActionProcess : MonoBehaviour
 		
 		if (player.m_isEnemy)
 		{
-			// For enemy summons, the summoner model is the enemy's first, at the player's
-			// character count.
-			int attackerIdx = player.m_OwnedCharacter.Length;
+			// For enemy summons, the summoner model is the enemy's first, at key 5 whatever the
+			// team sizes.
+			int attackerIdx = 5;
 			AnimatorStateInfo stateInfo = MonoSingleton<ModelManager>.Instance.m_CharacterModelList [attackerIdx].GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0);
 			// The summoner only plays Summon from AttackReady, so no other state gets interrupted.
 			if(stateInfo.IsName("AttackReady"))
