@@ -217,7 +217,7 @@ public class ScoreProcess : MonoBehaviour {
         //決定寶珠全連後 寶珠的累積次數。
         m_PairCount += 1;
         int score = 0;
-        if (m_PairCount == 2) {
+        if (m_PairCount <= 2) {
             score = (int)(m_BaseScore * m_Pair2Multiple);
         } else if (m_PairCount == 3) {
             score = (int)(m_BaseScore * m_Pair3Multiple);
