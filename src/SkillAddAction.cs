@@ -32,9 +32,6 @@ public class SkillAddAction : SkillBase
 
     public override void Check(SkillActiveTiming timing)
     {
-        // 발동 체크 코루틴
-        StartCoroutine(ActiveSkillInSeconds(m_DelayTime));
-
         // The owner is looked up again here because this skill has no Start.
         m_ActivePlayer = m_OwnedCharacter.GetComponentInParent<PlayerCharacter>();
 
@@ -60,18 +57,13 @@ public class SkillAddAction : SkillBase
         if (m_isActive)
         {
             m_isActive = false;
-            
-            // Adds actions to m_NextActionPoint, which takes effect on the player's next action
-            // count, not the current one.
+
+            // Adds actions to m_NextActionPoint at once, as BattleStage.SkillAddActionPoint reads it
+            // right after the RoundStart and TurnPair checks; only the effects wait the delay.
             m_ActivePlayer.m_NextActionPoint += m_AddAction;
 
-            for (int i = 0; i < FXPrefab.Length; i++)
-            {
-                if (FXPrefab[i].effectObj)
-                {
-                    MonoSingleton<StageManager>.Instance.m_EffectProcess.PlayEffect(FXPrefab[i], m_OwnedCharacter);
-                }
-            }
+            // 발동 체크 코루틴
+            StartCoroutine(ActiveSkillInSeconds(m_DelayTime));
         }
 
         // 기본 스킬
@@ -81,7 +73,18 @@ public class SkillAddAction : SkillBase
     // 발동 딜레이
     private System.Collections.IEnumerator ActiveSkillInSeconds(float _DelayTime)
     {
-        yield return new WaitForSeconds(_DelayTime);
+        if (_DelayTime > 0)
+        {
+            yield return new WaitForSeconds(_DelayTime);
+        }
+
+        for (int i = 0; i < FXPrefab.Length; i++)
+        {
+            if (FXPrefab[i].effectObj)
+            {
+                MonoSingleton<StageManager>.Instance.m_EffectProcess.PlayEffect(FXPrefab[i], m_OwnedCharacter);
+            }
+        }
     }
 
     public override void RoundEnd()
