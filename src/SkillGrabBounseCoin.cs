@@ -26,7 +26,14 @@ public class SkillGrabBounseCoin : SkillBase
     {
         m_isValid = IsValid(m_WaitActiveRound, m_AvailableRound);
         m_isActive = IsActive(ref m_CountInRound);
-        if (orb == null || !m_isActive || !m_isValid)
+        if (!m_isActive || !m_isValid)
+        {
+            return;
+        }
+
+        m_ActivePlayer.m_BounseGold++;
+
+        if (orb == null)
         {
             return;
         }
@@ -53,9 +60,7 @@ public class SkillGrabBounseCoin : SkillBase
             return;
         }
 
-        // The coin is granted before TriggerEffect checks duration and uses, so it is added even
-        // when no effect is shown.
-        m_ActivePlayer.m_BounseGold++;
+        // The coin is granted in TriggerEffect once duration and uses have been checked.
 
         TriggerEffect(data.orbList[0]);
     }
