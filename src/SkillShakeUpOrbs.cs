@@ -117,7 +117,7 @@ public class SkillShakeUpOrbs : SkillBase {
             }
         }
 
-        foreach (OrbSE orb in _orbList) {
+        foreach (OrbSE orb in new List<OrbSE>(_orbList)) {
             // Orbs in the current match are skipped.
             if (data.orbList != null && data.orbList.Contains(orb)) {
                 continue;
