@@ -682,12 +682,12 @@ public class StageData : MonoBehaviour
             else
             {
                 // The player's team item is dropped if the account holds none. Find returns null
-                // when the item is absent, so recvItem.item_amount would throw then.
+                // when the item is absent, which counts as holding none.
                 if (useItemID != null && useItemID != string.Empty)
                 {
                     int itemNumId = IDConverter.GetNumericID(useItemID);
                     var recvItem = MonoSingleton<Player>.Instance.m_RemoteData.user_item.Find(x => x.item_code == itemNumId);
-                    int itemAmount = recvItem.item_amount;
+                    int itemAmount = (recvItem != null) ? recvItem.item_amount : 0;
                     if (itemAmount <= 0)
                     {
                         useItemID = string.Empty;
