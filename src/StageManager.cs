@@ -220,6 +220,7 @@ public class StageManager : MonoSingleton<StageManager> {
     /// </summary>
     public void ChangeStageToLobbySelectTeam()
     {
+        m_IsChangeStageComplete = false;
         foreach (Transform item in this.gameObject.transform)
         {
             Destroy(item.gameObject);
@@ -265,6 +266,7 @@ public class StageManager : MonoSingleton<StageManager> {
     /// </summary>
     public void ChangeStageToLobbyBrowseMap(string _WorldID, string _FromStage, string _ToStage)
     {
+        m_IsChangeStageComplete = false;
         foreach (Transform item in this.gameObject.transform)
         {
             Destroy(item.gameObject);
