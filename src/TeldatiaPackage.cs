@@ -27,8 +27,7 @@ public class TeldatiaPackage {
 			for (int i = 0; i < datas.Count; i++) {
 				byte[] dataBytes = (byte[])datas [i];
 				// A parameter over 32767 bytes cannot fit a short length, so sizing stops here;
-				// the copy loop still walks every entry and will overrun or index past
-				// paramLengthMaps.
+				// the copy loop walks only the entries recorded in paramLengthMaps.
 				if (dataBytes.Length > short.MaxValue) {
 					Debug.LogError("data lenght is overflow!! index = " + i);
 					break;
@@ -36,7 +35,7 @@ public class TeldatiaPackage {
 				totalLength += dataBytes.Length;
 				// Length prefixes are kept in paramLengthMaps by the same index as datas, so the
 				// copy loop can pair them without re-reading the flags.
-				if (isStringParameter [i] == true) {
+				if (isStringParameter != null && isStringParameter [i] == true) {
 					// 字串資料
 					short dataLength = (short)dataBytes.Length;
 					byte[] dataLengthBytes = TeldatiaTools.FromShort (dataLength);
@@ -57,7 +56,7 @@ public class TeldatiaPackage {
 			byte[] commandIDBytes = TeldatiaTools.FromShort (commandID);
 			Array.Copy (commandIDBytes, 0, context, 0, commandIDBytes.Length);
 			int newestLength = commandIDBytes.Length;
-			for (int j = 0; j < datas.Count; j++) {
+			for (int j = 0; j < paramLengthMaps.Count; j++) {
 				byte[] dataBytes = (byte[])datas [j];
 				byte[] dataLengthBytes = (byte[])paramLengthMaps [j];
 				if (dataLengthBytes != null) {
