@@ -195,10 +195,22 @@ public class TeldatiaWWW
         if(m_WWW.text != null)
         {
             int _indexStart = m_WWW.text.IndexOf(iPropertyName);
+            if (_indexStart < 0)
+            {
+                return string.Empty;
+            }
             int _indexEqual = m_WWW.text.IndexOf("=", _indexStart);
+            if (_indexEqual < 0)
+            {
+                return string.Empty;
+            }
             int _indexEnd = m_WWW.text.IndexOf("\n", _indexEqual);
+            if (_indexEnd < 0)
+            {
+                _indexEnd = m_WWW.text.Length;
+            }
 
-            return m_WWW.text.Substring(_indexEqual + 1, _indexEnd - _indexEqual);
+            return m_WWW.text.Substring(_indexEqual + 1, _indexEnd - _indexEqual - 1);
         }
 
         return string.Empty;
@@ -263,6 +275,11 @@ public class TeldatiaWWW
 		// Builds a query string, e.g. fields a=1 and b=2 give "?a=1&b=2" once the trailing '&' is
 		// removed.
 		string _text = "?";
+
+		if (_postArgs == null)
+		{
+			return _text;
+		}
 
 		foreach( DictionaryEntry de in _postArgs) 
 		{
