@@ -6,6 +6,7 @@ using UnityEngine.EventSystems;
 using System.Text;
 using UnityEngine.Events;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 /// <summary>
 /// A Text that draws sprites for quad tags and turns href tags into clickable colored text.
@@ -87,8 +88,8 @@ public class TextPic : Text,IPointerClickHandler
 			}
 			
 			var spriteName = match.Groups[1].Value;
-			// float.Parse throws on a size with a percent sign, which the pattern allows.
-			var size = float.Parse(match.Groups[2].Value);
+			// A trailing percent sign, which the pattern allows, is dropped before the size is read.
+			var size = float.Parse(match.Groups[2].Value.TrimEnd('%'), CultureInfo.InvariantCulture);
 
 			var img = m_ImagesPool[m_ImagesVertexIndex.Count - 1];
 
