@@ -8,9 +8,15 @@ public class UICharacter : MonoBehaviour {
     public Image m_CharacterImage;
     void Start()
     {
-        // GameObject.Find searches the whole scene and returns the first object named "Image",
-        // which need not be a child of this object.
-        m_CharacterImage = GameObject.Find("Image").GetComponent<Image>();
+        // Takes the first object named "Image" found under this object.
+        foreach (Image _Image in GetComponentsInChildren<Image>(true))
+        {
+            if (_Image.name == "Image")
+            {
+                m_CharacterImage = _Image;
+                break;
+            }
+        }
         m_UICharacterBox = gameObject.GetComponentInParent<UICharacterBox>();
     }
 
