@@ -145,7 +145,7 @@ public class UICommunityPanel : MonoBehaviour
 
         // Sends at most the remaining quota of friends; with the quota used up, Take(0) sends an
         // empty list.
-        tPak.friend_data.AddRange(tFriendDataList.Take(_MaxInvitableCount - _CurrentInvitedCount).Select(x => x.m_BindOZServerData).ToList());
+        tPak.friend_data.AddRange(tFriendDataList.Where(x => x.m_BindOZServerData != null).Take(_MaxInvitableCount - _CurrentInvitedCount).Select(x => x.m_BindOZServerData).ToList());
 
         // Remembered so the reply can hide the button when this claim fills the quota, before the
         // cache is refreshed.
