@@ -41,8 +41,9 @@ public class UIDownloadTip : MonoBehaviour
         Dictionary<string, string> textToShowDic = new Dictionary<string, string>();
 
         // Dictionary.Add throws on duplicate element names, which stops Awake here.
-        foreach (XmlElement examination in xmlDoc.DocumentElement)
-            textToShowDic.Add(examination.Name, examination.InnerText);
+        foreach (XmlNode examination in xmlDoc.DocumentElement)
+            if (examination.NodeType == XmlNodeType.Element)
+                textToShowDic.Add(examination.Name, examination.InnerText);
 
         // initial title
         titleTextComponent.text = textToShowDic["TitleName"];
