@@ -26,7 +26,7 @@ public class UIFilterWindow : MonoBehaviour
     void OnEnable()
     {
         // The flag stops toggle callbacks fired by the reset below from triggering a re-sort;
-        // Start clears it.
+        // it is cleared once the reset below is done.
         m_isInStart = true;
 
         for (int i = 0; i < m_TypeToggleAry.Length; i++)
@@ -46,6 +46,8 @@ public class UIFilterWindow : MonoBehaviour
         {
             m_TypeToggleAry[0].isOn = true;
         }
+
+        m_isInStart = false;
     }
 
     public void SwitchSortType(int NumericSortType)
