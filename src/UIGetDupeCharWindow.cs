@@ -226,7 +226,7 @@ public class UIGetDupeCharWindow : MonoBehaviour
         if (windowAnimator.GetCurrentAnimatorStateInfo(1).IsName("Icon_Loop") ||
             windowAnimator.GetCurrentAnimatorStateInfo(1).IsName("Item_Loop"))
         {
-            if (gachaResData.gashapon_transform.article_code == 0 && windowAnimator.GetCurrentAnimatorStateInfo(1).IsName("Icon_Loop"))
+            if (windowAnimator.GetCurrentAnimatorStateInfo(1).IsName("Icon_Loop"))
                 HideCharacterUpgrade();
             else
                 HideCharacterTransform();
@@ -256,8 +256,8 @@ public class UIGetDupeCharWindow : MonoBehaviour
 
     private IEnumerator WaitCloseWindowCoroutine()
     {
-        // Waits while layer 1 is still "Idle", that is, until the out transition has begun.
-        while (windowAnimator.GetCurrentAnimatorStateInfo(1).IsName("Idle"))
+        // Waits until layer 1 is back in "Idle", that is, until the out animation has played.
+        while (!windowAnimator.GetCurrentAnimatorStateInfo(1).IsName("Idle"))
             yield return null;
 
         closeButtonObject.SetActive(false);
