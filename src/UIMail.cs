@@ -86,6 +86,7 @@ public class UIMail : MonoBehaviour
 
         // Initial Mail Info.
         InitialMark();
+        InitialRcvTime();
     }
 
     void OnDestroy()
