@@ -107,10 +107,12 @@ public class UIMatchRoom : MonoBehaviour {
 
 	private void CountDownUpdate(){
 		// An enemy counts as present only when the name is neither empty nor "No Name".
-		if(m_EnemyNameTextComponent.text != string.Empty && m_IsStartingGame == false && m_EnemyNameTextComponent.text != "No Name"){
-			m_CountDown = m_CountDown - Time.deltaTime;
-			if(m_CountDown <= 0){
-				StartGame();
+		if(m_EnemyNameTextComponent.text != string.Empty && m_EnemyNameTextComponent.text != "No Name"){
+			if(m_IsStartingGame == false){
+				m_CountDown = m_CountDown - Time.deltaTime;
+				if(m_CountDown <= 0){
+					StartGame();
+				}
 			}
 		}else{
 			// With no enemy the timer is held two seconds above the maximum; e.g. max 5 gives 7,
