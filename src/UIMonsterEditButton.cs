@@ -43,6 +43,7 @@ public class UIMonsterEditButton : MonoBehaviour, IPointerDownHandler, IPointerU
             if (m_PressTime >= m_Delay) {
                 m_PressTime = 0f;
                 m_isDown = false;
+                m_isOpenRoleInfo = true;
                 MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMonsterRoleDataPanel.OpenPage(m_CharacterData, null);
                 MonoSingleton<AudioManager>.Instance.PlayFlowSE(15);
             }
@@ -205,7 +206,7 @@ public class UIMonsterEditButton : MonoBehaviour, IPointerDownHandler, IPointerU
             }
     }
     public void RefreshChangeMonster() {
-        // A long press sets no flag here, but the button also has to be interactable before a tap
+        // A long press sets m_isOpenRoleInfo, and the button also has to be interactable before a tap
         // takes effect.
         if (m_isOpenRoleInfo == false && GetComponent<Button>().interactable) {
             m_UISelectMonsterWindow.RefreshChangeMonster(m_CharacterData.pet_code, m_MonsterImage);
