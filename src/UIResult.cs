@@ -167,7 +167,7 @@ public class UIResult : MonoBehaviour
 
 		if (m_isResultPlaying)
 		{
-			bool tPressAllowed = true;
+			bool tPressAllowed = Input.GetMouseButtonDown(0);
 			//對決模式介面表現
 			if (StageManager.Instance.m_isVersus)
 			{
