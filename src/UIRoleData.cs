@@ -486,6 +486,10 @@ public class UIRoleData : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 			return;
         }
 
+		if (m_CharacterParam.m_Rarity >= MonoSingleton<DataTable>.Instance.GetOZGameSetting().rarityBuffLevelSetting.Length)
+		{
+			return;
+		}
 		var settings = MonoSingleton<DataTable>.Instance.GetOZGameSetting().rarityBuffLevelSetting[m_CharacterParam.m_Rarity];
 		int count = MonsterUserData.cumulative_number + 1;
 		int level = settings.GetCurrentBuffLevelAlt(count);
