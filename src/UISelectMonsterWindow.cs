@@ -480,7 +480,7 @@ public class UISelectMonsterWindow : MonoBehaviour {
     void SortBySpdPoint()
     {
         m_CurrentSortType = UIFilterWindow.SortTypeEnumList.SpdPoint;
-        m_UIMonsterButtonTransList = m_UIMonsterButtonTransList.OrderBy(x => x.GetComponent<UIMonsterEditButton>().m_CharacterParam.m_SpeedPoint).ToList();
+        m_UIMonsterButtonTransList = m_UIMonsterButtonTransList.OrderBy(x => int.Parse(x.GetComponent<UIMonsterEditButton>().m_CharacterParam.m_SpeedPoint)).ToList();
         ReorderTrans(); 
     }
 
