@@ -207,6 +207,7 @@ public class UISelectTeamPanel : MonoBehaviour
         if (m_TeamPanelGrid.transform.childCount != m_Player.m_LocalData.m_OwnedTeam.Count)
         {
             ReleasePanel();
+            LoadItemResource();
         }
         else
         {
