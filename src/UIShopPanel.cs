@@ -568,7 +568,7 @@ public class UIShopPanel : MonoBehaviour
         if (IsInvoking("RequestShopVerTimeoutAction"))
         {
             CancelInvoke("RequestShopVerTimeoutAction");
-            // Any status other than 1 leaves the small loading shown and sets no message.
+            // Any status other than 1 hides the small loading and shows a connect failure message.
             if (_respPak.status_code == 1)
             {
                 // If the versions match, the cached catalogue is rebuilt without downloading it
@@ -587,6 +587,11 @@ public class UIShopPanel : MonoBehaviour
                     m_DataCenter.m_ServerShopVersion = _respPak.version_id;
                     RequestShopData();
                 }
+            }
+            else
+            {
+                MonoSingleton<UIManager>.Instance.m_UILoading.HideSmallLoading();
+                MonoSingleton<UIManager>.Instance.m_UILoading.ShowMsg(LanguageParser.GetText("ConnectFail01"), false);
             }
         }
     }
