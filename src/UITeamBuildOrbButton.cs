@@ -22,6 +22,8 @@ public class UITeamBuildOrbButton : MonoBehaviour, IPointerDownHandler, IPointer
     /* ** 以下為執行時參數 ****************/
     [Header("Runtime Param.")]
     public UserItem m_OrbData;
+    // 按下中的Pointer資料(放開後清空)
+    private PointerEventData m_PressEventData;
 
     // --------------------------------
     public void Initial()
@@ -49,6 +51,18 @@ public class UITeamBuildOrbButton : MonoBehaviour, IPointerDownHandler, IPointer
     }
 
     // --------------------------------
+    void Update()
+    {
+        // 按住中且拖曳剛開始時，依方向決定是否拖出複本
+        if (m_PressEventData == null || !m_PressEventData.dragging)
+            return;
+        Vector2 _DeltaValue = m_PressEventData.delta;
+        m_PressEventData = null;
+        if (Mathf.Abs(_DeltaValue.x) < Mathf.Abs(_DeltaValue.y) && m_ButtonComponent.interactable)
+            BegainDrag();
+    }
+
+    // --------------------------------
     // 顯示道具詳細資訊給玩家
     public void ShowOrbInfo()
     {
@@ -58,32 +72,13 @@ public class UITeamBuildOrbButton : MonoBehaviour, IPointerDownHandler, IPointer
     // Pointer事件 : 按下瞬間
     public void OnPointerDown(PointerEventData _EventData)
     {
-
+        m_PressEventData = _EventData;
     }
     // Pointer事件 : 放開瞬間
     public void OnPointerUp(PointerEventData _EventData)
     {
-        // 如果是因為拖曳而放開
-        if (_EventData.dragging)
-        {
-            // 垂直拖曳時才開始拖
-            Vector2 _DeltaValue = _EventData.delta;
-            // The drag starts only for mostly vertical motion, which leaves horizontal swipes to
-            // the list.
-            if (Mathf.Abs(_DeltaValue.x) < Mathf.Abs(_EventData.delta.y))
-            {
-                // Non-interactable means a copy already exists, so no second copy is spawned.
-                if (m_ButtonComponent.interactable)
-                {
-                    // 開始拖曳
-                    BegainDrag();
-                }
-                // A vertical drag release never falls through to showing info.
-                return;
-            }
-        }
-
-        // 如果都不是拖曳，那他只有可能是擊按了
+        m_PressEventData = null;
+        // 如果是因為拖曳而放開(垂直拖曳已在Update拖出複本)，那就不是擊按
         if (_EventData.dragging)
             return;
 
