@@ -174,8 +174,8 @@ public class UITeamEditInfoPanel : MonoBehaviour,IPointerDownHandler,IPointerUpH
 	public void ShowCharacterInfo()
 	{
 		m_isOpenRoleInfo = true;
-		// Opens details from the player's current team, not m_PresentTeam, at the same pet index.
-		MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMonsterRoleDataPanel.OpenPage(MonoSingleton<Player>.Instance.m_LocalData.m_CurrentTeam.pet_list[m_PetIndex], null);
+		// Opens details for this card's pet in m_PresentTeam at the pet index.
+		MonoSingleton<UIManager>.Instance.m_UILobby.m_UIMonsterRoleDataPanel.OpenPage(m_PresentTeam.pet_list[m_PetIndex], null);
 		MonoSingleton<AudioManager>.Instance.PlayFlowSE(15);
 	}
 
