@@ -392,6 +392,11 @@ public class UITeamPanel : MonoBehaviour
 	{
 		// The hero takes seat 0 on the boat. Monsters use seats 1 to 4.
 		m_CurrentEditTeam.captain = _heroID;
+		RefreshDiceGridButtonStates();
+		RefreshMonsterGridButtonStates();
+		m_MonsterGridTransform.DetachChildren();
+		StartCoroutine(RefreshMonsterGridButton());
+		UpdateTeamInfomation();
 		m_UITeamBoatList.m_CurrentDisplayTeamBoat.ChangeCharacter(0, IDConverter.GetStringID(_heroID));
 	}
 
