@@ -54,7 +54,7 @@ public class friendController : rankTypeController
 
     /// <summary>
     /// Uses the factory's user index. With ranged factories that index is -1, and getPlace(-1)
-    /// reads the mapping indexer at -1.
+    /// returns the out-of-range place.
     /// </summary>
     public override long getUserPlace()
     {

@@ -17,7 +17,7 @@ public class friendRangeDataSourceFactory : dataSourceFactory
     {
         // Out-of-range indexes return minus the mapping count, which is never a real positive
         // place.
-        if (UIIndex < DataCenter.Instance.m_Data.rangedFriendRankUIIndexPlaceMapping.Count)
+        if (UIIndex >= 0 && UIIndex < DataCenter.Instance.m_Data.rangedFriendRankUIIndexPlaceMapping.Count)
         {
             return DataCenter.Instance.m_Data.rangedFriendRankUIIndexPlaceMapping[UIIndex];
         }
