@@ -265,9 +265,9 @@ public abstract class infiniteScrollview : ScrollRect
                 if (serverData.Rank > 0)
                 {
                     UIIconRank icon = child.GetComponent<UIIconRank>();
-                    // Moving the bottom row to the head makes that row's old index the next index
-                    // to load at the tail.
-                    this.tailIndex = icon.index;
+                    // Moving bottom rows to the head makes the smallest of their old indexes the
+                    // next index to load at the tail.
+                    this.tailIndex = Mathf.Min(this.tailIndex, icon.index);
                     child.GetComponent<RectTransform>().SetAsFirstSibling();
                     // Moving a row from bottom to top changes layout order. Shifting the content
                     // by one row pitch keeps the visible rows where they were.
