@@ -17,7 +17,7 @@ public class worldCycleRangeDataSourceFactory : dataSourceFactory
     public long getPlace(int UIIndex)
     {
         // Out-of-range indexes return minus the mapping count, or 0 when the mapping is empty.
-        if (UIIndex < DataCenter.Instance.m_Data.rangedWorldCycleRankUIIndexPlaceMapping.Count)
+        if (UIIndex >= 0 && UIIndex < DataCenter.Instance.m_Data.rangedWorldCycleRankUIIndexPlaceMapping.Count)
         {
             return DataCenter.Instance.m_Data.rangedWorldCycleRankUIIndexPlaceMapping[UIIndex];
         }
