@@ -90,10 +90,12 @@ public class BattleTests : LoggedInTest
         StageData data = StageManager.Instance.m_StageData;
         Assert.True(data.GetEnemy().m_CurrentHealthPoint - data.GetEnemy().m_NeedSubHealth <= 0 && data.GetPlayer().m_CurrentHealthPoint > 0, s_Trace);
         // UIResult sends the final score (2211); the answer (2212) records the stage and its gold, and marks it passed.
+        // Untouched, the board plays every timed step (about 10 s; its HP and AP steps add to the process's score).
+        int score = StageManager.Instance.m_ScoreProcess.GetFinalScore();
         UIResult result = UIManager.Instance.m_UIBattle.m_UIResult;
+        Assert.False(Host.RunUntil(() => result.IsResultPlayEnd(), 8f));
         Assert.True(Host.RunUntil(() => result.IsResultPlayEnd(), 60f));
         Assert.True(result.IsPassStage());
-        int score = StageManager.Instance.m_ScoreProcess.GetFinalScore();
         Packet.MapStage cleared = m_Account.User.map_stage.Find(m => m.map_id == IDConverter.GetNumericID("0101"));
         Assert.Equal(score, cleared.map_score);
         Assert.True(score >= 5000, "score " + score);
