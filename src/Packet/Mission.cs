@@ -33,8 +33,11 @@ namespace Packet
         {
             if (resultEvent != null)
             {
-                MissionListRes.resultEvent -= resultEvent;
-                MissionListRes.resultEvent += resultEvent;
+                // The handler takes itself off when the reply arrives, so those of earlier
+                // requests do not pile up and run again on later replies.
+                Action<MissionListRes> handler = null;
+                handler = res => { MissionListRes.resultEvent -= handler; resultEvent(res); };
+                MissionListRes.resultEvent += handler;
             }
 
             MonoSingleton<SocketNetManager>.Instance.SendPacket(3017, this, PacketType.MissionListRes, eventTimeout, null, 10, null, checkLogin);
