@@ -140,6 +140,18 @@ public class LobbyTutorialTests : LoggedInTest
         Assert.Equal(402001, Player.Instance.m_LocalData.m_CurrentTeam.item_code);
     }
 
+    // The team lesson with no drawn pet that fits a captain (a new account's own pets): the lesson ends at once and
+    // gives the team editor back to the player.
+    [Fact]
+    public void TeamEditStepWithNoFittingPetLeavesTheEditorFree()
+    {
+        Login(TutorialProgress.TutorialProgressTeamEdit);
+        PlayUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.TeamEdit);
+        PlayUntil(() => !UI.m_UITeachPanel.m_CoverTransparentObject.activeSelf);
+        Assert.False(UI.m_UITeachPanel.m_CoverTransparentObject.activeSelf);
+        Assert.Equal(0, Player.Instance.m_TutorialGachaCharacter);
+    }
+
     // The coin tree lesson: the tree (ready, as a new account's is) harvested through the lesson's hole, then on
     // to the versus lesson.
     [Fact]
