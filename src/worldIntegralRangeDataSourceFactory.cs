@@ -16,7 +16,7 @@ public class worldIntegralRangeDataSourceFactory: dataSourceFactory
     public long getPlace(int UIIndex)
     {
         // Out-of-range indexes return minus the mapping count, or 0 when the mapping is empty.
-        if (UIIndex < DataCenter.Instance.m_Data.rangedWorldIntegralRankUIIndexPlaceMapping.Count)
+        if (UIIndex >= 0 && UIIndex < DataCenter.Instance.m_Data.rangedWorldIntegralRankUIIndexPlaceMapping.Count)
         {
             return DataCenter.Instance.m_Data.rangedWorldIntegralRankUIIndexPlaceMapping[UIIndex];
         }
