@@ -82,6 +82,34 @@ public class RankTests : LoggedInTest
     }
 
     [Fact]
+    public void ADragOfSeveralRowsInOneFrameKeepsThePlacesInOrderBothWays()
+    {
+        MakePlayers();
+        Assert.True(Host.RunUntil(() => Lobby != null && Lobby.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 20f));
+        LobbyTests.Tap(UIMainPageButton.PageList.Rank);
+        Assert.True(Host.RunUntil(() => Lobby.m_CurrentPhase == LobbyStage.PhaseList.Rank, 20f));
+        VerticalInfiniteScroll board = UIManager.Instance.m_UILobby.m_UIRankPanel.leaderboard;
+        Host.Step();
+        board.OnBeginDrag(new PointerEventData() { position = Vector2.zero });
+        board.OnDrag(new PointerEventData() { position = new Vector2(0, 700) });
+        Host.RunFor(0.2f);
+        board.OnEndDrag(new PointerEventData());
+        board.setMoveOffset(50f);
+        Host.RunFor(1.1f);
+        Assert.Equal(new[] { "P6", "", "P7", "P8", "P9", "P10", "P11", "P12" }, Rows(board));
+
+        // A drag down moves several bottom rows to the top in one frame; scrolled up again, the places follow on.
+        board.OnBeginDrag(new PointerEventData() { position = Vector2.zero });
+        board.OnDrag(new PointerEventData() { position = new Vector2(0, -700) });
+        Host.Step();
+        Assert.Equal(new[] { "P2", "P3", "P4", "P5", "P6", "", "P7", "P8" }, Rows(board));
+        board.OnEndDrag(new PointerEventData());
+        board.setMoveOffset(50f);
+        Host.RunFor(1.1f);
+        Assert.Equal(new[] { "P3", "P4", "P5", "P6", "", "P7", "P8", "P9" }, Rows(board));
+    }
+
+    [Fact]
     public void TheRankSceneIsEnteredAndLeftAndItsCountdownNeverRunsOut()
     {
         MakePlayers();
