@@ -1142,7 +1142,7 @@ public class UITeamPanel : MonoBehaviour
 	void SortBySpdPoint()
 	{
         currentSortType = UIFilterWindow.SortTypeEnumList.SpdPoint;
-        m_UIMonsterButtonTransList = m_UIMonsterButtonTransList.OrderBy(x => x.GetComponent<UIMonsterButton>().m_CharacterParam.m_SpeedPoint).ToList();
+        m_UIMonsterButtonTransList = m_UIMonsterButtonTransList.OrderBy(x => int.Parse(x.GetComponent<UIMonsterButton>().m_CharacterParam.m_SpeedPoint)).ToList();
         ReorderTrans();
 	}
 
