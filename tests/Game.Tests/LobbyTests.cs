@@ -277,6 +277,29 @@ public class LobbyTests : LoggedInTest
     }
 
     [Fact]
+    public void ALongPressOnAPetShowsItsPageAndPicksNothing()
+    {
+        ToMainMenu();
+        Tap(UIMainPageButton.PageList.Team);
+        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.TeamEdit), 20f));
+        UITeamEditPanel panel = UI.m_UITeamEditPanel;
+        int[] before = Player.Instance.m_LocalData.m_CurrentTeam.pet_list.ConvertAll(p => p.pet_code).ToArray();
+        panel.m_InfoPanelGridTransform.GetComponentInChildren<UITeamEditInfoPanelList>().m_UITeamEditInfoPanelAry[0].m_PanelButton.onClick.Invoke();
+        UIMonsterEditButton third = panel.m_UISelectMonsterWindow.m_MonsterIconList.Find(b => b.m_CharacterData.pet_code == before[2]);
+
+        // Held past the delay, the role page opens; the click that ends the press picks no pet.
+        var e = new PointerEventData();
+        third.OnPointerDown(e);
+        Host.RunFor(1f);
+        third.OnPointerUp(e);
+        third.GetComponent<Button>().onClick.Invoke();
+        Assert.Same(third.m_CharacterData, UI.m_UIMonsterRoleDataPanel.MonsterUserData);
+        panel.m_UISelectMonsterWindow.m_OKButtonObject.GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(before, Player.Instance.m_LocalData.m_CurrentTeam.pet_list.ConvertAll(p => p.pet_code).ToArray());
+        NoErrors();
+    }
+
+    [Fact]
     public void MapSyncKeepsEveryPage()
     {
         GameServer.Account account = ToMainMenu();
