@@ -51,10 +51,12 @@ public partial class GameServer
     readonly HashSet<string> m_Receipts = new HashSet<string>();
     long m_MailSid;
 
-    /// <summary>Puts a mail carrying goods (an ItemType and an amount) in the account's box.</summary>
+    /// <summary>Puts a mail carrying goods (an ItemType and an amount) in the account's box, dated in
+    /// milliseconds since 1970 on the server's UTC+8 clock, as UIMail reads it.</summary>
     public message SendMail(Account account, string sender, int itemType, int amount, string content = "")
     {
-        message mail = new message { message_sid = ++m_MailSid, message_type = 0, sender_access_id = sender, reciver_access_id = account.User.account_sid.ToString(), content = content, item_type = itemType, item_amount = amount, create_date = Now() };
+        long date = (long)(DateTime.UtcNow.AddHours(8) - new DateTime(1970, 1, 1)).TotalMilliseconds;
+        message mail = new message { message_sid = ++m_MailSid, message_type = 0, sender_access_id = sender, reciver_access_id = account.User.account_sid.ToString(), content = content, item_type = itemType, item_amount = amount, create_date = date };
         lock (account.Mail) account.Mail.Add(mail);
         return mail;
     }

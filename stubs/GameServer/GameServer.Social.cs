@@ -103,7 +103,7 @@ public partial class GameServer
         return new UserFriend
         {
             compose_key = account.SnsId + "_" + snsId, user_access_id = account.SnsId ?? "", friend_access_id = snsId,
-            friend_name = friend == null ? "" : friend.User.account_nickname, gift_date = last == null ? 0 : last.create_date,
+            friend_name = friend == null ? "" : friend.User.account_nickname, gift_date = last == null ? 0 : long.Parse(new DateTime(1970, 1, 1).AddMilliseconds(last.create_date).ToString("yyyyMMddHHmmss")),
         };
     }
 
