@@ -181,6 +181,9 @@ public class ShopTests : LoggedInTest
         LobbyTests.Tap(UIMainPageButton.PageList.Mail);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.Mail), 20f));
         UIMail mail = Assert.Single(UI.m_UIMailWindow.GetComponentsInChildren<UIMail>(true));
+        // The row shows the day it was received, in the player's time zone.
+        Assert.True(Host.RunUntil(() => mail.m_RcvTimeTextComponent.text != "", 5f));
+        Assert.StartsWith(DateTime.Now.ToString("d", new System.Globalization.CultureInfo("en-US")) + " ", mail.m_RcvTimeTextComponent.text);
         mail.GetMailAttchment();
         // The claim is followed by the attribute refresh (1208), which the main page shows.
         Assert.True(Host.RunUntil(() => UI.m_UIMainPanel.m_GoldTextComponent.text == (GameServer.StartGold + 200).ToString(), 10f));
