@@ -18,7 +18,7 @@ public partial class GameServer : IDisposable
 {
     public const int StartGold = 3000;
     public const int StartEmerald = 50;
-    /// <summary>The items a new account holds, one each: the four the tutorial's team lesson shows and lets the player pick from (LobbyStage.3.cs).</summary>
+    /// <summary>The items a new account holds, one each: the four the tutorial's team lesson shows and lets the player pick from (LobbyStage.TeamEditTutorial.cs).</summary>
     public static readonly int[] StartItems = { 402001, 404001, 405001, 409001 };
 
     /// <summary>The oldest client version the server accepts ("a.b.c.d"); an older client gets the update prompt.</summary>
