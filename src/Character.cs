@@ -300,12 +300,12 @@ public class Character : MonoBehaviour
     /// </summary>
     public void BattleStartCheck()
     {      
-        foreach (SkillBase Q in m_NormalSkillAry)
+        foreach (SkillBase skill in m_NormalSkillAry)
         {
             // The bool test skips empty slots.
-            if ((bool)Q)
+            if (skill)
             {                
-                Q.Active(SkillTriggerTiming.BattleStart);
+                skill.Active(SkillTriggerTiming.BattleStart);
             }
         }
     }
@@ -319,11 +319,11 @@ public class Character : MonoBehaviour
             return;
         }
 
-        foreach (SkillBase Q in m_NormalSkillAry)
+        foreach (SkillBase skill in m_NormalSkillAry)
         {
-            if ((bool)Q)
+            if (skill)
             {
-                Q.Active(SkillTriggerTiming.Attacking, data);
+                skill.Active(SkillTriggerTiming.Attacking, data);
             }
         }
     }
@@ -340,11 +340,11 @@ public class Character : MonoBehaviour
 
     public void LastSkillActive()
     {     
-        foreach (SkillBase Q in m_LastSkillAry)
+        foreach (SkillBase skill in m_LastSkillAry)
         {
-            if ((bool)Q)
+            if (skill)
             {
-                Q.Active(SkillTriggerTiming.Attacking);
+                skill.Active(SkillTriggerTiming.Attacking);
             }
         }
     }
@@ -354,13 +354,13 @@ public class Character : MonoBehaviour
     /// </summary>
     public void ClearLandmineSkill()
     {
-        foreach (SkillBase Q in m_LastSkillAry)
+        foreach (SkillBase skill in m_LastSkillAry)
         {
             // The type match is exact, so subclasses are not reset. The bool test skips empty
             // slots.
-            if ((bool)Q && Q.GetType() == typeof(SkillLandmine))
+            if (skill && skill.GetType() == typeof(SkillLandmine))
             {
-                Q.Reset();
+                skill.Reset();
             }
         }
     }
@@ -377,22 +377,22 @@ public class Character : MonoBehaviour
             return;
         }
 
-        if ((bool)m_Attack)
+        if (m_Attack)
         {
             m_Attack.Check(timing, data);
         }
-        foreach (SkillBase Q in m_NormalSkillAry)
+        foreach (SkillBase skill in m_NormalSkillAry)
         {
-            if ((bool)Q)
+            if (skill)
             {
-                Q.Check(timing, data);
+                skill.Check(timing, data);
             }
         }
-        foreach (SkillBase Q in m_LastSkillAry)
+        foreach (SkillBase skill in m_LastSkillAry)
         {
-            if ((bool)Q)
+            if (skill)
             {
-                Q.Check(timing, data);
+                skill.Check(timing, data);
             }
         }
         if (m_CustomDice != null)
@@ -406,18 +406,18 @@ public class Character : MonoBehaviour
     /// </summary>
     public void SkillRoundEnd()
     {
-        foreach (SkillBase Q in m_NormalSkillAry)
+        foreach (SkillBase skill in m_NormalSkillAry)
         {
-            if ((bool)Q)
+            if (skill)
             {
-                Q.RoundEnd();
+                skill.RoundEnd();
             }
         }
-        foreach (SkillBase Q in m_LastSkillAry)
+        foreach (SkillBase skill in m_LastSkillAry)
         {
-            if ((bool)Q)
+            if (skill)
             {
-                Q.RoundEnd();
+                skill.RoundEnd();
             }
         }
         if (m_CustomDice != null)
@@ -433,7 +433,7 @@ public class Character : MonoBehaviour
             return;
         }
 
-        if ((bool)m_Attack)
+        if (m_Attack)
         {
             m_Attack.Active(SkillTriggerTiming.Attacking);
         }
@@ -448,7 +448,7 @@ public class Character : MonoBehaviour
         {
             return;
         }
-        if ((bool)m_Attack)
+        if (m_Attack)
         {
             m_Attack.Check(timing);
         }
