@@ -20,12 +20,12 @@ public class CNoneSuperpositionSkill
     {
         get
         {
-            int tmp1 = value;
-            foreach (var tmp2 in values)
+            int total = value;
+            foreach (var entry in values)
             {
-                tmp1 += tmp2;
+                total += entry;
             }
-            return tmp1;
+            return total;
         }
     }
 }
