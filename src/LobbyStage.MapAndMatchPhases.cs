@@ -93,17 +93,16 @@ public partial class LobbyStage : MonoBehaviour {
         //等待其他UI的OUT
         yield return new WaitForSeconds(0.3f);
 
-        RectTransform DummyTrans = m_UILobby.m_UIMainPanel.m_ScrollRect.content;
-        Vector2 TargetPos = _TgtPos;
+        RectTransform content = m_UILobby.m_UIMainPanel.m_ScrollRect.content;
         float Duringtime = 0;
         while (Duringtime < 2)
         {
             // The lerp factor grows with elapsed time and is applied to the current position, so
             // movement eases in and then closes in quickly. For example, at 1s the factor is 0.5,
             // so each frame covers half of the remaining distance.
-            DummyTrans.anchoredPosition = Vector2.Lerp(DummyTrans.anchoredPosition, TargetPos, (Duringtime / 2));
+            content.anchoredPosition = Vector2.Lerp(content.anchoredPosition, _TgtPos, (Duringtime / 2));
             Duringtime += Time.deltaTime;
-            if (!m_isTutorialRotateFinish && Vector2.Distance(DummyTrans.anchoredPosition, TargetPos) < 1)
+            if (!m_isTutorialRotateFinish && Vector2.Distance(content.anchoredPosition, _TgtPos) < 1)
             {
                 m_isTutorialRotateFinish = true;
             }
