@@ -6,8 +6,7 @@ public class friendMineDataSourceFactory : dataSourceFactory
 
     public Dictionary<long, DataCenter.RankingData> getDataSource()
     {
-        Dictionary<long, DataCenter.RankingData> dataSource = DataCenter.Instance.m_Data.m_mineFriendRanking;
-        return dataSource;
+        return DataCenter.Instance.m_Data.m_mineFriendRanking;
     }
 
     /// <summary>
