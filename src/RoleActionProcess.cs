@@ -31,8 +31,7 @@ public class RoleActionProcess : MonoBehaviour
 	{
 		// Models are keyed with player characters first, from 0, then enemy characters, from 5
 		// (ModelManager).
-		Vector3 attackerPos = MonoSingleton<ModelManager>.Instance.m_CharacterModelList[idx].transform.position;
-		return attackerPos;
+		return MonoSingleton<ModelManager>.Instance.m_CharacterModelList[idx].transform.position;
 	}
 
 	public Vector3 GetPlayerPosition(PlayerCharacter player)
