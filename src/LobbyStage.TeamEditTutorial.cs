@@ -117,7 +117,7 @@ public partial class LobbyStage : MonoBehaviour
         m_UILobby.m_UITeachPanel.m_KeyManInOutAnimator.SetBool("InOut", true);
 
         StartCoroutine(WaitShowKeyManAction("Instruct", 0.1f));
-        m_AudioManager.PlayFlowSE((int)FlowSEList.SE_F_046);
+        m_AudioManager.PlayFlowSE(FlowSEList.SE_F_046);
 
         yield return new WaitForSeconds(1.0f);
 
@@ -408,7 +408,7 @@ public partial class LobbyStage : MonoBehaviour
         m_UILobby.m_UITeachPanel.m_KeyManInOutAnimator.SetBool("InOut", true);
 
         StartCoroutine(WaitShowKeyManAction("Instruct", 0.1f));
-        m_AudioManager.PlayFlowSE((int)FlowSEList.SE_F_043);
+        m_AudioManager.PlayFlowSE(FlowSEList.SE_F_043);
 
         yield return new WaitForSeconds(1.0f);
 
@@ -572,7 +572,7 @@ public partial class LobbyStage : MonoBehaviour
 
         m_UILobby.m_UITeachPanel.m_KeyManMsgText.text = m_UILoading.GetTeachText("LobbyTeachMessage08");
         m_UILobby.m_UITeachPanel.m_KeyManInOutAnimator.SetBool("InOut", true);
-        m_AudioManager.PlayFlowSE((int)FlowSEList.SE_F_045);
+        m_AudioManager.PlayFlowSE(FlowSEList.SE_F_045);
         StartCoroutine(WaitShowKeyManAction("Happy", 0.1f));
 
         yield return new WaitForSeconds(1.0f);
@@ -821,7 +821,7 @@ public partial class LobbyStage : MonoBehaviour
 
         m_UILobby.m_UITeachPanel.m_KeyManMsgText.text = m_UILoading.GetTeachText("LobbyTeachMessage11");
         StartCoroutine(WaitShowKeyManAction("Instruct2", 0.1f));
-        m_AudioManager.PlayFlowSE((int)FlowSEList.SE_F_046);
+        m_AudioManager.PlayFlowSE(FlowSEList.SE_F_046);
 
         yield return new WaitForSeconds(1.0f);
 

@@ -825,7 +825,7 @@ public partial class LobbyStage : MonoBehaviour
 				m_UILoading.ShowMsg(LanguageParser.GetText("ConnectFail01"), false);
 			}
 
-			m_AudioManager.PlayFlowSE((int)FlowSEList.SE_F_016);
+			m_AudioManager.PlayFlowSE(FlowSEList.SE_F_016);
 		}
 	}
 	#endregion

@@ -115,11 +115,11 @@ public class SceneLobbyGachaShowPanel : MonoBehaviour {
     /// Trigger from Animation Event.
     /// </summary>
     public void PlayFlowSE(FlowSEList _FLowSE) {
-        m_AudioManager.PlayFlowSE((int)_FLowSE);
+        m_AudioManager.PlayFlowSE(_FLowSE);
     }
 
     public void PlayBattleSE(BattleSEList _BattleSE) {
-        m_AudioManager.PlayBattleSE((int)_BattleSE);
+        m_AudioManager.PlayBattleSE(_BattleSE);
     }
 
     /// <summary>

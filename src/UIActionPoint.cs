@@ -104,7 +104,7 @@ public class UIActionPoint : MonoBehaviour {
 
 					if(MonoSingleton<StageManager>.Instance.m_StageData.IsPlayBonusStage() == false)
 					{
-						MonoSingleton<AudioManager>.Instance.PlayBattleSE((int)BattleSEList.SE_B_038);
+						MonoSingleton<AudioManager>.Instance.PlayBattleSE(BattleSEList.SE_B_038);
 					}
 				}
 				else if(m_PlayerPoint < m_PreviousPoint)
@@ -127,7 +127,7 @@ public class UIActionPoint : MonoBehaviour {
 
 					if(MonoSingleton<StageManager>.Instance.m_StageData.IsPlayBonusStage() == false)
 					{
-						MonoSingleton<AudioManager>.Instance.PlayBattleSE((int)BattleSEList.SE_B_038);
+						MonoSingleton<AudioManager>.Instance.PlayBattleSE(BattleSEList.SE_B_038);
 					}
 				}
 				else if(m_EnemyPoint < m_PreviousPoint)

@@ -56,12 +56,12 @@ public class UIButtonAudio : MonoBehaviour {
 
         for (int i = 0; i < this.pressBattleSEAry.Length; i++)
         {
-            MonoSingleton<AudioManager>.Instance.PlayBattleSE((int)this.pressBattleSEAry[i]);
+            MonoSingleton<AudioManager>.Instance.PlayBattleSE(this.pressBattleSEAry[i]);
         }
 
         for (int i = 0; i < this.pressPlayFlowSEAry.Length; i++)
         {
-            MonoSingleton<AudioManager>.Instance.PlayFlowSE((int)this.pressPlayFlowSEAry[i]);
+            MonoSingleton<AudioManager>.Instance.PlayFlowSE(this.pressPlayFlowSEAry[i]);
         }
 
         for (int i = 0; i < this.pressPlayVoiceAry.Length; i++)

@@ -285,7 +285,7 @@ public class UIGacha : MonoBehaviour
 										ConfirmGachaAction,
 										null,
 										null);
-				MonoSingleton<AudioManager>.Instance.PlayFlowSE((int)FlowSEList.SE_F_016);
+				MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_F_016);
 				break;
 			}
 			case 0x2:{  // Emerald
@@ -299,7 +299,7 @@ public class UIGacha : MonoBehaviour
 										null,
 										ConfirmGachaAction,
 										null);
-				MonoSingleton<AudioManager>.Instance.PlayFlowSE((int)FlowSEList.SE_F_016);
+				MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_F_016);
 				break;
 			}
 			case 0x3:{  // ダイヤの種 暫時無

@@ -207,7 +207,7 @@ public class UIGachaPanel : MonoBehaviour
 
     public void PlayFlowSE(FlowSEList _FlowSE)
     {
-        MonoSingleton<AudioManager>.Instance.PlayFlowSE((int)_FlowSE);
+        MonoSingleton<AudioManager>.Instance.PlayFlowSE(_FlowSE);
     }
 
     public void GoToNextCacha()

@@ -139,7 +139,7 @@ public class UIGetMultipleBonusWindow : MonoBehaviour
 		// Hidden slots play no sound, so the same call can be made for every slot index.
 		if ( m_UIGetBonusIconAry[iconIndex].gameObject.activeSelf )
 		{
-			MonoSingleton<AudioManager>.Instance.PlayFlowSE((int)FlowSEList.SE_B_029);
+			MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_B_029);
 		}
 	}
 

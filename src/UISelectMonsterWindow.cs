@@ -393,7 +393,7 @@ public class UISelectMonsterWindow : MonoBehaviour {
     public void OpenSortWindow()
     {
         m_SortWindowAnimator.SetBool("InOut", true);
-        MonoSingleton<AudioManager>.Instance.PlayFlowSE((int)FlowSEList.SE_F_016);
+        MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_F_016);
     }
 
     public void CloseSortWindow()
@@ -407,7 +407,7 @@ public class UISelectMonsterWindow : MonoBehaviour {
         // applied when this window opens.
         if (IsOpenSortWindow())
         {
-            MonoSingleton<AudioManager>.Instance.PlayFlowSE((int)FlowSEList.SE_F_016);
+            MonoSingleton<AudioManager>.Instance.PlayFlowSE(FlowSEList.SE_F_016);
         }
 
         // Sorting by rarity first gives a rarity-based starting order. LINQ OrderBy is stable, so
