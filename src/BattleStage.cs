@@ -545,7 +545,7 @@ public class BattleStage : MonoBehaviour
 
                             m_UIDiceShake.m_LeftDice = m_CustomDiceLeft.gameObject;
                             m_UICustomDiceLeft = Instantiate(m_CustomDiceLeft.gameObject).GetComponent<Dice>();
-                            m_UICustomDiceLeft.gameObject.SetLayerRecursively(5);
+                            m_UICustomDiceLeft.gameObject.SetLayerRecursively(Layer.UI);
                             m_UICustomDiceLeft.gameObject.transform.localScale = Vector3.one;
                             m_UICustomDiceLeft.gameObject.SetActive(false);
                         }
@@ -564,7 +564,7 @@ public class BattleStage : MonoBehaviour
 
                             m_UIDiceShake.m_RightDice = m_CustomDiceRight.gameObject;
                             m_UICustomDiceRight = Instantiate(m_CustomDiceRight.gameObject).GetComponent<Dice>();
-                            m_UICustomDiceRight.gameObject.SetLayerRecursively(5);
+                            m_UICustomDiceRight.gameObject.SetLayerRecursively(Layer.UI);
                             m_UICustomDiceRight.gameObject.transform.localScale = Vector3.one;
                             m_UICustomDiceRight.gameObject.SetActive(false);
                         }

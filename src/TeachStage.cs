@@ -442,10 +442,9 @@ public class TeachStage : MonoBehaviour
                     m_CustomDiceLeft.Setup(m_PlayerCharacter.m_DicePoint.ToList(), 0);
                     m_UIDiceShake.m_LeftDice = m_CustomDiceLeft.gameObject;
                     // The UI copy is made after Setup has reset the dice, so it starts from the
-                    // rest pose. It is kept inactive until needed. Layer 5 is Unity's built-in UI
-                    // layer.
+                    // rest pose. It is kept inactive until needed.
                     m_UICustomDiceLeft = UnityEngine.Object.Instantiate(m_CustomDiceLeft.gameObject).GetComponent<Dice>();
-                    GameObjectExtension.SetLayerRecursively(m_UICustomDiceLeft.gameObject, 5);
+                    GameObjectExtension.SetLayerRecursively(m_UICustomDiceLeft.gameObject, Layer.UI);
                     m_UICustomDiceLeft.gameObject.transform.localScale = Vector3.one;
                     m_UICustomDiceLeft.gameObject.SetActive(false);
                 }
@@ -471,7 +470,7 @@ public class TeachStage : MonoBehaviour
                     m_CustomDiceRight.Setup(m_EnemyCharacter.m_DicePoint.ToList(), 0);
                     m_UIDiceShake.m_RightDice = m_CustomDiceRight.gameObject;
                     m_UICustomDiceRight = UnityEngine.Object.Instantiate(m_CustomDiceRight.gameObject).GetComponent<Dice>();
-                    GameObjectExtension.SetLayerRecursively(m_UICustomDiceRight.gameObject, 5);
+                    GameObjectExtension.SetLayerRecursively(m_UICustomDiceRight.gameObject, Layer.UI);
                     m_UICustomDiceRight.gameObject.transform.localScale = Vector3.one;
                     m_UICustomDiceRight.gameObject.SetActive(false);
                 }

@@ -90,8 +90,8 @@ public class UIGacha : MonoBehaviour
 			CharacterPrefab.transform.localPosition = Vector3.zero;
 			CharacterPrefab.transform.localScale = localScale;
 			CharacterPrefab.transform.localRotation = Quaternion.identity;
-			// Layer 5 is Unity's built-in UI layer, so the model renders with the UI camera.
-			CharacterPrefab.SetLayerRecursively(5);
+			// The UI layer makes the model render with the UI camera.
+			CharacterPrefab.SetLayerRecursively(Layer.UI);
 		}
 		catch(Exception ex)
 		{}
