@@ -86,7 +86,7 @@ public class UIProductPreviewWindow : MonoBehaviour
         emeraldPurchaseBtnTextComponent.text = ((int)productData.price).ToString();
 
         //set the text
-		if (productData.item_type == 3)
+		if (productData.item_type == (int)Packet.ProductItemType.DICE)
 		{
 			string[] diceInfo = LanguageParser.GetDiceData(IDConverter.GetStringID(productData.item_code));
 			
@@ -96,7 +96,7 @@ public class UIProductPreviewWindow : MonoBehaviour
 			LanguageParser.GetCurrentFont(productInfoTextComponent);
 			productInfoTextComponent.text = diceInfo[1];
 		}
-		else if(productData.item_type == 4)
+		else if(productData.item_type == (int)Packet.ProductItemType.ITEM)
 		{
 			string[] itemInfo = LanguageParser.GetItemInfo(IDConverter.GetStringID(productData.item_code));
 			
@@ -106,7 +106,7 @@ public class UIProductPreviewWindow : MonoBehaviour
 			LanguageParser.GetCurrentFont(productInfoTextComponent);
 			productInfoTextComponent.text = itemInfo[1];
 		}
-        else if (productData.item_type == 2)
+        else if (productData.item_type == (int)Packet.ProductItemType.MONSTER)
         {
             string[] charactorInfo = LanguageParser.GetCharacterData(IDConverter.GetStringID(productData.item_code));
 
