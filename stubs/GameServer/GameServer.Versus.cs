@@ -97,7 +97,7 @@ public partial class GameServer
             case 2301:
             {
                 UserData user = c.Account.User;
-                var reply = new StartBonusStageRes { status_code = 0, bonus_stage_opening_info = user.bonus_stage_opening_info, stage_info = new BonusStageInfo() };
+                var reply = new StartBonusStageRes { status_code = Refused, bonus_stage_opening_info = user.bonus_stage_opening_info, stage_info = new BonusStageInfo() };
                 if (user.bonus_stage_opening_info.isOpenBonusStage)
                 {
                     reply.status_code = (int)MsgCode.SUCCESS;
@@ -114,7 +114,7 @@ public partial class GameServer
             {
                 ClearBonusStage ask = ProtoLoader.deserializeProtoObject<ClearBonusStage>(body);
                 UserData user = c.Account.User;
-                var reply = new ClearBonusStageRes { status_code = 0, bonus_stage_id = ask.bonus_stage_id };
+                var reply = new ClearBonusStageRes { status_code = Refused, bonus_stage_id = ask.bonus_stage_id };
                 if (c.Account.BonusStage != 0 && ask.bonus_stage_id == c.Account.BonusStage)
                 {
                     // Only rewards the stage offered count.
@@ -204,7 +204,7 @@ public partial class GameServer
                 UseItem ask = ProtoLoader.deserializeProtoObject<UseItem>(body);
                 // Only an item the player owns is used; the reply hands back the account's record of it.
                 UserItem owned = c.Account.User.user_item.FirstOrDefault(i => i.item_code == ask.item_data.item_code);
-                if (owned == null) c.Send(2028, new UseItemRes { status_code = 0, item_data = ask.item_data });
+                if (owned == null) c.Send(2028, new UseItemRes { status_code = Refused, item_data = ask.item_data });
                 else Relay(c, id, ask, a => a.room_id, new UseItemRes { status_code = (int)MsgCode.SUCCESS, item_data = owned });
                 return true;
             }
@@ -231,7 +231,7 @@ public partial class GameServer
                     if (!m_Rooms.TryGetValue((int)ask.room_id, out room) || room.Host != c || room.Guest == null || !Connected(room.Guest)) room = null;
                 if (room == null)
                 {
-                    c.Send(2016, new GameStartRes { status_code = 0 });
+                    c.Send(2016, new GameStartRes { status_code = Refused });
                     return true;
                 }
                 // The start order: one side goes first (1), the other second (0).
@@ -268,7 +268,7 @@ public partial class GameServer
     {
         if (c.Account.User.account_gold < Tariff(c.Account).tickets)
         {
-            c.Send(2102, new QuickBattleRes { status_code = 0, attribute_data = Attribute(c.Account) });
+            c.Send(2102, new QuickBattleRes { status_code = Refused, attribute_data = Attribute(c.Account) });
             return;
         }
         Waiting w;
