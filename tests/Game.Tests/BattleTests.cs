@@ -98,7 +98,7 @@ public class BattleTests : LoggedInTest
         Assert.True(result.IsPassStage());
         Packet.MapStage cleared = m_Account.User.map_stage.Find(m => m.map_id == IDConverter.GetNumericID("0101"));
         Assert.Equal(score, cleared.map_score);
-        Assert.True(score >= 5000, "score " + score);
+        Assert.True(score >= GameServer.ClearScore, "score " + score);
         Assert.Equal(gold + 110, m_Account.User.account_gold);  // S01 row 1: play 10 + pass 100
         // A tap leaves the result; Release takes the player back to the lobby map, the next stage open.
         Assert.True(Host.RunUntil(() => { Host.Click(); return Phase == StagePhaseList.Release; }, 30f));
