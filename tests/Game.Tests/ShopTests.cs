@@ -22,11 +22,7 @@ public class ShopTests : LoggedInTest
         {
             if (type == LogType.Exception || type == LogType.Error) m_Errors.Add(condition + "\n" + stack);
         };
-        GameServer.Account account = m_Server.Create(Player.Instance.GetLoginToken());
-        account.User.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
-        if (made != null) made(account);
-        UIStartPage page = (UIStartPage)UnityEngine.Object.FindObjectOfType(typeof(UIStartPage));
-        SocketNetManager.Instance.ConnectToProxy(code => page.StartCoroutine("CheckServerService"));
+        GameServer.Account account = Login(TutorialProgress.TutorialProgressComplete, made);
         Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
         Host.RunFor(0.5f);
         return account;
