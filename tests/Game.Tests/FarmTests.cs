@@ -21,20 +21,19 @@ public class FarmTests : LoggedInTest
     /// and with <paramref name="fieldTwo"/> its second (an emerald field) too; it owns the test's pets (those of its teams among them) and a seed of each kind.</summary>
     GameServer.Account LoginWithFarm(DateTime fieldOneEnd, bool fieldTwo = false)
     {
-        GameServer.Account account = m_Server.Create(Player.Instance.GetLoginToken());
-        account.User.tutorial_progress = (int)TutorialProgress.TutorialProgressComplete;
-        account.User.farming_data.field_status = 1;
-        account.User.farming_data.one_fruit_status = (int)UICoinTree.TreeType.Coin;
-        account.User.farming_data.one_end_date = long.Parse(fieldOneEnd.AddHours(8).ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
-        if (fieldTwo) GameServer.SetTree(account, UICoinTree.TreeID.two, fieldOneEnd);
-        foreach (string pet in new[] { Pet, Pets[0], Pets[1] })
-            if (!account.User.user_pet.Exists(p => p.pet_code == IDConverter.GetNumericID(pet)))
-                account.User.user_pet.Add(new UserPet { ComposeKey = "1_" + IDConverter.GetNumericID(pet), account_sid = 1, pet_code = IDConverter.GetNumericID(pet), pet_level = 1 });
-        foreach (string seed in new[] { Seed, Seeds[0], Seeds[1] })
-            account.User.user_item.Add(new UserItem { ComposeKey = "1_" + IDConverter.GetNumericID(seed), account_sid = 1, item_code = IDConverter.GetNumericID(seed), item_type = 8, item_amount = 1 });
-        UIStartPage page = (UIStartPage)UnityEngine.Object.FindObjectOfType(typeof(UIStartPage));
-        SocketNetManager.Instance.ConnectToProxy(code => page.StartCoroutine("CheckServerService"));
-        Assert.True(Host.RunUntil(() => SocketNetManager.Instance.m_IsLoggedIn && StageManager.Instance.m_IsChangeStageComplete, 20f));
+        GameServer.Account account = Login(TutorialProgress.TutorialProgressComplete, a =>
+        {
+            a.User.farming_data.field_status = 1;
+            a.User.farming_data.one_fruit_status = (int)UICoinTree.TreeType.Coin;
+            a.User.farming_data.one_end_date = long.Parse(fieldOneEnd.AddHours(8).ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture));
+            if (fieldTwo) GameServer.SetTree(a, UICoinTree.TreeID.two, fieldOneEnd);
+            foreach (string pet in new[] { Pet, Pets[0], Pets[1] })
+                if (!a.User.user_pet.Exists(p => p.pet_code == IDConverter.GetNumericID(pet)))
+                    a.User.user_pet.Add(new UserPet { ComposeKey = "1_" + IDConverter.GetNumericID(pet), account_sid = 1, pet_code = IDConverter.GetNumericID(pet), pet_level = 1 });
+            foreach (string seed in new[] { Seed, Seeds[0], Seeds[1] })
+                a.User.user_item.Add(new UserItem { ComposeKey = "1_" + IDConverter.GetNumericID(seed), account_sid = 1, item_code = IDConverter.GetNumericID(seed), item_type = 8, item_amount = 1 });
+        });
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_IsChangeStageComplete, 20f));
         return account;
     }
 

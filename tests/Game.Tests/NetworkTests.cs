@@ -82,7 +82,7 @@ public class NetworkTests : HostTest
 
         // Off Android the native check cannot run: the flow stops at the InvalidKeystore screen.
         string invalid = LanguageParser.GetText("InvalidKeystore");
-        Assert.True(Host.RunUntil(() => Loading.m_SmallLoadingTextComponent.text == invalid, 10f));
+        Assert.True(AtPace(() => Loading.m_SmallLoadingTextComponent.text == invalid, 10f));
         Host.RunFor(2f);
         Assert.Equal(invalid, Loading.m_SmallLoadingTextComponent.text);
         Assert.True(SocketNetManager.Instance.connected);
@@ -103,7 +103,7 @@ public class NetworkTests : HostTest
         // The step after the check, taken as GoodToEat takes it, over the proxy connection.
         UIStartPage page = Page;
         SocketNetManager.Instance.ConnectToProxy(code => page.StartCoroutine("CheckServerService"));
-        Assert.True(Host.RunUntil(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.TeachStage, 20f));
+        Assert.True(AtPace(() => StageManager.Instance.m_CurrentStage == StageManager.StageList.TeachStage, 20f));
 
         Player player = Player.Instance;
         UserData account = m_Server.Find(player.GetLoginToken()).User;
