@@ -12,6 +12,8 @@ using Xunit;
 public abstract class LoggedInTest : HostTest
 {
     protected readonly GameServer m_Server = new GameServer();
+    /// <summary>The errors and exceptions logged since <see cref="ToMainMenu"/>.</summary>
+    protected readonly List<string> m_Errors = new List<string>();
 
     protected LoggedInTest()
     {
@@ -47,4 +49,21 @@ public abstract class LoggedInTest : HostTest
         Assert.True(Host.RunUntil(() => { System.Threading.Thread.Sleep(5); return SocketNetManager.Instance.m_IsLoggedIn; }, 20f));
         return account;
     }
+
+    /// <summary>Logs in an account that has done the tutorial (and what <paramref name="setUp"/> gives it), keeping the
+    /// errors logged from here on, and waits for the lobby's main menu.</summary>
+    protected GameServer.Account ToMainMenu(Action<GameServer.Account> setUp = null)
+    {
+        Application.logMessageReceived += (condition, stack, type) =>
+        {
+            if (type == LogType.Exception || type == LogType.Error) m_Errors.Add(condition + "\n" + stack);
+        };
+        GameServer.Account account = Login(TutorialProgress.TutorialProgressComplete, setUp);
+        Assert.True(Host.RunUntil(() => StageManager.Instance.m_LobbyStage != null
+            && StageManager.Instance.m_LobbyStage.m_CurrentPhase == LobbyStage.PhaseList.MainMenu, 30f));
+        Host.RunFor(0.5f);
+        return account;
+    }
+
+    protected void NoErrors() { Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors)); }
 }

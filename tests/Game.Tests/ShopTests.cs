@@ -9,26 +9,9 @@ using Xunit;
 /// <summary>The lobby's shop, gacha, mail and coin trees, from the main page against the stand-in game server.</summary>
 public class ShopTests : LoggedInTest
 {
-    readonly List<string> m_Errors = new List<string>();
-
     static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
     static UILobby UI { get { return UIManager.Instance.m_UILobby; } }
     static bool At(LobbyStage.PhaseList phase) { return Lobby != null && Lobby.m_CurrentPhase == phase; }
-
-    /// <summary>Logs in an account, made as the given step sets it, and waits for the main menu.</summary>
-    GameServer.Account ToMainMenu(Action<GameServer.Account> made = null)
-    {
-        Application.logMessageReceived += (condition, stack, type) =>
-        {
-            if (type == LogType.Exception || type == LogType.Error) m_Errors.Add(condition + "\n" + stack);
-        };
-        GameServer.Account account = Login(TutorialProgress.TutorialProgressComplete, made);
-        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
-        Host.RunFor(0.5f);
-        return account;
-    }
-
-    void NoErrors() { Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors)); }
 
     UIProductButton OpenShopAt(int sid)
     {

@@ -9,8 +9,6 @@ using Xunit;
 /// <summary>Versus from the lobby: quick match, rooms found by location, the bonus stage; against the stand-in game server.</summary>
 public class VersusTests : LoggedInTest
 {
-    readonly List<string> m_Errors = new List<string>();
-
     static LobbyStage Lobby { get { return StageManager.Instance.m_LobbyStage; } }
     static UILobby UI { get { return UIManager.Instance.m_UILobby; } }
     static bool At(LobbyStage.PhaseList phase) { return Lobby != null && Lobby.m_CurrentPhase == phase; }
@@ -31,14 +29,8 @@ public class VersusTests : LoggedInTest
     /// <summary>Logs in, taps Versus on the main page, picks the team: the match-mode page with its ticket table.</summary>
     GameServer.Account ToMatchMode()
     {
-        Application.logMessageReceived += (condition, stack, type) =>
-        {
-            if (type == LogType.Exception || type == LogType.Error) m_Errors.Add(condition + "\n" + stack);
-        };
-        GameServer.Account account = Login(TutorialProgress.TutorialProgressComplete);
+        GameServer.Account account = ToMainMenu();
         s_NextTap = 0;  // the clock starts again with each test
-        Assert.True(Host.RunUntil(() => At(LobbyStage.PhaseList.MainMenu), 30f));
-        Host.RunFor(0.5f);
         VersusFromMainPage();
         return account;
     }
@@ -50,8 +42,6 @@ public class VersusTests : LoggedInTest
         Click(UI.m_UISelectTeamPanel, "StartButton");
         Assert.True(Host.RunUntil(AtMatchMode, 20f));
     }
-
-    void NoErrors() { Assert.True(m_Errors.Count == 0, string.Join("\n", m_Errors)); }
 
     /// <summary>Runs until the lobby has released itself into the given stage.</summary>
     static void EndsIn(StageManager.StageList stage)
