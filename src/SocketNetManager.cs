@@ -649,13 +649,20 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
 	IAsyncResult getHostEntryResult;
 	IPHostEntry resultHostEntry;
 	/// <summary>
-	/// Runs on a pool thread. If EndGetHostEntry throws, the flag stays false and the wait
-	/// continues until DisconnectFromServer clears waitHostEntryCoroutineFlag.
+	/// Runs on a pool thread. If EndGetHostEntry throws, no entry is kept and the flag is still
+	/// set, so GetHostEntryAction reports the failure.
 	/// </summary>
 	private void GetHostEntryReaction(IAsyncResult _result)
 	{
         getHostEntryResult = _result;
-        resultHostEntry = Dns.EndGetHostEntry(_result);
+        try
+        {
+            resultHostEntry = Dns.EndGetHostEntry(_result);
+        }
+        catch
+        {
+            resultHostEntry = null;
+        }
 		getHostEntryFlag = true;
 	}
 	bool connectFlag;
@@ -688,7 +695,7 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
 	/// </summary>
 	private void GetHostEntryAction()
 	{
-		if (getHostEntryResult.IsCompleted)
+		if (getHostEntryResult.IsCompleted && resultHostEntry != null)
 		{
 			string _IP = resultHostEntry.AddressList[0].ToString();
 			SocketClient socketClient = new SocketClient(_IP,m_ServerPort.ToString());
@@ -708,8 +715,8 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
 		}
 		else
 		{ 
-			// If the lookup is not complete, the caller is told 0 and its callback is cleared, so
-			// it runs once at most.
+			// If the lookup failed or is not complete, the caller is told 0 and its callback is
+			// cleared, so it runs once at most.
 			if (waitEventFinish != null)
 			{
 				waitEventFinish(0);
@@ -719,13 +726,20 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
 	}
 
 	/// <summary>
-	/// Runs on a pool thread. The flag is set only after EndConnect returns, so an exception leaves
-	/// the coroutine waiting until it is cancelled.
+	/// Runs on a pool thread. A refused or failed connect throws in EndConnect; the flag is still
+	/// set, and ConnectAction finds the socket unconnected and takes its failure branch.
 	/// </summary>
 	private void ConnectReaction(IAsyncResult _result)
 	{
         connectResult = _result;
-        m_Socket.EndConnect(_result);
+        try
+        {
+            m_Socket.EndConnect(_result);
+        }
+        catch
+        {
+
+        }
 		connectFlag = true;	
 	}
 	
@@ -809,8 +823,8 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
 			}
 		}
         // Servers other than Ricky, GoogleCloud2 and DLC report the result here on every connect.
-        // The special three report here only once they are proxied, which means after the second
-        // hop.
+        // The special three report a success here only once they are proxied, which means after
+        // the second hop; a failure is reported on either hop.
         if (m_CurrentSelectServer != ServerEnum.Ricky && m_CurrentSelectServer != ServerEnum.GoogleCloud2 && m_CurrentSelectServer != ServerEnum.DLC)
         {
             if (waitEventFinish != null)
@@ -819,7 +833,7 @@ public class SocketNetManager : MonoSingleton<SocketNetManager>
                 waitEventFinish = null;
             }
         }
-		else if(m_HasProxied && waitEventFinish != null)
+		else if((m_HasProxied || _IsSuccess == 0) && waitEventFinish != null)
 		{
 			waitEventFinish(_IsSuccess);
 			waitEventFinish = null;

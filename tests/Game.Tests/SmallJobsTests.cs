@@ -56,7 +56,7 @@ public class SmallJobsTests : HostTest
     }
 
     [Fact]
-    public void StartWithNothingListeningLogsTheRefusalAndOffersARetry()
+    public void StartWithNothingListeningOffersARetryAtOnceOnBothHops()
     {
         TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
         closed.Start();
@@ -65,19 +65,15 @@ public class SmallJobsTests : HostTest
         Host.LoadScene("GamePreprocesser");
         Assert.True(Host.RunUntil(() => GameObject.Find("StartPage/UITitlePanel/StartButton") != null, 30f));
 
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(TextWriter.Synchronized(log));
-        try
-        {
-            GameObject.Find("StartPage/UITitlePanel/StartButton").GetComponent<Button>().onClick.Invoke();
-            // The refusal, thrown on the connect callback's pool thread, reaches the log.
-            Assert.True(Host.RunUntil(() => log.ToString().Contains("SocketException"), 5f));
-            // The start page's 20-second timeout then offers a retry.
-            Assert.True(Host.RunUntil(() => UIManager.Instance.m_UILoading.m_SmallLoadingTextComponent.text == LanguageParser.GetText("ConnectFail01"), 25f));
-            Assert.False(SocketNetManager.Instance.m_IsConnected);
-        }
-        finally { Console.SetOut(console); }
+        // The refused proxy connect is reported: the retry comes well before the start page's 20-second timeout.
+        GameObject.Find("StartPage/UITitlePanel/StartButton").GetComponent<Button>().onClick.Invoke();
+        Assert.True(AtPace(() => UIManager.Instance.m_UILoading.m_SmallLoadingTextComponent.text == LanguageParser.GetText("ConnectFail01"), 5f));
+        Assert.False(SocketNetManager.Instance.m_IsConnected);
+
+        // So is a refused game-server hop, which has its address, as the version check's reply starts it.
+        int code = -1;
+        SocketNetManager.Instance.ConnectToServer(c => code = c, new[] { "127.0.0.1", "0" }, true);
+        Assert.True(AtPace(() => code == 0, 5f));
     }
 
     [Fact]
