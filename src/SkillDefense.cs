@@ -16,14 +16,12 @@ public class SkillDefense : SkillBase
 
     public override void Active(SkillTriggerTiming timing)
     {
-        // The base runs before the counters are set, so enabled is decided from the state left by
-        // the previous round.
-        base.Active(timing);
         if (timing == m_TriggerTiming)
         {
             SkillActive(ref m_AvailableRound, ref m_CountInRound, ref m_WaitActiveRound, ref m_ActiveRound, m_isApplied);
             m_isApplied = true;
         }
+        base.Active(timing);
     }
 
     void OnEnable()
