@@ -477,6 +477,13 @@ public partial class LobbyStage : MonoBehaviour
                 m_NextPhase = PhaseList.BrowseMapLoad;
                 ChangePhase(PhaseList.MainMenuEnd, true, true);
             }
+            else
+            {
+                // Show Fail MessageBox;
+                this.waitSyncMapData.Clear();
+                m_UILoading.HideSmallLoading();
+                m_UILoading.ShowMsg(LanguageParser.GetText("ConnectFail01"));
+            }
         }
     }
     private void SyncPlayerMapDataReactionTimeoutAction()
